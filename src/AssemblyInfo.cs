@@ -1,8 +1,10 @@
 using System.Resources;
 
 [assembly: NeutralResourcesLanguage ("en")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("IxteNia.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Launcher")]
 
-namespace PelvoVo
+namespace IxteNia
 {
 	public partial class Resource
 	{
@@ -19,3 +21,4 @@ namespace PelvoVo
 		}
 	}
 }
+

@@ -19,17 +19,6 @@ namespace IxteNia
 {
     public partial class Riga_Ordine : Activity
     {
-        static bool No_CalcolaTotali = false;
-        private double old_qtaven;
-        private double margmax;
-        private static double Consuntivo_Fat;
-        private static double Consuntivo_Oma;
-        private double omabors;
-        private double scontobors;
-        private double totale_netto;
-        private double marggru;
-        private double TOTSCONTI;
-        private double SCONTISTANDARD;
 
         private void Calcola_Totali()
         {

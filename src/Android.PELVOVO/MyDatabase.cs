@@ -6,7 +6,7 @@ using Android.App;
 using System.Collections.Generic;
 using IList = System.Collections.IList;
 using Android.Content;
-using static IxteNia.GestioneApplicazione;
+using IxteNia.GestioneApplicazione;
 using Xamarin.Essentials;
 
 namespace IxteNia

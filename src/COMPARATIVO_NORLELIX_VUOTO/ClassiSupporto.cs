@@ -419,7 +419,7 @@ namespace IxteNia.DefinizioneTipi
 		public decimal iriga { get; set; }
 	}
 
-	public class Item_Articolo
+	public class TableArticoli
 	{
 		public View View_item_articolo;
 		public View View_item_window;
@@ -457,7 +457,7 @@ namespace IxteNia.DefinizioneTipi
 		public double ScontoP3Applicato { get; set; }
 		public double ScontoP4Applicato { get; set; }
 		public string tipo_fat { get; set; }
-		public double PesoPezzo { get; set; }
+		public double Pesopezzo { get; set; }
 		public double Disponibilita { get; set; }
 		public string CodPromo { get; set; }
 		public string IDCanvass { get; set; }
@@ -465,6 +465,163 @@ namespace IxteNia.DefinizioneTipi
 		public int qtaminima_canvass { get; set; }
 		public double sconto_canvass { get; set; }
 		public double Prezzo2_canvass { get; set; }
+
+		// anagrafica articolo
+		public string Codice { get; set; }
+		public int QxcK { get; set; }
+		public double qxc_alg { get; set; }
+		public string FlagPeso { get; set; }
+		public string FlagPubbl { get; set; }
+		public bool FlagBlocco { get; set; }
+		public string CodiceMacro { get; set; }
+		public string Categoria { get; set; }
+		public string LineaStat { get; set; }
+		public string SottolineaStat { get; set; }
+		public string Sottolinea { get; set; }
+		public string Fornitore { get; set; }
+		public string Col { get; set; }
+		public string Nota { get; set; }
+		public string Foto1 { get; set; }
+		public string Foto2 { get; set; }
+		public double Costo { get; set; }
+		public double PREZZOMINIMO { get; set; }
+		public double Giacenza { get; set; }
+		public double GiacMag { get; set; }
+		public string ArticoloPrenotazione { get; set; }
+		public string OmaggioOk { get; set; }
+		public string Flagscontomerce { get; set; }
+		public string FlagTiposco { get; set; }
+		public string codice_sconto { get; set; }
+		public string CodSconto2 { get; set; }
+		public bool escludi_sc_qta { get; set; }
+
+		// accise, contributi e cauzioni (importi unitari)
+		public double Accisa { get; set; }
+		public double Conai { get; set; }
+		public double Contrassegno { get; set; }
+		public double Tassa { get; set; }
+		public double CauzioneBottiglia { get; set; }
+		public double CauzioneCassa { get; set; }
+
+		// listino speciale / offerta: id delle immagini da mostrare nella riga (0 = nessuna)
+		public bool APrezzoSpeciale { get; set; }
+		public string FLAG_SPECIALE { get; set; }
+		public string FLAG_SPECIALE_RIF { get; set; }
+		public int AListinoSpeciale { get; set; }
+		public int InOfferta { get; set; }
+		public int Foto_Prodotto { get; set; }
+
+		// sconti applicati alla riga
+		public double ScontoP5Applicato { get; set; }
+		public double SCONTISTANDARD { get; set; }
+		public double TOTSCONTI { get; set; }
+
+		// borsellino
+		public string CategoriaBorsellino { get; set; }
+		public double Scontoborsellino { get; set; }
+		public double Omaggiborsellino { get; set; }
+		public double ConsFatturato { get; set; }
+		public double ConsOmaggi { get; set; }
+		public double ConsFatturato_old { get; set; }
+		public double ConsOmaggi_old { get; set; }
+
+		// canvass (promozioni)
+		public string canvass_appl { get; set; }
+		public string IDCanvass_ordine { get; set; }
+		public string ProgCanvass_ordine { get; set; }
+		public string IDCanvassArticolo { get; set; }
+		public string ProgCanvassArticolo { get; set; }
+		public string Gruppopromozione { get; set; }
+		public double soglia_oma { get; set; }
+		public string Listino_tes { get; set; }
+		public string Cliente_tes { get; set; }
+		public string Canale_tes { get; set; }
+		public string Sottocanale { get; set; }
+		public string Filiale_tes { get; set; }
+		public string Filiale2_tes { get; set; }
+		public string Tipocliente_tes { get; set; }
+		public double Soglia_tes { get; set; }
+
+		// storico acquisti del cliente (ultime 4 vendite)
+		public DateTime DataAcquisto { get; set; }
+		public int QtaVenduta { get; set; }
+		public string UnitaVendita { get; set; }
+		public double Prezzo { get; set; }
+		public double ScontoP1 { get; set; }
+		public double ScontoP2 { get; set; }
+		public double ScontoP3 { get; set; }
+		public double ScontoP4 { get; set; }
+		public double ScontoP5 { get; set; }
+		public int Omaggi { get; set; }
+		public string UvOma { get; set; }
+		public DateTime DataAcquisto2 { get; set; }
+		public int QtaVenduta2 { get; set; }
+		public string UnitaVendita2 { get; set; }
+		public double Prezzo2 { get; set; }
+		public double ScontoP12 { get; set; }
+		public double ScontoP22 { get; set; }
+		public double ScontoP32 { get; set; }
+		public double ScontoP42 { get; set; }
+		public double ScontoP52 { get; set; }
+		public int Omaggi2 { get; set; }
+		public string UvOma2 { get; set; }
+		public DateTime DataAcquisto3 { get; set; }
+		public int QtaVenduta3 { get; set; }
+		public string UnitaVendita3 { get; set; }
+		public double Prezzo3 { get; set; }
+		public double ScontoP13 { get; set; }
+		public double ScontoP23 { get; set; }
+		public double ScontoP33 { get; set; }
+		public double ScontoP43 { get; set; }
+		public double ScontoP53 { get; set; }
+		public int Omaggi3 { get; set; }
+		public string UvOma3 { get; set; }
+		public DateTime DataAcquisto4 { get; set; }
+		public int QtaVenduta4 { get; set; }
+		public string UnitaVendita4 { get; set; }
+		public double Prezzo4 { get; set; }
+		public double ScontoP14 { get; set; }
+		public double ScontoP24 { get; set; }
+		public double ScontoP34 { get; set; }
+		public double ScontoP44 { get; set; }
+		public double ScontoP54 { get; set; }
+		public int Omaggi4 { get; set; }
+		public string UvOma4 { get; set; }
+	}
+
+	// riga di dettaglio di un canvass (promozione): articolo del pacchetto o riga di gruppo (Articolo vuoto)
+	public class TableArticoli_Canvass
+	{
+		public string Articolo { get; set; }
+		public string Descrizionearticolo { get; set; }
+		public string DescrizioneGruppo { get; set; }
+		public double qtaord { get; set; }
+		public double old_qtaven { get; set; }
+		public double qtaminima { get; set; }
+		public double Soglia_oma { get; set; }
+		public double prezzo { get; set; }
+		public double prezzo_Lis { get; set; }
+		public double Sco1_Lis { get; set; }
+		public double Sco2_Lis { get; set; }
+		public double Sco3_Lis { get; set; }
+		public double Sco4_Lis { get; set; }
+		public double sconto { get; set; }
+		public double sconto_canvass { get; set; }
+		public string FlagTiposco { get; set; }
+	}
+
+	// riga della griglia del catalogo: fino a 3 articoli (uno per colonna)
+	public class TableArticoli_Catalogo
+	{
+		public List<TableArticoli> lista_articoli { get; set; } = new List<TableArticoli>();
+	}
+
+	// riga dell'ordine: l'articolo con le quantità e i prezzi applicati e i totali della riga
+	public class RigaOrdine
+	{
+		public TableArticoli Riga_Articolo { get; set; }
+		public double Imponibile { get; set; }
+		public double Cauzione { get; set; }
 	}
 
 	public class Item_Incasso

@@ -776,7 +776,7 @@ namespace ApiServizio
 
             Uri url = new Uri(Cl_Applicazione.WEB_APIDISPO + "/api/siadisp/listproord");
 
-            HttpWebRequest req = new HttpWebRequest(url);
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
             req.Method = "POST";
             req.ContentType = "application/json";
             req.Timeout = 120000;
@@ -860,7 +860,7 @@ namespace ApiServizio
 
             Uri url = new Uri(Cl_Applicazione.s_webservice + "/orders/listwebordg7");
 
-            HttpWebRequest req = new HttpWebRequest(url);
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
             req.Method = "POST";
             req.ContentType = "application/json";
             req.Timeout = 480000; //**** timeout a 8 minuti perchè la richiesta può impeigare più di 5 minuti
@@ -942,7 +942,7 @@ namespace ApiServizio
 
             Uri url = new Uri(Cl_Applicazione.s_webservice + "/orders/listwebincg7");
 
-            HttpWebRequest req = new HttpWebRequest(url);
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
             req.Method = "POST";
             req.ContentType = "application/json";
                         req.Timeout = 480000;  //**** timeout a 8 minuti perchè la richiesta può impeigare più di 5 minuti

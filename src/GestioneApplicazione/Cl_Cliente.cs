@@ -691,6 +691,19 @@ namespace IxteNia.GestioneApplicazione
         public static string DDTVal = "";
         public static string FLAGGESTISCEFIDO = "";
         public static string FLAGTIPOFIDO = "";
+        // Note e orari del cliente (Note_ClienteInterfacciaNTS): in AnagraficaClienti ci sono solo HMS1 e HMS2
+        public static string CHIUSURA1 = "";
+        public static string CHIUSURA2 = "";
+        public static string CHIUSURA3 = "";
+        public static string CHIUSURA4 = "";
+        public static string CHIUSURA5 = "";
+        public static string HMS1 = "";
+        public static string HMS2 = "";
+        public static string HMS3 = "";
+        public static string HMS4 = "";
+        public static string NOTEFISSETESTATA1 = "";
+        public static string NoteFattura = "";
+        public static string PreavvisoTelefonico = "";
         // Campi custom
         public static List<SIACLIENTIGAMME> lsClientiGamme = null;
 
@@ -779,8 +792,29 @@ namespace IxteNia.GestioneApplicazione
             Sottogruppo = "";
             CodiceGamma = "";
             DDTVal = "";
+            CHIUSURA1 = CHIUSURA2 = CHIUSURA3 = CHIUSURA4 = CHIUSURA5 = "";
+            HMS1 = HMS2 = HMS3 = HMS4 = "";
+            NOTEFISSETESTATA1 = NoteFattura = PreavvisoTelefonico = "";
 
             MyDatabase.Leggi_Cliente(Codice_Cliente);
+            try
+            {
+                using (Mono.Data.Sqlite.SqliteCommand cmd = new Mono.Data.Sqlite.SqliteCommand("SELECT HMS1, HMS2 FROM AnagraficaClienti where codice = @codice", MyDatabase.GetConnection()))
+                {
+                    cmd.Parameters.AddWithValue("@codice", Codice_Cliente ?? "");
+                    using (Mono.Data.Sqlite.SqliteDataReader dr = cmd.ExecuteReader())
+                    {
+                        if (dr.Read())
+                        {
+                            HMS1 = dr["HMS1"].ToString().Trim();
+                            HMS2 = dr["HMS2"].ToString().Trim();
+                        }
+                    }
+                }
+            }
+            catch (System.Exception)
+            {
+            }
 
             if (Cl_Ordine.New_Ordine)
             {

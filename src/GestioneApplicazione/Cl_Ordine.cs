@@ -13,8 +13,6 @@ using Mono.Data.Sqlite;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using static Android.Icu.Util.LocaleData;
-using static IxteNia.Cl_Utility;
-using static IxteNia.DefinizioneTipi;
 
 namespace IxteNia.GestioneApplicazione
 {
@@ -173,7 +171,7 @@ namespace IxteNia.GestioneApplicazione
 
 
                     Cl_Applicazione.Obj_vendita.mylist_lotti.Clear();
-                    Cl_Applicazione.Obj_vendita.mylist_lotti.Add(new DefinizioneTipi.Lotti
+                    Cl_Applicazione.Obj_vendita.mylist_lotti.Add(new Lotti
                     {
                         iriga = XRiga,
                         CodiceProdotto = rr["CodiceProdotto"].ToString(),
@@ -186,7 +184,7 @@ namespace IxteNia.GestioneApplicazione
                 }
                 else
                 {
-                    Cl_Applicazione.Obj_vendita.mylist_lotti.Add(new DefinizioneTipi.Lotti
+                    Cl_Applicazione.Obj_vendita.mylist_lotti.Add(new Lotti
                     {
                         iriga = XRiga,
                         CodiceProdotto = rr["CodiceProdotto"].ToString(),
@@ -248,7 +246,7 @@ namespace IxteNia.GestioneApplicazione
                     // faccio la resituzione di tutto
                     item_articolo.QtaOrdinata = item_articolo.QtaOrdinata - Convert.ToDouble(rr["vendutoqtauv1"].ToString()) + Convert.ToDouble(rr["carqtauv1"].ToString());
                     Cl_Applicazione.Obj_vendita.mylist_lotti.Clear();
-                    Cl_Applicazione.Obj_vendita.mylist_lotti.Add(new DefinizioneTipi.Lotti
+                    Cl_Applicazione.Obj_vendita.mylist_lotti.Add(new Lotti
                     {
                         iriga = XRiga,
                         CodiceProdotto = rr["CodiceProdotto"].ToString(),
@@ -261,7 +259,7 @@ namespace IxteNia.GestioneApplicazione
                 }
                 else
                 {
-                    Cl_Applicazione.Obj_vendita.mylist_lotti.Add(new DefinizioneTipi.Lotti
+                    Cl_Applicazione.Obj_vendita.mylist_lotti.Add(new Lotti
                     {
                         iriga = XRiga,
                         CodiceProdotto = rr["CodiceProdotto"].ToString(),

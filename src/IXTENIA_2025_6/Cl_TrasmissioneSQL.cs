@@ -9,7 +9,7 @@ using System.Threading;
 using Android.Net;
 using System.Linq;
 using Android.OS;
-using AppField;
+using PelvoVo.n62_171_169_254;
 using IxteNia.GestioneApplicazione;
 
 namespace IxteNia

@@ -3,7 +3,7 @@ using Android.Content;
 using Android.Hardware.Camera2;
 using Android.OS;
 using Mono.Data.Sqlite;
-using static IxteNia.Costanti;
+using static IxteNia.DefinizioneTipi.Costanti;
 using static IxteNia.GestioneApplicazione.Cl_Applicazione;
 using static IxteNia.MyDatabase;
 using static IxteNia.MyFunzioni;

@@ -4,9 +4,7 @@ using Android.Hardware;
 using Android.OS;
 using AndroidX.RecyclerView.Widget;
 using IxteNia.DefinizioneTipi;
-using IxteNia.GestioneDB;
 using IxteNia.GestioneApplicazione;
-using IxteNia.GestioneView;
 using Mono.Data.Sqlite;
 using Newtonsoft.Json;
 using System;
@@ -14,7 +12,6 @@ using System.IO;
 using System.Linq;
 using Xamarin.Essentials;
 using static Java.Util.Jar.Attributes;
-using Signature = IxteNia.DefinizioneTipi.Signature;
 using SQLite;
 
 namespace IxteNia

@@ -11,7 +11,6 @@ using IxteNia.GestioneApplicazione;
 
 namespace IxteNia
 {
-    [Activity(Label = "Riga ordine", Theme = "@android:style/Theme.NoTitleBar")]
     public partial class Riga_Ordine : Activity
     {
         private Boolean Conferma_Riga(Boolean Adding)
@@ -175,8 +174,8 @@ namespace IxteNia
             Double ConsOmaggi = 0;
             if (Cl_Applicazione.BorsDinamico)
             {
-                ConsFatturato = this.Consuntivo_Fat;
-                ConsOmaggi = this.Consuntivo_Oma;
+                ConsFatturato = Consuntivo_Fat;
+                ConsOmaggi = Consuntivo_Oma;
             }
             else
             {

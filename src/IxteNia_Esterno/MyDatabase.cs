@@ -14,7 +14,7 @@ using Newtonsoft.Json;
 using Android.Text.Style;
 using Android.Graphics;
 using SQLite;
-using static IxteNia.DefinizioneTipi;
+using IxteNia.DefinizioneTipi;
 
 
 namespace IxteNia

@@ -2,7 +2,6 @@ using Android.OS;
 using AndroidX.Fragment.App;
 using Mono.Data.Sqlite;
 using PelvoVo.n62_171_169_254;
-using SIAfunzioni;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -150,9 +149,9 @@ namespace IxteNia
             return my_rec;
         }
 
-        private static LANLENOR_ARTICOLICF F_record_Row_LANLENOR_ARTICOLICF(DataRow dtrow)
+        private SIA_ARTICOLICF F_record_Row_SIA_ARTICOLICF(DataRow dtrow)
         {
-            LANLENOR_ARTICOLICF my_rec = new LANLENOR_ARTICOLICF();
+            SIA_ARTICOLICF my_rec = new SIA_ARTICOLICF();
             my_rec.Cliente = dtrow["Cliente"] == DBNull.Value ? "" : dtrow["Cliente"].ToString().Trim();
             my_rec.Codice_Articolo = dtrow["Codice_Articolo"] == DBNull.Value ? "" : dtrow["Codice_Articolo"].ToString().Trim();
             my_rec.Codice_ArticoloCF = dtrow["Codice_ArticoloCF"] == DBNull.Value ? "" : dtrow["Codice_ArticoloCF"].ToString().Trim();

@@ -20,7 +20,6 @@ using static AndroidX.ConstraintLayout.Widget.ConstraintLayout;
 using static AndroidX.Lifecycle.ClassesInfoCache;
 using static Xamarin.Essentials.Permissions;
 using Xamarin.Essentials;
-using static IxteNia.GestioneFiles;
 using Java.Nio.FileNio;
 using static System.Net.Mime.MediaTypeNames;
 using AndroidX.ConstraintLayout.Widget;

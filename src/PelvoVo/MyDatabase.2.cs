@@ -7,8 +7,6 @@ using Mono.Data;
 using IxteNia;
 using static System.Net.WebRequestMethods;
 using IxteNia.GestioneApplicazione;
-using IxteNia.Droid;
-using IxteNia.Direcotory_Storico;
 
 namespace IxteNia
 {

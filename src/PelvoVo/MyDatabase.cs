@@ -1,6 +1,5 @@
 using System;
 using SQLite;
-using IxteNia.RebexFtp;
 using Rebex.Net;
 using IxteNia.GestioneApplicazione;
 using Newtonsoft.Json;

@@ -15,7 +15,6 @@ using System.IO;
 using Path = System.IO.Path;
 using Xamarin.Essentials;
 using IxteNia.GestioneApplicazione;
-using IxteNia.UtlAPI;
 using Android.Database;
 using System.Data;
 using Newtonsoft.Json;

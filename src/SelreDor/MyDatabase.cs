@@ -7,7 +7,6 @@ using System.Data;
 using Mono.Data.Sqlite;
 
 
-using static IxteNia.DefinizioneTipi;
 using C1.C1Zip;
 using Rebex;
 using Rebex.IO;
@@ -380,7 +379,7 @@ namespace IxteNia
                     ins_comm.CommandType = CommandType.Text;
 
 
-                    conn.Open();
+                    if (conn.State != ConnectionState.Open) conn.Open();
 
                     try
                     {

@@ -96,7 +96,7 @@ namespace IxteNia
             String sretur = snumdoc;
             try
             {
-                string[] ss1 = snumdoc.Split("\\");
+                string[] ss1 = snumdoc.Split('\\');
                 if (ss1.Length >= 3)
                 {
                     sretur = ss1[2];

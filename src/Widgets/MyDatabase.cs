@@ -5,7 +5,6 @@ using System.Text;
 using System.Web;
 using System.Data.Common;
 using SQLite;
-using IxteNia.Class;
 using Android.Content.Res;
 using Android.Runtime;
 using static Android.Media.CamcorderProfile;

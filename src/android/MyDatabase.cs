@@ -248,6 +248,89 @@ namespace IxteNia
             }
         }
 
+        // legge la riga di PARAMETRI nelle impostazioni di Cl_Applicazione (il contrario di Salva_Parametri)
+        public static bool Leggi_Parametri()
+        {
+            if (GetConnection() == null)
+            {
+                return false;
+            }
+            mycommand.CommandText = "select * from PARAMETRI";
+            mycommand.CommandType = CommandType.Text;
+            SqliteDataReader myreader = mycommand.ExecuteReader();
+            bool trovato = myreader.Read();
+            if (trovato)
+            {
+                Func<string, string> s = (campo) =>
+                {
+                    try { return myreader[campo] == DBNull.Value ? "" : myreader[campo].ToString(); } catch { return ""; }
+                };
+                Func<string, bool> b = (campo) => { string v = s(campo).Trim().ToUpper(); return v == "1" || v == "S" || v == "TRUE"; };
+                Func<string, double> d = (campo) => { double v; return double.TryParse(s(campo).Replace(",", "."), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : 0; };
+
+                Cl_Applicazione.Codice_terminale = s("TERMINALE").Trim();
+                Cl_Applicazione.Nomeagente = s("NOME_AGENTE");
+                Cl_Applicazione.Codicegente = s("AGENTE").Trim();
+                Cl_Applicazione.HostFTP = s("HOST_FTP");
+                Cl_Applicazione.UserFTP = s("USER_FTP");
+                Cl_Applicazione.PasswordFTP = s("PASSWORD_FTP");
+                Cl_Applicazione.SottodirectoryFTP = s("SOTTODIRECTORY_FTP");
+                Cl_Applicazione.rxtx = b("RXTXFTP");
+                Cl_Applicazione.HostFTPWIFI = s("HOST_FTPWIFI");
+                Cl_Applicazione.UserFTPWIFI = s("USER_FTPWIFI");
+                Cl_Applicazione.PasswordFTPWIFI = s("PASSWORD_FTPWIFI");
+                Cl_Applicazione.Host_wifi = s("Host_wifi");
+                Cl_Applicazione.UseSSL = b("USE_SSL");
+                Cl_Applicazione.s_webservice = s("INDIRIZZO_WEB_SERVER");
+                Cl_Applicazione.WEB_APIDISPO = s("WEB_APIDISPO");
+                Cl_Applicazione.Attiva_APIDISPO = b("Attiva_APIDISPO");
+                Cl_Applicazione.Blocca_APIDISPO = b("Blocca_APIDISPO");
+                Cl_Applicazione.Societa = s("Societa");
+                Cl_Applicazione.Tipo_Azienda = s("TIPOAZIENDA");
+                Cl_Applicazione.GiorniConsegna = d("GiorniConsegna");
+                Cl_Applicazione.GiorniStoricoOrdini = (int)d("GiorniStoricoOrdini");
+                Cl_Applicazione.GiorniStoricoIncassi = (int)d("GiorniStoricoIncassi");
+                Cl_Applicazione.GiorniAperturaPartita = (int)d("GiorniAperturaPartita");
+                Cl_Applicazione.RivalsaOmaggi = b("rivalsaomaggi");
+                Cl_Applicazione.CambioPrezzi = b("CambioPrezzi");
+                Cl_Applicazione.AbilitaOmaggi = b("ScontiOmaggi");
+                Cl_Applicazione.CambioSconti = b("CambioSconti");
+                Cl_Applicazione.Sconto1 = b("Sco1");
+                Cl_Applicazione.Sconto2 = b("Sco2");
+                Cl_Applicazione.Sconto3 = b("Sco3");
+                Cl_Applicazione.Sconto4 = b("Sco4");
+                Cl_Applicazione.CambioListino = b("CambiaListino");
+                Cl_Applicazione.PercSconto1 = d("PercSco1");
+                Cl_Applicazione.PercSconto2 = d("PercSco2");
+                Cl_Applicazione.PercSconto3 = d("PercSco3");
+                Cl_Applicazione.PercSconto4 = d("PercSco4");
+                Cl_Applicazione.SbloccoFuoriFido = s("SbloccoFuoriFido");
+                Cl_Applicazione.ModificaUV = b("ModificaUV");
+                Cl_Applicazione.FatturatoCorrispettivo = b("FatturatoCorrispettivo");
+                Cl_Applicazione.AzzeraScontiseOmaggi = b("Azzera_Sconti_SeOmaggi");
+                Cl_Applicazione.TipoNotaDefault = (int)d("Tipo_Nota") + 1;
+                Cl_Applicazione.Sposta_Livello = b("Sposta_Livello");
+                Cl_Applicazione.Recupera_Storico = b("Recupera_Storico");
+                Cl_Applicazione.QtaDefault = (int)d("QtaDefault");
+                Cl_Applicazione.NoBorsellino = b("NoBorsellino");
+                Cl_Applicazione.Extrabudget = d("Extrabudget");
+                Cl_Applicazione.Fuorifidobors = b("fuorifidobors");
+                Cl_Applicazione.Bloccabudget = b("bloccabudget");
+                Cl_Applicazione.Borscapoarea = b("Borscapoarea");
+                Cl_Applicazione.Prezzimovimentato = b("Prezzimovimentato");
+                Cl_Applicazione.Scontimovimentato = b("Scontimovimentato");
+                Cl_Applicazione.ilprminimo = (int)d("ilprminimo");
+                Cl_Applicazione.Visualizza_Costo_Totale = b("Visualizza_Costo_Totale");
+                Cl_Applicazione.Visualizza_Margine_Totale = b("Visualizza_Margine_Totale");
+                if (s("sDataFiltro") != "")
+                {
+                    Cl_Applicazione.s_datafiltro = s("sDataFiltro");
+                }
+            }
+            myreader.Close();
+            return trovato;
+        }
+
         public static int Prossimo_Prog_Tra()
         {
             int creg = 0;

@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using Java.Util;
 using System;
-using IxteNia.Classi;
 using IxteNia.GestioneApplicazione;
 
 namespace IxteNia

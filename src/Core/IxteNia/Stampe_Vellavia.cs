@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using IxteNia.GestioneApplicazione.Database;
 using IxteNia.GestioneApplicazione;
 using Mono.Data.Sqlite;
 using System;

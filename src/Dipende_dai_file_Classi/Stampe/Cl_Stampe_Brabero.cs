@@ -16,6 +16,9 @@ namespace IxteNia
 {
     public partial class Cl_Stampe_Brabero : IDisposable
     {
+        // codici stampa (quale_stampa) del DDT e del reso, come 1013 e 1010 in PelvoVo/Cl_Stampe_Brabero.cs
+        const int CONSTANT_StampaDDTigea = 1013;
+        const int CONSTANT_StampaFatturaigea = 1010;
         #region Documento di trasporto
         private void StampacalceDocumento(int qualestampa, bool stampacalce, Mono.Data.Sqlite.SqliteDataReader dataset, bool valorizzato)
         {

@@ -11,7 +11,6 @@ using IxteNia.DefinizioneTipi;
 using System;
 using System.Linq;
 using static IxteNia.GestioneApplicazione.Cl_Applicazione;
-using static IxteNia.GestioneFile;
 using Orientation = Android.Views.Orientation;
 namespace IxteNia.GestioneApplicazione
 {

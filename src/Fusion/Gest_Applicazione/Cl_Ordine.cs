@@ -6,7 +6,6 @@ using Android.Widget;
 using Android.Content;
 using IxteNia.DefinizioneTipi;
 using C1.C1Zip;
-using IxteNia.GestioneEccezioni;
 namespace IxteNia.GestioneApplicazione
 {
     public static partial class Cl_Ordine

@@ -1,28 +1,10 @@
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
-using IxteNia.Adpter;
 using IxteNia.DefinizioneTipi;
 using IxteNia.GestioneApplicazione;
-using IxteNia.GestioneDati;
-using IxteNia.GestioneStampaBluetooth;
-using IxteNia.GestioneStampaUSB;
-using IxteNia.GestioneStampe;
-using IxteNia.GestioneXML;
-using IxteNia.Spec;
 using System;
-using static IxteNia.DefinizioneTipi.Parametri_Driver;
 using static IxteNia.GestioneApplicazione.Cl_Applicazione;
-using static IxteNia.GestioneApplicazione.Cl_Gestione_Progressbar;
-using static IxteNia.GestioneApplicazione.Cl_Popup;
-using static IxteNia.GestioneDati.Cl_Dati_SQLite;
-using static IxteNia.GestioneDati.Cl_Dati_XML;
-using static IxteNia.GestioneDati.Cl_LeggiFile;
-using static IxteNia.GestioneStampa.Cl_StampaPDF;
-using static IxteNia.GestioneStampe.Cl_StampaAnteprima_Catalogo;
-using static IxteNia.GestioneXML.Cl_Gestione_XML;
-using static IxteNia.MainActivity;
-using static IxteNia.Spec.Uti;
 
 
 namespace IxteNia.GestioneApplicazione

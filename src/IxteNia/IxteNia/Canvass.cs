@@ -6,7 +6,6 @@ using Android.Content;
 using Android.OS;
 using Android.Widget;
 using Android.Views;
-using IxteNia.DefinizioneTabelle;
 using IxteNia.DefinizioneTipi;
 using IxteNia.GestioneApplicazione;
 namespace IxteNia

@@ -81,6 +81,11 @@ namespace IxteNia.GestioneApplicazione
         public static int quale_dispositivo = 1;
         public static bool ALGIDA = false;
         public static bool VELLAVIA = false;
+        public static bool Briravan = false;
+        public static bool BRIVAVO = false;
+        public static bool TALBELIO = false;
+        public static bool TELDAZA = false;
+        public static bool DORVATIX = false;
         public static bool SOFTEVOLUTION = false;
         public static bool GiacenzePZ = true;
         public static int len_art = 5;

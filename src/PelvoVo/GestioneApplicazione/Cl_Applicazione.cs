@@ -416,6 +416,40 @@ namespace IxteNia.GestioneApplicazione
             return scontomax;
         }
 
+        // Sconto massimo per articolo della filiale dell'agente (MASSIMI_SCONTI, importata da SIA_SIAARTSCOMAX:
+        // Listino = UBICAZIONE). Vale la riga della filiale, altrimenti quella senza filiale; 0 = nessun limite.
+        public static double ScontoMAxBriravan(string Filiale, string Articolo)
+        {
+            double scontomax = 0;
+            MyDatabase.GetConnection();
+
+            if (MyDatabase.conn != null)
+            {
+                using (SqliteCommand cmd = new SqliteCommand("", MyDatabase.conn))
+                {
+                    try
+                    {
+                        cmd.CommandText = " SELECT Scontomax from MASSIMI_SCONTI where codice =@codice and (listino=@filiale or ifnull(listino,'')='') order by ifnull(listino,'') desc";
+                        cmd.Parameters.AddWithValue("@codice", Articolo ?? "");
+                        cmd.Parameters.AddWithValue("@filiale", (Filiale ?? "").Trim());
+                        using (SqliteDataReader dr = cmd.ExecuteReader())
+                        {
+                            if (dr.Read() && dr["Scontomax"] != DBNull.Value)
+                            {
+                                scontomax = Convert.ToDouble(dr["Scontomax"]);
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        string ss = ex.Message;
+                    }
+                }
+            }
+
+            return scontomax;
+        }
+
         public static void deleteCache(Android.Content.Context context)
         {
             try

@@ -1,4 +1,4 @@
-namespace PelvoVo {
+namespace IxteNia {
     
     
     /// <summary>
@@ -35,6 +35,197 @@ namespace PelvoVo {
             
             private Boolean() {
             }
+        }
+
+        public partial class Color {
+            public const int tab_sel = 2131034112;
+            public const int tab_unsel = 2131034113;
+        }
+
+        public partial class Drawable {
+            public const int agg_rosso = 2131165184;
+            public const int agg_verde = 2131165185;
+            public const int bluetooth_headset = 2131165186;
+            public const int bluetooth_mini_tablet = 2131165187;
+            public const int bluetooth_phone = 2131165188;
+            public const int bluetooth_phone_in_hand = 2131165189;
+            public const int bluetooth_speaker = 2131165190;
+            public const int bollino_in_offerta_small = 2131165191;
+            public const int bottone_arancio = 2131165192;
+            public const int bottone_grigio = 2131165193;
+            public const int bottone_tabUp = 2131165194;
+            public const int btn_normal = 2131165195;
+            public const int ButtonI48 = 2131165196;
+            public const int ButtonI48_Grigio = 2131165197;
+            public const int camcord64 = 2131165198;
+            public const int cell_shape = 2131165199;
+            public const int cell_shape_bg_orange = 2131165200;
+            public const int check128 = 2131165201;
+            public const int check128gr = 2131165202;
+            public const int computer64 = 2131165203;
+            public const int encoin_underline = 2131165204;
+            public const int encoin_underline1 = 2131165205;
+            public const int fotonondisponibile = 2131165206;
+            public const int handsfree64 = 2131165207;
+            public const int headset64 = 2131165208;
+            public const int heart3 = 2131165209;
+            public const int ic_ai_png = 2131165210;
+            public const int ic_domanda = 2131165211;
+            public const int ic_domanda_da_evadere = 2131165212;
+            public const int ic_domanda_evasa = 2131165213;
+            public const int ic_menu_home = 2131165214;
+            public const int ic_tipo_cheked = 2131165215;
+            public const int ic_tipo_descrizione = 2131165216;
+            public const int ic_tipo_fittizia = 2131165217;
+            public const int ic_tipo_numerico = 2131165218;
+            public const int ic_tipo_tabellare = 2131165219;
+            public const int icon = 2131165220;
+            public const int icon_32 = 2131165221;
+            public const int icon_48 = 2131165222;
+            public const int Icona_field4 = 2131165223;
+            public const int iconq_bool = 2131165224;
+            public const int iconq_empty = 2131165225;
+            public const int iconq_fatto = 2131165226;
+            public const int iconq_numero = 2131165227;
+            public const int iconq_obbl = 2131165228;
+            public const int iconq_photo = 2131165229;
+            public const int iconq_table = 2131165230;
+            public const int iconq_text = 2131165231;
+            public const int imaging64 = 2131165232;
+            public const int imgbuttaperto29 = 2131165233;
+            public const int imgbuttaperto30 = 2131165234;
+            public const int ImgButtchiuso = 2131165235;
+            public const int ImgButtchiusoSel = 2131165236;
+            public const int keyboard64 = 2131165237;
+            public const int laptop64 = 2131165238;
+            public const int logitron = 2131165239;
+            public const int microphone_test2_64 = 2131165240;
+            public const int modem64 = 2131165241;
+            public const int monitor64 = 2131165242;
+            public const int music64 = 2131165243;
+            public const int network64 = 2131165244;
+            public const int nofoto = 2131165245;
+            public const int offerta_card = 2131165246;
+            public const int pdf2 = 2131165247;
+            public const int phone64 = 2131165248;
+            public const int player = 2131165249;
+            public const int printer64 = 2131165250;
+            public const int radio_claron = 2131165251;
+            public const int radio_clir = 2131165252;
+            public const int radio_off = 2131165253;
+            public const int RoutenablerC = 2131165254;
+            public const int RoutenablerNC = 2131165255;
+            public const int small_bluetooth256 = 2131165256;
+            public const int small_wearables64 = 2131165257;
+            public const int tab_selected_graph = 2131165258;
+            public const int tab_unselected_graph = 2131165259;
+            public const int textbox_green = 2131165260;
+            public const int textbox_white = 2131165261;
+            public const int toys = 2131165262;
+            public const int volantino_red = 2131165263;
+        }
+
+        public partial class Layout {
+            public const int activity_money = 2131427328;
+            public const int AnagraficaCliente_Horizontal = 2131427329;
+            public const int AnagraficaCliente_Vertical = 2131427330;
+            public const int bors_par_giro = 2131427331;
+            public const int Canvass = 2131427332;
+            public const int Cl_Stile_Riga_TestataQuestionari = 2131427333;
+            public const int Cl_Stile_RigaStatistiche = 2131427334;
+            public const int Cl_Stile_RigaTestata_Documenti = 2131427335;
+            public const int Cl_Stile_RigaTestataCanvass = 2131427336;
+            public const int Cl_Stile_RigaVuoti = 2131427337;
+            public const int ColonnaGrigliaCatalogo = 2131427338;
+            public const int customAlertViewRisplinete = 2131427339;
+            public const int DettaglioArticoloNew = 2131427340;
+            public const int DialogNumEdit = 2131427341;
+            public const int Elenco_Partite = 2131427342;
+            public const int form_selcarico = 2131427343;
+            public const int form_statistiche = 2131427344;
+            public const int fragment_BluetoothDevRV = 2131427345;
+            public const int incassopartita = 2131427346;
+            public const int Layout_Configurazione = 2131427347;
+            public const int Layout_Destinazioni = 2131427348;
+            public const int layout_dettaglinote = 2131427349;
+            public const int layout_foto = 2131427350;
+            public const int layout_foto_landscape = 2131427351;
+            public const int Layout_NoteDesc = 2131427352;
+            public const int layoutArticolo = 2131427353;
+            public const int layoutArticolo_vertical = 2131427354;
+            public const int Listino_layout = 2131427355;
+            public const int Listino_layout_6001 = 2131427356;
+            public const int lotti = 2131427357;
+            public const int main_bluetooth_device_list = 2131427358;
+            public const int noteCliente = 2131427359;
+            public const int PrintingLayout = 2131427360;
+            public const int Riga_Alfa = 2131427361;
+            public const int Riga_c2 = 2131427362;
+            public const int Riga_c2VERTICAL = 2131427363;
+            public const int riga_dett_questionario = 2131427364;
+            public const int Riga_DettCanvass = 2131427365;
+            public const int riga_elenco_carichi = 2131427366;
+            public const int riga_elenco_carichi_nc = 2131427367;
+            public const int riga_elenco_clienti = 2131427368;
+            public const int riga_elenco_clienti_vertical = 2131427369;
+            public const int Riga_IncassiVertical = 2131427370;
+            public const int Riga_lotti = 2131427371;
+            public const int Riga_TabellaCBORS = 2131427372;
+            public const int RigaRiepilogoOrdine = 2131427373;
+            public const int RigaRiepilogoOrdine_old = 2131427374;
+            public const int RigaRiepilogoOrdine_tblPO = 2131427375;
+            public const int Righe_elenco_listini = 2131427376;
+            public const int Righe_elenco_ordini = 2131427377;
+            public const int Righe_elenco_ordini_h = 2131427378;
+            public const int Righe_macroreparti = 2131427379;
+            public const int righe_questionario_pagine = 2131427380;
+            public const int Righe_reparti = 2131427381;
+            public const int RighedocumentoRow = 2131427382;
+            public const int Row_Select_Risposte = 2131427383;
+            public const int RowRicerca = 2131427384;
+            public const int RowRicerca_ElencoDDT = 2131427385;
+            public const int RowRicerca_Note = 2131427386;
+            public const int SaldoCliente = 2131427387;
+            public const int SaldoCliente_Vertical = 2131427388;
+            public const int simple_spinner = 2131427389;
+            public const int Storico_Frag = 2131427390;
+            public const int Storico_Frag_HD = 2131427391;
+            public const int tastiera = 2131427392;
+            public const int Tastiera_Frag = 2131427393;
+            public const int tastierah = 2131427394;
+            public const int testi_questionario = 2131427395;
+            public const int Ventecons = 2131427396;
+            public const int MainMenu = 2131427397;
+            public const int ElencoClienti = 2131427398;
+            public const int NuovoCliente = 2131427399;
+            public const int TestataOrdine = 2131427400;
+            public const int DettaglioOrdine = 2131427401;
+            public const int RiepilogoOrdine = 2131427402;
+            public const int Listini = 2131427403;
+            public const int ElencoOrdini = 2131427404;
+            public const int Lista_Fat_Ord = 2131427405;
+        }
+
+        public partial class Mipmap {
+            public const int Icon = 2131558400;
+            public const int icon = 2131558401;
+        }
+
+        public partial class String {
+            public const int BT_closed = 2131689472;
+            public const int BT_discovery_error = 2131689473;
+            public const int BT_enabling_error = 2131689474;
+            public const int BT_not_supported = 2131689475;
+            public const int BT_pairing_error = 2131689476;
+            public const int BT_pairing_not_supported = 2131689477;
+            public const int button_scan = 2131689478;
+            public const int Chiudi = 2131689479;
+            public const int error_string = 2131689480;
+            public const int label_ok = 2131689481;
+            public const int OK = 2131689482;
+            public const int ok = 2131689483;
+            public const int oops = 2131689484;
+            public const int scanning_devices = 2131689485;
         }
     }
 }

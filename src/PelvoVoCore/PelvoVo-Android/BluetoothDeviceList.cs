@@ -2,6 +2,7 @@ using Android.App;
 using Android.Bluetooth;
 using Android.Content;
 using Android.OS;
+using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using IxteNia.Adapters;

@@ -10,7 +10,6 @@ using IxteNia.GestioneApplicazione;
 using System.Linq;
 using Android.Views;
 using Clans.Fab;
-using Bollicine_Funzioni;
 
 namespace IxteNia
 {

@@ -7,7 +7,6 @@ using Android.Net;
 using Android.Content.Res;
 using System.Security.Cryptography;
 using System.Data.Common;
-using TimbasmartMobile.Classi;
 
 namespace IxteNia
 {

@@ -10,7 +10,6 @@ using Android.Graphics.Drawables;
 using Android.App;
 using Android.OS;
 using IxteNia.GestioneApplicazione;
-using IxteNia.GestioneEccezioni;
 
 namespace IxteNia.DefinizioneTipi
 {

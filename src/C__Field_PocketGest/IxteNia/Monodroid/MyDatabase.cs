@@ -3,7 +3,7 @@ using Android.OS;
 using Mono.Data.Sqlite;
 using Android.Database;
 using Android.Provider;
-using static IxteNia.DefinizioneTipi;
+using IxteNia.DefinizioneTipi;
 using System.Collections.Generic;
 using Android.Net.Wifi;
 using IxteNia.GestioneApplicazione;

@@ -39,7 +39,7 @@ namespace IxteNia.GestioneApplicazione
                 {
                     qtaomaggio = myCollection_Righe_Ordine[i].Riga_Articolo.QtaOmaggio;
 
-                    if (Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == GestioneApplicazione.Tipo_Doc.CAR || (Cl_Applicazione.Gestioneconsegnatari && Cl_Applicazione.Obj_vendita.DocumentoGenerato))
+                    if (Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == Tipo_Doc.CAR || (Cl_Applicazione.Gestioneconsegnatari && Cl_Applicazione.Obj_vendita.DocumentoGenerato))
                     {
                         qtaomaggio = 0;
                     }

@@ -4,7 +4,7 @@ using System.Linq;
 
 using Mono.Data.Sqlite;
 using SQLite;
-using static IxteNia.GestioneApplicazione;
+using IxteNia.GestioneApplicazione;
 
 
 using Android.Util;

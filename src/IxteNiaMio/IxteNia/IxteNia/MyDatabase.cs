@@ -4,8 +4,7 @@ using Mono.Data.Sqlite;
 using System.Data.Common;
 using IxteNia.GestioneApplicazione;
 using System.Web;
-using static IxteNia.MyListini;
-using static IxteNia.DefinizioneTipi;
+using IxteNia.DefinizioneTipi;
 
 namespace IxteNia
 {

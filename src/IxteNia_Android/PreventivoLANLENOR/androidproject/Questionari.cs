@@ -17,13 +17,11 @@ using static Android.Views.View;
 using Android.Text;
 using System.Linq;
 using System.Net.Mail;
-using IxteNia.ClassService;
 using Android.Telephony;
 using Android.Preferences;
 using static Android.Media.Audiofx.DynamicsProcessing;
 using static Android.InputMethodServices.Keyboard;
 using static Android.Content.ClipData;
-using static IxteNia.Cl_menutendina;
 using Java.Lang;
 
 namespace IxteNia

@@ -13,8 +13,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Content.Res;
-using Mobile;
-using IxteNia.App_Code;
 using IxteNia.GestioneApplicazione;
 using SQLite;
 using Android.Graphics;
@@ -109,7 +107,7 @@ namespace IxteNia
                 myRecGiaTen = new GIACENZETENTATA();
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
-                    myRecGiaTen = this.F_record_Row_GIACENZETENTATA(dr);
+                    myRecGiaTen = F_record_Row_GIACENZETENTATA(dr);
                     listaSCGiaTenSQL.Add(myRecGiaTen);
                 }
                 MyDatabase.mycommand.CommandText = "Delete from GIACENZETENTATA";
@@ -136,7 +134,7 @@ namespace IxteNia
                 my_rec_agenti = new AGENTI();
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
-                    my_rec_agenti = this.F_record_Row_Agenti(dr);
+                    my_rec_agenti = F_record_Row_Agenti(dr);
                     listaAgenSQL.Add(my_rec_agenti);
                     #region Aggiorna Terminal sezionali
                     if (myterm != null)
@@ -369,7 +367,7 @@ namespace IxteNia
                 SIALISCAU my_rec_siaLisCau = new SIALISCAU();
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
-                    my_rec_siaLisCau = this.F_record_Row_SIALISCAU(dr);
+                    my_rec_siaLisCau = F_record_Row_SIALISCAU(dr);
                     listaArtCauSQL.Add(my_rec_siaLisCau);
                 }
                 if (listaArtCauSQL.Count > 0)
@@ -398,7 +396,7 @@ namespace IxteNia
                 SIACLIF my_rec_siaclif = new SIACLIF();
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
-                    my_rec_siaclif = this.F_record_Row_SIACLIF(dr);
+                    my_rec_siaclif = F_record_Row_SIACLIF(dr);
                     if (listaSiaclifSQL.Where(ee => ee.CODICE == my_rec_siaclif.CODICE).Count() == 0)
                     {
                         listaSiaclifSQL.Add(my_rec_siaclif);
@@ -428,7 +426,7 @@ namespace IxteNia
                 SIA_ARTICOLICF my_rec_artclicf = new SIA_ARTICOLICF();
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
-                    my_rec_artclicf = this.F_record_Row_SIA_ARTICOLICF(dr);
+                    my_rec_artclicf = F_record_Row_SIA_ARTICOLICF(dr);
                     listaArticolicfSQL.Add(my_rec_artclicf);
 
                 }
@@ -456,7 +454,7 @@ namespace IxteNia
                 my_rec_gamma = new SIAGAMMA();
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
-                    my_rec_gamma = this.F_record_Row_Gamme(dr);
+                    my_rec_gamma = F_record_Row_Gamme(dr);
                     listaGammaSQL.Add(my_rec_gamma);
 
                 }
@@ -482,7 +480,7 @@ namespace IxteNia
                 myRecGirvis = new GIRVIS();
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
-                    myRecGirvis = this.F_record_Row_Girvis(dr);
+                    myRecGirvis = F_record_Row_Girvis(dr);
                     if (listaGirvisSQL.Where(ee => ee.CLIENTE == myRecGirvis.CLIENTE && ee.GIORNO == myRecGirvis.GIORNO).Count() == 0)
                     {
                         listaGirvisSQL.Add(myRecGirvis);
@@ -512,7 +510,7 @@ namespace IxteNia
                 myrecscomax = new MASSIMI_SCONTI();
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
-                    myrecscomax = this.F_record_Row_Sconti_Massimi(dr);
+                    myrecscomax = F_record_Row_Sconti_Massimi(dr);
                     if (listaScontimassimiSQL.Where(ee => ee.Codice == myrecscomax.Codice && ee.Listino == myrecscomax.Listino).Count() == 0)
                     {
                         listaScontimassimiSQL.Add(myrecscomax);
@@ -542,7 +540,7 @@ namespace IxteNia
                 my_rec_dispo = new DISPONIBILITA();
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
-                    my_rec_dispo = this.F_record_Row_Disponibilita(dr);
+                    my_rec_dispo = F_record_Row_Disponibilita(dr);
                     DateTime dt = my_rec_dispo.DISPONIBILEDAL;
                     if (dt.Year != 2001)
                     {
@@ -575,7 +573,7 @@ namespace IxteNia
                 {
                     try
                     {
-                        myRecListino = this.F_record_Row_Listini(dr as System.Data.DataRow);
+                        myRecListino = F_record_Row_Listini(dr as System.Data.DataRow);
                         if (listaListinoSQL.Where(ee => ee.Codice == myRecListino.Codice && ee.Codicearticolo == myRecListino.Codicearticolo).Count() == 0)
                         {
                             listaListinoSQL.Add(myRecListino);
@@ -610,7 +608,7 @@ namespace IxteNia
                 myRecStatistiche = new STATISTICHE();
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
-                    myRecStatistiche = this.F_record_Row_Articoli_Siasta(dr as System.Data.DataRow);
+                    myRecStatistiche = F_record_Row_Articoli_Siasta(dr as System.Data.DataRow);
                     listaSotatSQL.Add(myRecStatistiche);
                 }
                 if (listaSotatSQL.Count > 0)
@@ -637,7 +635,7 @@ namespace IxteNia
                 myRecStatistiche = new STATISTICHE();
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
-                    myRecStatistiche = this.F_record_Row_Articoli_Siasta(dr as System.Data.DataRow);
+                    myRecStatistiche = F_record_Row_Articoli_Siasta(dr as System.Data.DataRow);
                     listaSotatSQL.Add(myRecStatistiche);
                 }
                 if (listaSotatSQL.Count > 0)
@@ -668,7 +666,7 @@ namespace IxteNia
                     if ((Cl_Applicazione.Societa.ToUpper().IndexOf("SERRA") >= 0 && !incPar)
                         || Cl_Applicazione.Societa.ToUpper().IndexOf("SERRA") < 0)
                     {
-                        my_rec_partite = this.F_record_Row_Partite(row as System.Data.DataRow);
+                        my_rec_partite = F_record_Row_Partite(row as System.Data.DataRow);
                         if (listaPartiteSQL.Where(ee
                             => ee.Cliente == my_rec_partite.Cliente
                             && ee.DataDoc == my_rec_partite.DataDoc
@@ -709,7 +707,7 @@ namespace IxteNia
                 STORICO my_rec_storico = new STORICO();
                 foreach (object row in tb.Rows)
                 {
-                    my_rec_storico = this.F_record_Row_Storico(row as System.Data.DataRow);
+                    my_rec_storico = F_record_Row_Storico(row as System.Data.DataRow);
                     listaStoriSQL.Add(my_rec_storico);
 
                 }
@@ -750,8 +748,8 @@ namespace IxteNia
                         try
                         {
                             pp = "";
-                            pstorec = this.F_record_Row_StoricoR(row as System.Data.DataRow);
-                            my_rec_righe_documenti = this.F_record_Row_RigheDocumenti(row as System.Data.DataRow);
+                            pstorec = F_record_Row_StoricoR(row as System.Data.DataRow);
+                            my_rec_righe_documenti = F_record_Row_RigheDocumenti(row as System.Data.DataRow);
                             listRighe_DocumentiSQL.Add(my_rec_righe_documenti);
                             myrecsto = null;
                             if (listaStoriSQL.Where(ee => ee.Cliente == my_rec_righe_documenti.Cliente && ee.Articolo == my_rec_righe_documenti.Codice_Articolo).Count() > 0)
@@ -986,7 +984,7 @@ namespace IxteNia
                 {
                     try
                     {
-                        my_rec_brs = this.F_record_Row_BORSELLINO_AGENTE(row as System.Data.DataRow);
+                        my_rec_brs = F_record_Row_BORSELLINO_AGENTE(row as System.Data.DataRow);
                         listaBorsSQL.Add(my_rec_brs);
                     }
                     catch { }
@@ -1017,7 +1015,7 @@ namespace IxteNia
 
                 foreach (object row in tb.Rows)
                 {
-                    my_rec_brs = this.F_record_Row_SiaBors(row as System.Data.DataRow);
+                    my_rec_brs = F_record_Row_SiaBors(row as System.Data.DataRow);
                     listaBorsSQL.Add(my_rec_brs);
                 }
                 if (listaBorsSQL.Count > 0)
@@ -1061,7 +1059,7 @@ namespace IxteNia
                 myRecPredet = new SIAPREDET();
                 foreach (object row in tb.Rows)
                 {
-                    myRecPredet = this.F_record_Row_SiaPredet(row as System.Data.DataRow);
+                    myRecPredet = F_record_Row_SiaPredet(row as System.Data.DataRow);
                     listaPredSQL.Add(myRecPredet);
 
                 }
@@ -1089,7 +1087,7 @@ namespace IxteNia
                 myrecPretes = new SIAPRETES();
                 foreach (object row in tb.Rows)
                 {
-                    myrecPretes = this.F_record_Row_SiaPretes(row as System.Data.DataRow);
+                    myrecPretes = F_record_Row_SiaPretes(row as System.Data.DataRow);
                     listaSiapretesSQL.Add(myrecPretes);
 
                 }
@@ -1118,7 +1116,7 @@ namespace IxteNia
                 int m = 1;
                 foreach (object row in tb.Rows)
                 {
-                    my_rec_siastra = this.F_record_Row_SiaStra(row as System.Data.DataRow, m);
+                    my_rec_siastra = F_record_Row_SiaStra(row as System.Data.DataRow, m);
                     m++;
                     listaSiastraSQL.Add(my_rec_siastra);
                 }
@@ -1146,7 +1144,7 @@ namespace IxteNia
                 myRecSotrep = new SOTTOREPARTI();
                 foreach (object row in tb.Rows)
                 {
-                    myRecSotrep = this.F_record_Row_Sottoreparti(row as System.Data.DataRow);
+                    myRecSotrep = F_record_Row_Sottoreparti(row as System.Data.DataRow);
                     if (myRecSotrep != null)
                         listaSottorepartiSQL.Add(myRecSotrep);
 
@@ -1175,7 +1173,7 @@ namespace IxteNia
                 my_rec_testatadoc = new Testata_Documenti();
                 foreach (object row in tb.Rows)
                 {
-                    my_rec_testatadoc = this.F_record_Row_TestataDocumenti(row as System.Data.DataRow);
+                    my_rec_testatadoc = F_record_Row_TestataDocumenti(row as System.Data.DataRow);
                     listaTestataDocSQL.Add(my_rec_testatadoc);
                 }
 
@@ -1211,7 +1209,7 @@ namespace IxteNia
                 List<SIAARTICOLIBOX> lstSiaArtBoxSQL = new List<SIAARTICOLIBOX>();
                 foreach (object row in tb.Rows)
                 {
-                    SIAARTICOLIBOX myrecSiaArticoliBox = this.F_record_Row_SIAARTICOLIBOX(row as System.Data.DataRow);
+                    SIAARTICOLIBOX myrecSiaArticoliBox = F_record_Row_SIAARTICOLIBOX(row as System.Data.DataRow);
                     if (myrecSiaArticoliBox != null && lstSiaArtBoxSQL.Where(ee => ee.CodiceArticoloBox == myrecSiaArticoliBox.CodiceArticoloBox && ee.CodiceArticoloPezzo == myrecSiaArticoliBox.CodiceArticoloPezzo).Count() == 0)
                         lstSiaArtBoxSQL.Add(myrecSiaArticoliBox);
                 }
@@ -1234,7 +1232,7 @@ namespace IxteNia
                 my_rec_tabelle = new TABELLE();
                 foreach (object row in tb.Rows)
                 {
-                    my_rec_tabelle = this.F_record_Row_Tabelle(row as System.Data.DataRow);
+                    my_rec_tabelle = F_record_Row_Tabelle(row as System.Data.DataRow);
                     if (listaTabSQL.Where(ee => ee.TIPO == my_rec_tabelle.TIPO && ee.CODICE == my_rec_tabelle.CODICE).Count() == 0)
                     {
                         listaTabSQL.Add(my_rec_tabelle);
@@ -1265,7 +1263,7 @@ namespace IxteNia
                 int a = 1;
                 foreach (DataRow dr in tb.Rows)
                 {
-                    my_rec_clienti = this.F_record_Row_Clienti(dr as DataRow);
+                    my_rec_clienti = F_record_Row_Clienti(dr as DataRow);
 
                     listaCliSQL.Add(my_rec_clienti);
                     a++;
@@ -1381,7 +1379,7 @@ namespace IxteNia
                 int q = 1;
                 foreach (DataRow dr in tb.Rows)
                 {
-                    mysconti = this.F_record_Row_Sconti_Vari(dr as DataRow);
+                    mysconti = F_record_Row_Sconti_Vari(dr as DataRow);
                     listaScontiSQL.Add(mysconti);
                     q++;
 
@@ -1412,7 +1410,7 @@ namespace IxteNia
                 myRecCodiciEAN = new CODICIEAN();
                 foreach (object row in tb.Rows)
                 {
-                    myRecCodiciEAN = this.F_record_Row_CodiciEan(row as System.Data.DataRow);
+                    myRecCodiciEAN = F_record_Row_CodiciEan(row as System.Data.DataRow);
                     listaEANSQL.Add(myRecCodiciEAN);
                 }
 
@@ -1441,7 +1439,7 @@ namespace IxteNia
                 my_rec_articoli = new ARTICOLI();
                 foreach (object row in tb.Rows)
                 {
-                    my_rec_articoli = this.F_record_Row_Articoli(row as System.Data.DataRow);
+                    my_rec_articoli = F_record_Row_Articoli(row as System.Data.DataRow);
                     if (Cl_Applicazione.Blocca_APIDISPO && Cl_Applicazione.WEB_APIDISPO != "" && lsArtdisp != null)
                     {
                         if (lsArtdisp.Where(ee => ee.Codice == my_rec_articoli.Codice).Count() > 0)
@@ -1512,7 +1510,7 @@ namespace IxteNia
 
                 foreach (object row in tb.Rows)
                 {
-                    my_rec_canvasm = this.F_record_Row_Canvassm(row as System.Data.DataRow);
+                    my_rec_canvasm = F_record_Row_Canvassm(row as System.Data.DataRow);
                     listaCVMSQL.Add(my_rec_canvasm);
 
                 }
@@ -1556,7 +1554,7 @@ namespace IxteNia
                 foreach (System.Data.DataRow dr in tb.Rows)
                 {
 
-                    my_rec_canvasd = this.F_record_Row_Canvassd(dr, dr["Flag"].ToString(), listaCVMSQL, listaTabSQL, "", "");
+                    my_rec_canvasd = F_record_Row_Canvassd(dr, dr["Flag"].ToString(), listaCVMSQL, listaTabSQL, "", "");
                     listaCVDSQL.Add(my_rec_canvasd);
                 }
                 if (listaCVDSQL.Count > 0)

@@ -231,11 +231,11 @@ namespace IxteNia.GestioneApplicazione
                     imp_riga = 0;
 
 
-                        PdfPCell cde_art = new PdfPCell(new Phrase(r["Codice_Articolo_Ordine"].ToString().Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell cde_art = new PdfPCell(new Phrase(r["Codice_Articolo_Ordine"].ToString().Trim(), new Font(Font.HELVETICA, 9)));
                         cde_art.HorizontalAlignment = 0;
                         cde_art.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(cde_art);
-                        PdfPCell dsc = new PdfPCell(new Phrase(r["Descrizione_Articolo_Ordine"].ToString().Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell dsc = new PdfPCell(new Phrase(r["Descrizione_Articolo_Ordine"].ToString().Trim(), new Font(Font.HELVETICA, 9)));
                         dsc.HorizontalAlignment = 0;
                         dsc.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(dsc);
@@ -244,18 +244,18 @@ namespace IxteNia.GestioneApplicazione
                         PdfPCell qta = null;
                         if (Convert.ToDouble(r["Quantita_Ordine"]) > 0)
                         {
-                            qta = new PdfPCell(new Phrase(Convert.ToDecimal(r["Quantita_Ordine"]).ToString("###,##0.00").Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                            qta = new PdfPCell(new Phrase(Convert.ToDecimal(r["Quantita_Ordine"]).ToString("###,##0.00").Trim(), new Font(Font.HELVETICA, 9)));
                         }
                         else
                         {
-                            qta = new PdfPCell(new Phrase(Convert.ToDecimal(r["Quantita_Omaggio_Ordine"]).ToString("###,##0.00").Trim() + " Oma.", new Font(Font.FontFamily.HELVETICA, 9)));
+                            qta = new PdfPCell(new Phrase(Convert.ToDecimal(r["Quantita_Omaggio_Ordine"]).ToString("###,##0.00").Trim() + " Oma.", new Font(Font.HELVETICA, 9)));
                         }
                         qta.HorizontalAlignment = 2;
                         qta.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(qta);
 
                         // U.M.
-                        PdfPCell um = new PdfPCell(new Phrase(r["UMART"].ToString().Trim().ToUpper()!="KG"? "PZ": r["UMART"].ToString().Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell um = new PdfPCell(new Phrase(r["UMART"].ToString().Trim().ToUpper()!="KG"? "PZ": r["UMART"].ToString().Trim(), new Font(Font.HELVETICA, 9)));
                         um.HorizontalAlignment = 1;
                         um.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(um);
@@ -264,11 +264,11 @@ namespace IxteNia.GestioneApplicazione
                         PdfPCell pzo = null;
                         if (Convert.ToDouble(r["Quantita_Ordine"]) > 0)
                         {
-                            pzo = new PdfPCell(new Phrase(Convert.ToDecimal(r["Prezzo_Unitario_Ordine"]).ToString("###,##0.00").Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                            pzo = new PdfPCell(new Phrase(Convert.ToDecimal(r["Prezzo_Unitario_Ordine"]).ToString("###,##0.00").Trim(), new Font(Font.HELVETICA, 9)));
                         }
                         else
                         {
-                            pzo = new PdfPCell(new Phrase((0).ToString("###,##0.00").Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                            pzo = new PdfPCell(new Phrase((0).ToString("###,##0.00").Trim(), new Font(Font.HELVETICA, 9)));
                         }
                         pzo.HorizontalAlignment = 2;
                         pzo.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
@@ -286,7 +286,7 @@ namespace IxteNia.GestioneApplicazione
                         {
                             s_sconto = String.Format("{0:f2}", scp1);
                         }
-                        PdfPCell sco1 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell sco1 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                         sco1.HorizontalAlignment = 2;
                         sco1.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(sco1);
@@ -296,7 +296,7 @@ namespace IxteNia.GestioneApplicazione
                         {
                             s_sconto = String.Format("{0:f2}", scp2);
                         }
-                        PdfPCell sco2 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell sco2 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                         sco2.HorizontalAlignment = 2;
                         sco2.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(sco2);
@@ -308,7 +308,7 @@ namespace IxteNia.GestioneApplicazione
                             s_sconto = String.Format("{0:f2}", scp3);
 
                         }
-                        PdfPCell sco3 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell sco3 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                         sco3.HorizontalAlignment = 2;
                         sco3.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(sco3);
@@ -320,7 +320,7 @@ namespace IxteNia.GestioneApplicazione
                             s_sconto = String.Format("{0:f2}", scp4);
 
                         }
-                        PdfPCell sco4 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell sco4 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                         sco4.HorizontalAlignment = 2;
                         sco4.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(sco4);
@@ -339,7 +339,7 @@ namespace IxteNia.GestioneApplicazione
                                 s_sconto = s_sconto + " %";
                             }
                         }
-                        PdfPCell sco5 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell sco5 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                         sco5.HorizontalAlignment = 2;
                         sco5.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(sco5);
@@ -348,7 +348,7 @@ namespace IxteNia.GestioneApplicazione
                         // importo totale
                         imp_riga = Convert.ToDecimal(r["Totale_Riga"] == System.DBNull.Value ? 0 : r["Totale_Riga"]);
                         totale = totale + imp_riga;
-                        PdfPCell tot_riga = new PdfPCell(new Phrase(imp_riga.ToString("###,###.00").Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell tot_riga = new PdfPCell(new Phrase(imp_riga.ToString("###,###.00").Trim(), new Font(Font.HELVETICA, 9)));
                         tot_riga.HorizontalAlignment = 2;
                         tot_riga.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(tot_riga);
@@ -370,7 +370,7 @@ namespace IxteNia.GestioneApplicazione
                         {
                             
                         }
-                        PdfPCell ivac = new PdfPCell(new Phrase(sIva, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell ivac = new PdfPCell(new Phrase(sIva, new Font(Font.HELVETICA, 9)));
                         ivac.HorizontalAlignment = 2;
                         ivac.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(ivac);
@@ -404,31 +404,31 @@ namespace IxteNia.GestioneApplicazione
                         {
                             imp_riga = 0;
                             decimal ot = Convert.ToDecimal(r["Prezzo_Unitario_Ordine"]) * Convert.ToDecimal(r["Quantita_Omaggio_Ordine"]);
-                            PdfPCell cde_art = new PdfPCell(new Phrase(r["Codice_Articolo_Ordine"].ToString().Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                            PdfPCell cde_art = new PdfPCell(new Phrase(r["Codice_Articolo_Ordine"].ToString().Trim(), new Font(Font.HELVETICA, 9)));
                             cde_art.HorizontalAlignment = 0;
                             cde_art.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(cde_art);
-                            PdfPCell dsc = new PdfPCell(new Phrase(r["Descrizione_Articolo_Ordine"].ToString().Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                            PdfPCell dsc = new PdfPCell(new Phrase(r["Descrizione_Articolo_Ordine"].ToString().Trim(), new Font(Font.HELVETICA, 9)));
                             dsc.HorizontalAlignment = 0;
                             dsc.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(dsc);
 
                             // Quantita
                             PdfPCell qta = null;
-                            qta = new PdfPCell(new Phrase(Convert.ToDouble(r["Quantita_Omaggio_Ordine"]).ToString("###,##0.00").Trim() + " Oma.", new Font(Font.FontFamily.HELVETICA, 9)));
+                            qta = new PdfPCell(new Phrase(Convert.ToDouble(r["Quantita_Omaggio_Ordine"]).ToString("###,##0.00").Trim() + " Oma.", new Font(Font.HELVETICA, 9)));
                             qta.HorizontalAlignment = 2;
                             qta.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(qta);
 
                             // U.M.
-                            PdfPCell um = new PdfPCell(new Phrase(r["UV_Ordine"].ToString().Trim().ToUpper() != "KG" ? "PZ" : r["UV_Ordine"].ToString().Trim().ToUpper(), new Font(Font.FontFamily.HELVETICA, 9)));
+                            PdfPCell um = new PdfPCell(new Phrase(r["UV_Ordine"].ToString().Trim().ToUpper() != "KG" ? "PZ" : r["UV_Ordine"].ToString().Trim().ToUpper(), new Font(Font.HELVETICA, 9)));
                             um.HorizontalAlignment = 1;
                             um.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(um);
 
                             // PrezzoUnitario
                             PdfPCell pzo = null;
-                            pzo = new PdfPCell(new Phrase((0).ToString("###,##0.00").Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                            pzo = new PdfPCell(new Phrase((0).ToString("###,##0.00").Trim(), new Font(Font.HELVETICA, 9)));
                             pzo.HorizontalAlignment = 2;
                             pzo.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(pzo);
@@ -437,7 +437,7 @@ namespace IxteNia.GestioneApplicazione
                             string s_sconto = "";
                             //scontoP1
 
-                            PdfPCell sco1 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                            PdfPCell sco1 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                             sco1.HorizontalAlignment = 2;
                             sco1.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(sco1);
@@ -445,28 +445,28 @@ namespace IxteNia.GestioneApplicazione
 
                             // ScontoP2
 
-                            PdfPCell sco2 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                            PdfPCell sco2 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                             sco2.HorizontalAlignment = 2;
                             sco2.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(sco2);
 
 
                             //Scontop3
-                            PdfPCell sco3 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                            PdfPCell sco3 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                             sco3.HorizontalAlignment = 2;
                             sco3.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(sco3);
 
                             //Scontop4
 
-                            PdfPCell sco4 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                            PdfPCell sco4 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                             sco4.HorizontalAlignment = 2;
                             sco4.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(sco4);
 
                             //Scontop5
 
-                            PdfPCell sco5 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                            PdfPCell sco5 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                             sco5.HorizontalAlignment = 2;
                             sco5.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(sco5);
@@ -474,7 +474,7 @@ namespace IxteNia.GestioneApplicazione
 
                             // importo totale
                             imp_riga = 0;
-                            PdfPCell tot_riga = new PdfPCell(new Phrase(imp_riga.ToString("###,##0.00").Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                            PdfPCell tot_riga = new PdfPCell(new Phrase(imp_riga.ToString("###,##0.00").Trim(), new Font(Font.HELVETICA, 9)));
                             tot_riga.HorizontalAlignment = 2;
                             tot_riga.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(tot_riga);
@@ -497,7 +497,7 @@ namespace IxteNia.GestioneApplicazione
                             {
                                 
                             }
-                            PdfPCell ivac = new PdfPCell(new Phrase(sIva, new Font(Font.FontFamily.HELVETICA, 9)));
+                            PdfPCell ivac = new PdfPCell(new Phrase(sIva, new Font(Font.HELVETICA, 9)));
                             ivac.HorizontalAlignment = 2;
                             ivac.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                             table.AddCell(ivac);
@@ -526,31 +526,31 @@ namespace IxteNia.GestioneApplicazione
                 }
                 if (r["Nota"].ToString().Trim() != "")
                     {
-                        PdfPCell cde_art = new PdfPCell(new Phrase("Nota", new Font(Font.FontFamily.HELVETICA, 9,1)));
+                        PdfPCell cde_art = new PdfPCell(new Phrase("Nota", new Font(Font.HELVETICA, 9,1)));
                         cde_art.HorizontalAlignment = 0;
                         cde_art.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(cde_art);
-                        PdfPCell dsc = new PdfPCell(new Phrase(r["Nota"].ToString().Trim(), new Font(Font.FontFamily.HELVETICA, 9 , 1)));
+                        PdfPCell dsc = new PdfPCell(new Phrase(r["Nota"].ToString().Trim(), new Font(Font.HELVETICA, 9 , 1)));
                         dsc.HorizontalAlignment = 0;
                         dsc.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(dsc);
 
                         // Quantita
                         PdfPCell qta = null;
-                        qta = new PdfPCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
+                        qta = new PdfPCell(new Phrase("", new Font(Font.HELVETICA, 9)));
                         qta.HorizontalAlignment = 2;
                         qta.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(qta);
 
                         // U.M.
-                        PdfPCell um = new PdfPCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell um = new PdfPCell(new Phrase("", new Font(Font.HELVETICA, 9)));
                         um.HorizontalAlignment = 1;
                         um.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(um);
 
                         // PrezzoUnitario
                         PdfPCell pzo = null;
-                        pzo = new PdfPCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
+                        pzo = new PdfPCell(new Phrase("", new Font(Font.HELVETICA, 9)));
                         pzo.HorizontalAlignment = 2;
                         pzo.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(pzo);
@@ -559,7 +559,7 @@ namespace IxteNia.GestioneApplicazione
                         string s_sconto = "";
 
                         //scontoP1
-                        PdfPCell sco1 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell sco1 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                         sco1.HorizontalAlignment = 2;
                         sco1.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(sco1);
@@ -567,42 +567,42 @@ namespace IxteNia.GestioneApplicazione
 
                         // ScontoP2
 
-                        PdfPCell sco2 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell sco2 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                         sco2.HorizontalAlignment = 2;
                         sco2.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(sco2);
 
 
                         //Scontop3
-                        PdfPCell sco3 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell sco3 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                         sco3.HorizontalAlignment = 2;
                         sco3.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(sco3);
 
                         //Scontop4
 
-                        PdfPCell sco4 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell sco4 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                         sco4.HorizontalAlignment = 2;
                         sco4.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(sco4);
 
                         //Scontop5
 
-                        PdfPCell sco5 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell sco5 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                         sco5.HorizontalAlignment = 2;
                         sco5.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(sco5);
 
 
                         // importo totale                        
-                        PdfPCell tot_riga = new PdfPCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell tot_riga = new PdfPCell(new Phrase("", new Font(Font.HELVETICA, 9)));
                         tot_riga.HorizontalAlignment = 2;
                         tot_riga.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(tot_riga);
 
                       sIva = "";
                      
-                        PdfPCell ivac = new PdfPCell(new Phrase(sIva, new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell ivac = new PdfPCell(new Phrase(sIva, new Font(Font.HELVETICA, 9)));
                         ivac.HorizontalAlignment = 2;
                         ivac.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                         table.AddCell(ivac);
@@ -611,31 +611,31 @@ namespace IxteNia.GestioneApplicazione
                 // riga ordine annullato
                 if (ds.Tables["Testata"].Rows[0]["Annullato"].ToString() == "S")
                 {
-                    PdfPCell cde_art = new PdfPCell(new Phrase("  ", new Font(Font.FontFamily.HELVETICA, 12, 1)));
+                    PdfPCell cde_art = new PdfPCell(new Phrase("  ", new Font(Font.HELVETICA, 12, 1)));
                     cde_art.HorizontalAlignment = 0;
                     cde_art.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(cde_art);
-                    PdfPCell dsc = new PdfPCell(new Phrase(" *** ANNULLATO *** ", new Font(Font.FontFamily.HELVETICA, 12, 1)));
+                    PdfPCell dsc = new PdfPCell(new Phrase(" *** ANNULLATO *** ", new Font(Font.HELVETICA, 12, 1)));
                     dsc.HorizontalAlignment = 0;
                     dsc.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(dsc);
 
                     // Quantita
                     PdfPCell qta = null;
-                    qta = new PdfPCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
+                    qta = new PdfPCell(new Phrase("", new Font(Font.HELVETICA, 9)));
                     qta.HorizontalAlignment = 2;
                     qta.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(qta);
 
                     // U.M.
-                    PdfPCell um = new PdfPCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
+                    PdfPCell um = new PdfPCell(new Phrase("", new Font(Font.HELVETICA, 9)));
                     um.HorizontalAlignment = 1;
                     um.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(um);
 
                     // PrezzoUnitario
                     PdfPCell pzo = null;
-                    pzo = new PdfPCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
+                    pzo = new PdfPCell(new Phrase("", new Font(Font.HELVETICA, 9)));
                     pzo.HorizontalAlignment = 2;
                     pzo.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(pzo);
@@ -644,7 +644,7 @@ namespace IxteNia.GestioneApplicazione
                     string s_sconto = "";
 
                     //scontoP1
-                    PdfPCell sco1 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                    PdfPCell sco1 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                     sco1.HorizontalAlignment = 2;
                     sco1.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(sco1);
@@ -652,42 +652,42 @@ namespace IxteNia.GestioneApplicazione
 
                     // ScontoP2
 
-                    PdfPCell sco2 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                    PdfPCell sco2 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                     sco2.HorizontalAlignment = 2;
                     sco2.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(sco2);
 
 
                     //Scontop3
-                    PdfPCell sco3 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                    PdfPCell sco3 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                     sco3.HorizontalAlignment = 2;
                     sco3.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(sco3);
 
                     //Scontop4
 
-                    PdfPCell sco4 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                    PdfPCell sco4 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                     sco4.HorizontalAlignment = 2;
                     sco4.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(sco4);
 
                     //Scontop5
 
-                    PdfPCell sco5 = new PdfPCell(new Phrase(s_sconto, new Font(Font.FontFamily.HELVETICA, 9)));
+                    PdfPCell sco5 = new PdfPCell(new Phrase(s_sconto, new Font(Font.HELVETICA, 9)));
                     sco5.HorizontalAlignment = 2;
                     sco5.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(sco5);
 
 
                     // importo totale                        
-                    PdfPCell tot_riga = new PdfPCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
+                    PdfPCell tot_riga = new PdfPCell(new Phrase("", new Font(Font.HELVETICA, 9)));
                     tot_riga.HorizontalAlignment = 2;
                     tot_riga.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(tot_riga);
 
                     sIva = "";
 
-                    PdfPCell ivac = new PdfPCell(new Phrase(sIva, new Font(Font.FontFamily.HELVETICA, 9)));
+                    PdfPCell ivac = new PdfPCell(new Phrase(sIva, new Font(Font.HELVETICA, 9)));
                     ivac.HorizontalAlignment = 2;
                     ivac.Border = Rectangle.LEFT_BORDER | Rectangle.RIGHT_BORDER;
                     table.AddCell(ivac);
@@ -733,7 +733,7 @@ namespace IxteNia.GestioneApplicazione
                 tabNumPag.WidthPercentage = 110;
                 PdfPCell cellNumPag = new PdfPCell(new Phrase("Pag. " + numeroPagina.ToString()));
                 cellNumPag.HorizontalAlignment = 2;
-                cellNumPag.BorderColor = BaseColor.WHITE;
+                cellNumPag.BorderColor = BaseColor.White;
                 try
                 {
                     tabNumPag.AddCell(cellNumPag);
@@ -766,8 +766,8 @@ namespace IxteNia.GestioneApplicazione
                 if (numeroPagina == 1)
                 {
                     // stampa dati destinazione/terminale/cliente
-                    iTextSharp.text.Font f_noBold = new Font(Font.FontFamily.HELVETICA, 10, 1);
-                    iTextSharp.text.Font fBold = new Font(Font.FontFamily.HELVETICA, 10, 0);
+                    iTextSharp.text.Font f_noBold = new Font(Font.HELVETICA, 10, 1);
+                    iTextSharp.text.Font fBold = new Font(Font.HELVETICA, 10, 0);
 
                     PdfPTable tablenne = new PdfPTable(2);
                     tablenne.WidthPercentage = 110;
@@ -863,25 +863,25 @@ namespace IxteNia.GestioneApplicazione
 
                     if (ds.Tables["Fornitore"].Rows.Count > 0)
                     {
-                        PdfPCell cf3 = new PdfPCell(new Phrase("Fatturazione : " + (string)ds.Tables["Fornitore"].Rows[0]["Codice"] + " " + (string)ds.Tables["Fornitore"].Rows[0]["RagioneSociale1"], new Font(Font.FontFamily.HELVETICA, 11, 1)));
+                        PdfPCell cf3 = new PdfPCell(new Phrase("Fatturazione : " + (string)ds.Tables["Fornitore"].Rows[0]["Codice"] + " " + (string)ds.Tables["Fornitore"].Rows[0]["RagioneSociale1"], new Font(Font.HELVETICA, 11, 1)));
                         cf3.Border = 0;
                         tabFattur.AddCell(cf3);
-                        PdfPCell cf4 = new PdfPCell(new Phrase((string)ds.Tables["Fornitore"].Rows[0]["Indirizzo"], new Font(Font.FontFamily.HELVETICA, 10, 0)));
+                        PdfPCell cf4 = new PdfPCell(new Phrase((string)ds.Tables["Fornitore"].Rows[0]["Indirizzo"], new Font(Font.HELVETICA, 10, 0)));
                         cf4.Border = 0;
                         tabFattur.AddCell(cf4);
-                        PdfPCell cf5 = new PdfPCell(new Phrase((string)ds.Tables["Fornitore"].Rows[0]["Cap"] + " " + (string)ds.Tables["Fornitore"].Rows[0]["Citta"] + " (" + (string)ds.Tables["Fornitore"].Rows[0]["Provincia"] + ")", new Font(Font.FontFamily.HELVETICA, 10, 1)));
+                        PdfPCell cf5 = new PdfPCell(new Phrase((string)ds.Tables["Fornitore"].Rows[0]["Cap"] + " " + (string)ds.Tables["Fornitore"].Rows[0]["Citta"] + " (" + (string)ds.Tables["Fornitore"].Rows[0]["Provincia"] + ")", new Font(Font.HELVETICA, 10, 1)));
                         cf5.Border = 0;
                         tabFattur.AddCell(cf5);
-                        PdfPCell cf6 = new PdfPCell(new Phrase("P.IVA: " + (string)ds.Tables["Fornitore"].Rows[0]["PartIva"], new Font(Font.FontFamily.HELVETICA, 10, 0)));
+                        PdfPCell cf6 = new PdfPCell(new Phrase("P.IVA: " + (string)ds.Tables["Fornitore"].Rows[0]["PartIva"], new Font(Font.HELVETICA, 10, 0)));
                         cf6.Border = 0;
                         tabFattur.AddCell(cf6);
-                        PdfPCell cf7 = new PdfPCell(new Phrase("Tel.: " + (string)ds.Tables["Fornitore"].Rows[0]["Telefono"], new Font(Font.FontFamily.HELVETICA, 10, 0)));
+                        PdfPCell cf7 = new PdfPCell(new Phrase("Tel.: " + (string)ds.Tables["Fornitore"].Rows[0]["Telefono"], new Font(Font.HELVETICA, 10, 0)));
                         cf7.Border = 0;
                         tabFattur.AddCell(cf7);
-                        PdfPCell cf8 = new PdfPCell(new Phrase("Fax.: " + (string)ds.Tables["Fornitore"].Rows[0]["Fax"], new Font(Font.FontFamily.HELVETICA, 10, 0)));
+                        PdfPCell cf8 = new PdfPCell(new Phrase("Fax.: " + (string)ds.Tables["Fornitore"].Rows[0]["Fax"], new Font(Font.HELVETICA, 10, 0)));
                         cf8.Border = 0;
                         tabFattur.AddCell(cf8);
-                        PdfPCell cf9 = new PdfPCell(new Phrase("Email: " + (string)ds.Tables["Fornitore"].Rows[0]["email"], new Font(Font.FontFamily.HELVETICA, 10, 1)));
+                        PdfPCell cf9 = new PdfPCell(new Phrase("Email: " + (string)ds.Tables["Fornitore"].Rows[0]["email"], new Font(Font.HELVETICA, 10, 1)));
                         cf9.Border = 0;
                         tabFattur.AddCell(cf9);
                     }
@@ -896,18 +896,18 @@ namespace IxteNia.GestioneApplicazione
                 // stampa intestazione v2
                 PdfPTable table1V2 = new PdfPTable(new float[] { 8F, 34F, 7F, 4F, 10F, 25F, 10F, 5F });
                 table1V2.WidthPercentage = 110;
-                table1V2.AddCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
-                table1V2.AddCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
-                table1V2.AddCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
-                table1V2.AddCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
+                table1V2.AddCell(new Phrase("", new Font(Font.HELVETICA, 9)));
+                table1V2.AddCell(new Phrase("", new Font(Font.HELVETICA, 9)));
+                table1V2.AddCell(new Phrase("", new Font(Font.HELVETICA, 9)));
+                table1V2.AddCell(new Phrase("", new Font(Font.HELVETICA, 9)));
                 PdfPCell cell_sconti_v2 = new PdfPCell();
                 cell_sconti_v2.HorizontalAlignment = 1;
                 cell_sconti_v2.Border = 0;
                 table1V2.AddCell(cell_sconti_v2);
-                table1V2.AddCell(new Phrase("Sconti", new Font(Font.FontFamily.HELVETICA, 9, 1)));
-                table1V2.AddCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9, 1)));
-                table1V2.AddCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9, 1)));
-                table1V2.AddCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9, 1)));
+                table1V2.AddCell(new Phrase("Sconti", new Font(Font.HELVETICA, 9, 1)));
+                table1V2.AddCell(new Phrase("", new Font(Font.HELVETICA, 9, 1)));
+                table1V2.AddCell(new Phrase("", new Font(Font.HELVETICA, 9, 1)));
+                table1V2.AddCell(new Phrase("", new Font(Font.HELVETICA, 9, 1)));
 
                 document.Add(table1V2);
 
@@ -916,20 +916,20 @@ namespace IxteNia.GestioneApplicazione
                 // stampa intestazione
                 PdfPTable table = new PdfPTable(new float[] { 8F, 34F, 7F, 4F, 10F, 5F  ,5F   ,5F   ,5F , 5F    ,10F,5F });
                 table.WidthPercentage = 110;
-                table.AddCell(new Phrase("Codice", new Font(Font.FontFamily.HELVETICA, 9, 1)));
-                table.AddCell(new Phrase("Descrizione", new Font(Font.FontFamily.HELVETICA, 9, 1)));
-                table.AddCell(new Phrase("Q.tà", new Font(Font.FontFamily.HELVETICA, 9, 1)));
-                table.AddCell(new Phrase("U.M.", new Font(Font.FontFamily.HELVETICA, 9, 1)));
-                table.AddCell(new Phrase("Prezzo", new Font(Font.FontFamily.HELVETICA, 9, 1)));
+                table.AddCell(new Phrase("Codice", new Font(Font.HELVETICA, 9, 1)));
+                table.AddCell(new Phrase("Descrizione", new Font(Font.HELVETICA, 9, 1)));
+                table.AddCell(new Phrase("Q.tà", new Font(Font.HELVETICA, 9, 1)));
+                table.AddCell(new Phrase("U.M.", new Font(Font.HELVETICA, 9, 1)));
+                table.AddCell(new Phrase("Prezzo", new Font(Font.HELVETICA, 9, 1)));
 
-                if (tiposco1=="P") { table.AddCell(new Phrase("%", new Font(Font.FontFamily.HELVETICA, 9))); } else { table.AddCell(new Phrase("E", new Font(Font.FontFamily.HELVETICA, 9)));  }
-                if (tiposco2=="P") { table.AddCell(new Phrase("%", new Font(Font.FontFamily.HELVETICA, 9))); } else { table.AddCell(new Phrase("E", new Font(Font.FontFamily.HELVETICA, 9)));  }
-                if (tiposco3=="P") {table.AddCell(new Phrase("%", new Font(Font.FontFamily.HELVETICA, 9)));} else { table.AddCell(new Phrase("E", new Font(Font.FontFamily.HELVETICA, 9)));  }
-                if (tiposco4=="P") { table.AddCell(new Phrase("%", new Font(Font.FontFamily.HELVETICA, 9))); } else { table.AddCell(new Phrase("E", new Font(Font.FontFamily.HELVETICA, 9)));  }
-                table.AddCell(new Phrase("", new Font(Font.FontFamily.HELVETICA, 9)));
+                if (tiposco1=="P") { table.AddCell(new Phrase("%", new Font(Font.HELVETICA, 9))); } else { table.AddCell(new Phrase("E", new Font(Font.HELVETICA, 9)));  }
+                if (tiposco2=="P") { table.AddCell(new Phrase("%", new Font(Font.HELVETICA, 9))); } else { table.AddCell(new Phrase("E", new Font(Font.HELVETICA, 9)));  }
+                if (tiposco3=="P") {table.AddCell(new Phrase("%", new Font(Font.HELVETICA, 9)));} else { table.AddCell(new Phrase("E", new Font(Font.HELVETICA, 9)));  }
+                if (tiposco4=="P") { table.AddCell(new Phrase("%", new Font(Font.HELVETICA, 9))); } else { table.AddCell(new Phrase("E", new Font(Font.HELVETICA, 9)));  }
+                table.AddCell(new Phrase("", new Font(Font.HELVETICA, 9)));
 
-                table.AddCell(new Phrase("Tot. netto", new Font(Font.FontFamily.HELVETICA, 9)));
-                table.AddCell(new Phrase("IVA (%)", new Font(Font.FontFamily.HELVETICA, 9)));
+                table.AddCell(new Phrase("Tot. netto", new Font(Font.HELVETICA, 9)));
+                table.AddCell(new Phrase("IVA (%)", new Font(Font.HELVETICA, 9)));
 
                 document.Add(table);
 
@@ -967,16 +967,16 @@ namespace IxteNia.GestioneApplicazione
 
                     foreach (DataRow ri in ds.Tables["Iva"].Select("", "pIva"))
                     {
-                        PdfPCell conImp = new PdfPCell(new Phrase(Convert.ToDecimal(ri["Imponibile"]).ToString("###,###.00").Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell conImp = new PdfPCell(new Phrase(Convert.ToDecimal(ri["Imponibile"]).ToString("###,###.00").Trim(), new Font(Font.HELVETICA, 9)));
                         conImp.HorizontalAlignment = 2;
                         conImp.Border = 0 | 0 | 0 | 0;
                         iva.AddCell(conImp);
-                        PdfPCell pVal = new PdfPCell(new Phrase(Convert.ToDecimal(ri["pIva"]).ToString("##").Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell pVal = new PdfPCell(new Phrase(Convert.ToDecimal(ri["pIva"]).ToString("##").Trim(), new Font(Font.HELVETICA, 9)));
                         pVal.HorizontalAlignment = 2;
                         pVal.Border = 0 | 0 | 0 | 0;
                         iva.AddCell(pVal);
 
-                        PdfPCell cImporto = new PdfPCell(new Phrase(Convert.ToDecimal(ri["Importo"]).ToString("###,##0.00").Trim(), new Font(Font.FontFamily.HELVETICA, 9)));
+                        PdfPCell cImporto = new PdfPCell(new Phrase(Convert.ToDecimal(ri["Importo"]).ToString("###,##0.00").Trim(), new Font(Font.HELVETICA, 9)));
                         cImporto.HorizontalAlignment = 2;
                         cImporto.Border = 0 | 0 | 0 | 0;
                         iva.AddCell(cImporto);
@@ -998,19 +998,19 @@ namespace IxteNia.GestioneApplicazione
 
 
                     tot.AddCell("Totale merce:");
-                    PdfPCell ctot1 = new PdfPCell(new Phrase(tot1.ToString("###,##0.00"), new Font(Font.FontFamily.HELVETICA, 10, 0)));
+                    PdfPCell ctot1 = new PdfPCell(new Phrase(tot1.ToString("###,##0.00"), new Font(Font.HELVETICA, 10, 0)));
                     ctot1.HorizontalAlignment = 2;
                     ctot1.Border = Rectangle.TOP_BORDER | Rectangle.BOTTOM_BORDER | Rectangle.RIGHT_BORDER;
                     tot.AddCell(ctot1);
                     tot.AddCell("Totale iva:");
-                    PdfPCell ctot2 = new PdfPCell(new Phrase(tot2.ToString("###,##0.00"), new Font(Font.FontFamily.HELVETICA, 10, 0)));
+                    PdfPCell ctot2 = new PdfPCell(new Phrase(tot2.ToString("###,##0.00"), new Font(Font.HELVETICA, 10, 0)));
                     ctot2.HorizontalAlignment = 2;
                     ctot2.Border = Rectangle.TOP_BORDER | Rectangle.BOTTOM_BORDER | Rectangle.RIGHT_BORDER;
                     tot.AddCell(ctot2);
 
 
-                    tot.AddCell(new Phrase("Totale doc.:", new Font(Font.FontFamily.HELVETICA, 11, 1)));
-                    PdfPCell ctota = new PdfPCell(new Phrase(tota.ToString("###,##0.00"), new Font(Font.FontFamily.HELVETICA, 11, 1)));
+                    tot.AddCell(new Phrase("Totale doc.:", new Font(Font.HELVETICA, 11, 1)));
+                    PdfPCell ctota = new PdfPCell(new Phrase(tota.ToString("###,##0.00"), new Font(Font.HELVETICA, 11, 1)));
                     ctota.HorizontalAlignment = 2;
                     ctota.Border = Rectangle.TOP_BORDER | Rectangle.BOTTOM_BORDER | Rectangle.RIGHT_BORDER;
                     tot.AddCell(ctota);
@@ -1018,7 +1018,7 @@ namespace IxteNia.GestioneApplicazione
                     tot.AddCell("Pagato:");
                     decimal IncassoT = Convert.ToDecimal(ds.Tables["Testata"].Rows[0]["Incassato"]);
 
-                    PdfPCell cIncassoT = new PdfPCell(new Phrase(IncassoT.ToString("###,##0.00"), new Font(Font.FontFamily.HELVETICA, 10, 0)));
+                    PdfPCell cIncassoT = new PdfPCell(new Phrase(IncassoT.ToString("###,##0.00"), new Font(Font.HELVETICA, 10, 0)));
                     cIncassoT.HorizontalAlignment = 2;
                     cIncassoT.Border = Rectangle.TOP_BORDER | Rectangle.BOTTOM_BORDER | Rectangle.RIGHT_BORDER;
                     tot.AddCell(cIncassoT);
@@ -1030,10 +1030,10 @@ namespace IxteNia.GestioneApplicazione
 
                     PdfPTable note_ann = new PdfPTable(new float[] { 8F, 62F, 30F });
                     note_ann.WidthPercentage = 100;
-                    PdfPCell cell_note = new PdfPCell(new Phrase("Note:", new Font(Font.FontFamily.HELVETICA, 10, 1)));
+                    PdfPCell cell_note = new PdfPCell(new Phrase("Note:", new Font(Font.HELVETICA, 10, 1)));
                     cell_note.Border = 0;
 
-                    PdfPCell cell_ann = new PdfPCell(new Phrase("Stampa priva di valenza giuridico-fiscale ai sensi,art. 21((Dpr 663/72)", new Font(Font.FontFamily.HELVETICA, 9, 0)));
+                    PdfPCell cell_ann = new PdfPCell(new Phrase("Stampa priva di valenza giuridico-fiscale ai sensi,art. 21((Dpr 663/72)", new Font(Font.HELVETICA, 9, 0)));
                     cell_ann.Border = 0;
 
                     note_ann.AddCell(cell_note);

@@ -7,7 +7,6 @@ using System.IO;
 using static Android.Provider.UserDictionary;
 using Newtonsoft.Json;
 using Mono.Data.Sqlite;
-using IxteNia.Traduzioni;
 using IxteNia.DefinizioneTipi;
 using Rebex;
 using Rebex.Net;
@@ -15,22 +14,15 @@ using Rebex.Net;
 
 namespace IxteNia.GestioneApplicazione
 {
-    internal class Cl_Applicazione
+    internal partial class Cl_Applicazione
     {
 
-        static public string Tipo_Azienda { get; set; }
-        static public string Codicegente { get; set; }
-        static public string Codice_terminale { get; set; }
      
-        static public string Nomeagente { get; set; }
-
-        static public List<IxteNia.DefinizioneTipi.Statistiche> list_statistiche;
-
-        static public bool Gestione_Distributori;
 
 
 
-        static public TRecord_Intestazione Intestazione;
+
+
 
         private static string Testo_Sql(string valore)
         {

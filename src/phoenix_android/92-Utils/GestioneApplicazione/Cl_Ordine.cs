@@ -3,9 +3,6 @@ using System.Linq;
 
 using IxteNia;
 using IxteNia.DefinizioneTipi;
-using static IxteNia.DefinizioneTipi.Funzioni_Ordine;
-using static IxteNia.GestioneDB.Cl_Database;
-using static IxteNia.GestioneApplicazione.Cl_ElencoIva;
 using Newtonsoft.Json;
 
 namespace IxteNia.GestioneApplicazione

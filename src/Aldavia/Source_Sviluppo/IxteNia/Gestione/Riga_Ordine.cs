@@ -13,14 +13,12 @@ using IxteNia.GestioneApplicazione;
 using Android.Graphics.Drawables;
 using Android.Text;
 using Android.Webkit;
-using IxteNia.GestioneApplicazione.Database;
 using Android.Views.InputMethods;
 
 using System.Data.SqlTypes;
 using Rebex.Net;
 using Rebex.IO;
 using Rebex.Security.Certificates;
-using IxteNia.GestioneApplicazione.Dialog;
 using Android.Text.Method;
 using Android.Media;
 using static Android.Views.InputMethods.InputMethodManager;
@@ -32,7 +30,6 @@ namespace IxteNia
 {
 	public partial class Riga_Ordine : Android.App.Activity
 	{
-		private EditText myEdit;
 
 		private void Reset_View_Dettaglio(int quale)
 		{

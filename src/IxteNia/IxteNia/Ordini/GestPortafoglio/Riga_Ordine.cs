@@ -24,9 +24,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SQLite;
 using static Android.Provider.ContactsContract.CommonDataKinds;
-using static IxteNia.GestioneApplicazione;
 using static Android.Provider.ContactsContract.CommonDataKinds.Event;
-using static IxteNia.GbReferenze;
 using Android.Graphics.Drawables;
 using Xamarin.Essentials;
 
@@ -35,8 +33,6 @@ namespace IxteNia
 {
     public partial class Riga_Ordine : Activity
     {
-		static double Consuntivo_Fat = 0;
-		static double Consuntivo_Oma = 0;
 
 		bool f_modCond()
 		{

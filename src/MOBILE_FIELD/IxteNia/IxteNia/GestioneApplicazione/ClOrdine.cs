@@ -8,18 +8,11 @@ using System.Linq;
 
 namespace IxteNia.GestioneApplicazione
 {
-    public static class Cl_Ordine
+    public static partial class Cl_Ordine
     {
-        public static TableArticoli item_articolo;
 
-        public static string IDCanvass;
-        public static string ProgCanvass;
 
-        public static int position_riga;
 
-        public static bool In_Riepilogo;
-        public static int Numero_Ordine { get; set; }
-        public static List<CANVASSM> lista_tes_canvass;
         public static void Imposta_Item_RigaORdine(View item_view, int Position, bool Riepilogo)
         {
             position_riga = Position;

@@ -11,9 +11,6 @@ using Android.Views;
 using Android.Widget;
 using IxteNia;
 using IxteNia.DefinizioneTipi;
-using alvetec;
-using XPT.Droid.Adapters;
-using XPT.Droid.Fragments;
 using SignaturePadDemo;
 
 namespace IxteNia.GestioneApplicazione
@@ -123,6 +120,7 @@ namespace IxteNia.GestioneApplicazione
         public static Activity Scadenzario;
         public static Activity ElencoClienti;
         public static Activity ElencoOrdini;
+        public static Activity Activity_appl;
         public static Anagrafica_Cliente Anagrafica;
         public static MainMenu Act_Menu;
         public static bool ModPaginTestata { get; set; }

@@ -11,9 +11,8 @@ using System.Net.NetworkInformation;
 using Mono.Data.Sqlite;
 using System.Collections.Generic;
 using Android.Views.InputMethods;
-using static IxteNia.GestioneApplicazione;
-using static IxteNia.DefinizioneTipi;
-using static IxteNia.GestioneAgenti;
+using IxteNia.GestioneApplicazione;
+using IxteNia.DefinizioneTipi;
 
 namespace IxteNia
 {

@@ -14,9 +14,6 @@ using Rebex.Net;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Dordenia.NetShow3.Dati;
-using Dordenia.NetShow3.Tools;
-using static IxteNia.DefinizioneTipi.Tipi;
 
 namespace IxteNia.DefinizioneTipi
 {

@@ -9,14 +9,15 @@ using System.Linq;
 
 namespace IxteNia
 {
+	// tipo del documento in corso (tentata vendita, ordini, stampe)
+	public enum Tipo_Doc
+	{
+		XE, DDT, FATT, SCO, DDTVAL, RESOCLI, RESOMAG, ORD, INV, PRE, CAR, NC, DIFF, ERR
+	}
+
 	public class Cl_Stampe:IDisposable
 	{
 		StringBuilder mystring;
-
-		enum Tipo_Doc
-		{
-			XE, DDT, FATT, SCO, DDTVAL, RESOCLI, RESOMAG, ORD, INV, PRE, CAR
-		}
 
 		private Tipo_Doc Tpdoc;
 		private int offset = 0;
@@ -2027,7 +2028,7 @@ namespace IxteNia
 						}
 
 						offset = offset + 22;
-						myFile.WriteLine ("TEXT 0 3 10 " + offset.ToString ().Trim () + " Totale Incassato     : " + (string.Format ("{0:f2}", ((GestioneApplicazione.Cl_Applicazione.Societa.ToUpper ().IndexOf ("ROSSI ANNA") >= 0 || GestioneApplicazione.Cl_Applicazione.Societa.ToUpper ().IndexOf ("MELRALIX") >= 0 || GestioneApplicazione.Cl_Applicazione.REGGIANA || GestioneApplicazione.Cl_Applicazione.Watt_Desktop || GestioneApplicazione.Cl_Applicazione.Interfaccia_Maestrale ? Totinc + Totinca : Totinc)).PadLeft (9, ' '))));
+						myFile.WriteLine ("TEXT 0 3 10 " + offset.ToString ().Trim () + " Totale Incassato     : " + (string.Format ("{0:f2}", ((GestioneApplicazione.Cl_Applicazione.Societa.ToUpper ().IndexOf ("ROSSI ANNA") >= 0 || GestioneApplicazione.Cl_Applicazione.Societa.ToUpper ().IndexOf ("MELRALIX") >= 0 || GestioneApplicazione.Cl_Applicazione.REGGIANA || GestioneApplicazione.Cl_Applicazione.Watt_Desktop || GestioneApplicazione.Cl_Applicazione.Interfaccia_Maestrale ? Totinc + Totinca : Totinc))).PadLeft (9, ' ')));
 						
 						offset = offset + 22;
 						if (GestioneApplicazione.Cl_Applicazione.GestioneAbbuono) {

@@ -1,0 +1,7 @@
+namespace SignaturePadDemo
+{
+    // esito della firma (Cl_Applicazione._signError)
+    public enum SignErrors
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using System.IO;
+using Android.App;
+using Android.Widget;
+using Xunit;
+
+namespace IxteNia.Tests
+{
+    public class AvvioTests
+    {
+        [Fact]
+        public void Primo_avvio_crea_il_database_allineato_e_il_secondo_lo_conserva()
+        {
+            Dati.Nuova();
+            Host.Start(typeof(MainMenu));
+
+            Assert.True(File.Exists(Dati.Db));
+            Assert.Equal("80", Dati.Valore("SELECT VERSIONEDB FROM PARAMETRI"));
+
+            Dati.Esegui("UPDATE PARAMETRI SET NOME_AGENTE = 'ROSSI'");
+            Dati.Chiudi();
+            var menu = Host.Start(typeof(MainMenu));
+
+            Assert.Equal("80", Dati.Valore("SELECT VERSIONEDB FROM PARAMETRI"));
+            Assert.Equal("ROSSI", menu.FindViewById<TextView>(Resource.Id.lblAgente_Main).Text);
+        }
+    }
+}
