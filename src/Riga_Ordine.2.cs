@@ -39,7 +39,7 @@ namespace IxteNia
 
             try
             {
-                QTA = Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_qtaven).Text);
+                QTA = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtquantitavenduta).Text);
             }
             catch
             {
@@ -48,12 +48,12 @@ namespace IxteNia
             //Controllo impostazioni
             if (GestioneApplicazione.Cl_Applicazione.PosizioneScontoQta == 4)
             {
-                tv_scontoriga = FindViewById<EditText>(Resource.Id.texteditor_c2sconto);
+                tv_scontoriga = FindViewById<EditText>(Resource.Id.edtsconto4_venduto);
                 tv_scontoriga.TextChanged -= null;
             }
             else
             {
-                tv_scontoriga = FindViewById<EditText>(Resource.Id.texteditor_c3si);
+                tv_scontoriga = FindViewById<EditText>(Resource.Id.edtscontomerce_venduto);
             }
             //Fine controllo
 
@@ -116,7 +116,7 @@ namespace IxteNia
 
             try
             {
-                PrezzounitarioIVANETTOSCCasscauzFIN = Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c11o).Text);
+                PrezzounitarioIVANETTOSCCasscauzFIN = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtprezzo_venduto).Text);
             }
             catch
             {
@@ -132,7 +132,7 @@ namespace IxteNia
 
             try
             {
-                omabors = Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_qtaoma).Text);
+                omabors = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtOmaggioBorsellino_applicato).Text);
             }
             catch
             {
@@ -149,15 +149,15 @@ namespace IxteNia
                 {
                     try
                     {
-                        SCONTISTANDARD = (PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s0).Text))) / 100;
+                        SCONTISTANDARD = (PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text))) / 100;
                         TOTSCONTI = SCONTISTANDARD;
 
-                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s0).Text))) / 100);
+                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text))) / 100);
 
 
-                        if ((Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s1).Text) + Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s2).Text) + Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c2sconto).Text)) > 100)
+                        if ((Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text) + Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text) + Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text)) > 100)
                         {
-                            FindViewById<TextView>(Resource.Id.texteditor_c2sconto).Text = (100 - Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s1).Text) - Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s2).Text)).ToString();
+                            FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text = (100 - Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text) - Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text)).ToString();
                         }
                     }
                     catch
@@ -170,9 +170,9 @@ namespace IxteNia
 
                 try
                 {
-                    SCONTISTANDARD = SCONTISTANDARD + ((Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s1).Text) * PrezzounitarioIVANETTOSCCasscauzFIN) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s2).Text))) / 100;
-                    TOTSCONTI = TOTSCONTI + ((Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s1).Text) * PrezzounitarioIVANETTOSCCasscauzFIN) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s2).Text)) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c2sconto).Text))) / 100;
-                    double totalesconto = Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s1).Text) + Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s2).Text) + Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c2sconto).Text);
+                    SCONTISTANDARD = SCONTISTANDARD + ((Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text) * PrezzounitarioIVANETTOSCCasscauzFIN) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text))) / 100;
+                    TOTSCONTI = TOTSCONTI + ((Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text) * PrezzounitarioIVANETTOSCCasscauzFIN) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text)) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text))) / 100;
+                    double totalesconto = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text) + Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text) + Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text);
                     PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * totalesconto / 100);
 
                     SCONTISTANDARD = Convert.ToDouble(decimal.Round((decimal)SCONTISTANDARD, 2));
@@ -183,7 +183,7 @@ namespace IxteNia
                     GestioneApplicazione.Cl_Ordine.item_articolo.TOTSCONTI = TOTSCONTI;
 
                     //Controllo a software delle cifre inserite
-                    if (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c2sconto).Text) >= 99.98)
+                    if (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text) >= 99.98)
                     {
                         PrezzounitarioIVANETTOSCCasscauzFIN = 0;
                     }
@@ -201,11 +201,11 @@ namespace IxteNia
                 {
                     if (GestioneApplicazione.Cl_Applicazione.Tiposco1 == "P")
                     {
-                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s0).Text)) / 100);
+                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text)) / 100);
                     }
                     else
                     {
-                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s0).Text));
+                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text));
                     }
                 }
                 catch
@@ -217,11 +217,11 @@ namespace IxteNia
                 {
                     if (GestioneApplicazione.Cl_Applicazione.Tiposco2 == "P")
                     {
-                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s1).Text)) / 100);
+                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text)) / 100);
                     }
                     else
                     {
-                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s1).Text));
+                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text));
                     }
                 }
                 catch
@@ -233,11 +233,11 @@ namespace IxteNia
                 {
                     if (GestioneApplicazione.Cl_Applicazione.Tiposco3 == "P")
                     {
-                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s2).Text)) / 100);
+                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text)) / 100);
                     }
                     else
                     {
-                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s2).Text));
+                        PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text));
                     }
                 }
                 catch
@@ -250,7 +250,7 @@ namespace IxteNia
                 //5^ Sconto
                 try
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c2sconto).Text) / 100);
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text) / 100);
                 }
                 catch
                 {
@@ -269,7 +269,7 @@ namespace IxteNia
 
                 try
                 {
-                    Consuntivo_Fat = (prezzoscontatoscostamento * Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c5s0).Text) / 100);
+                    Consuntivo_Fat = (prezzoscontatoscostamento * Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontoBorsellino_applicato).Text) / 100);
                 }
                 catch
                 {
@@ -280,7 +280,7 @@ namespace IxteNia
                 //6^ Sconto
                 try
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c5s0).Text)) / 100);
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontoBorsellino_applicato).Text)) / 100);
                 }
                 catch
                 {
@@ -294,11 +294,11 @@ namespace IxteNia
             {
                 if (GestioneApplicazione.Cl_Ordine.item_articolo.FlagTiposco == "F")
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c3si).Text));
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontomerce_venduto).Text));
                 }
                 else
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c3si).Text)) / 100);
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontomerce_venduto).Text)) / 100);
                 }
             }
             catch
@@ -317,7 +317,7 @@ namespace IxteNia
 
             try
             {
-                QUANTITAVEN = Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_qtasm).Text);
+                QUANTITAVEN = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtquantitaomaggio).Text);
 
                 accalc_conai_contra_tasse = (GestioneApplicazione.Cl_Ordine.item_articolo.Accisa + GestioneApplicazione.Cl_Ordine.item_articolo.Conai + GestioneApplicazione.Cl_Ordine.item_articolo.Contrassegno + GestioneApplicazione.Cl_Ordine.item_articolo.Tassa) * QUANTITAVEN;
             }
@@ -392,7 +392,7 @@ namespace IxteNia
 
             try
             {
-                PrezzounitarioIVANETTOSCCasscauzFIN = Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c11o).Text);
+                PrezzounitarioIVANETTOSCCasscauzFIN = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtprezzo_venduto).Text);
             }
             catch
             {
@@ -407,11 +407,11 @@ namespace IxteNia
 
                 if (GestioneApplicazione.Cl_Applicazione.Tiposco1 == "P")
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s0).Text)) / 100);
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text)) / 100);
                 }
                 else
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s0).Text));
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text));
                 }
             }
             catch
@@ -425,11 +425,11 @@ namespace IxteNia
             {
                 if (GestioneApplicazione.Cl_Applicazione.Tiposco2 == "P")
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s1).Text)) / 100);
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text)) / 100);
                 }
                 else
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s1).Text));
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text));
                 }
             }
             catch
@@ -443,12 +443,12 @@ namespace IxteNia
             {
                 if (GestioneApplicazione.Cl_Applicazione.Tiposco3 == "P")
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s2).Text)) / 100);
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text)) / 100);
 
                 }
                 else
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c8s2).Text));
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text));
                 }
 
             }
@@ -464,11 +464,11 @@ namespace IxteNia
             {
                 if (GestioneApplicazione.Cl_Applicazione.Tiposco4 == "P")
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c2sconto).Text)) / 100);
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - ((PrezzounitarioIVANETTOSCCasscauzFIN * Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text)) / 100);
                 }
                 else
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c2sconto).Text));
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text));
                 }
             }
             catch
@@ -480,7 +480,7 @@ namespace IxteNia
 
             try
             {
-                scontobors = Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c5s0).Text);
+                scontobors = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontoBorsellino_applicato).Text);
             }
             catch
             {
@@ -488,7 +488,7 @@ namespace IxteNia
 
             try
             {
-                PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c5s0).Text)) / 100);
+                PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontoBorsellino_applicato).Text)) / 100);
             }
             catch
             {
@@ -496,7 +496,7 @@ namespace IxteNia
 
             #endregion
 
-            if (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c2sconto).Text) >= 99.98)
+            if (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text) >= 99.98)
             {
                 PrezzounitarioIVANETTOSCCasscauzFIN = 0;
             }
@@ -591,11 +591,11 @@ namespace IxteNia
             {
                 if (GestioneApplicazione.Cl_Ordine.item_articolo.FlagTiposco == "F")
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c3si).Text));
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontomerce_venduto).Text));
                 }
                 else
                 {
-                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.texteditor_c3si).Text)) / 100);
+                    PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontomerce_venduto).Text)) / 100);
                 }
             }
             catch
@@ -640,7 +640,7 @@ namespace IxteNia
 
             coefficiente = 1;
 
-            if (FindViewById<ToggleButton>(Resource.Id.toggleButtonunital).Checked)
+            if (FindViewById<ToggleButton>(Resource.Id.btnCart).Checked)
             {
                 coefficiente = GestioneApplicazione.Cl_Ordine.item_articolo.QxcC;
                 FindViewById<TextView>(Resource.Id.textView_TOTALE_RIGA_SCONTATA).Text = string.Format("{0:f4}", (QTA * PrezzounitarioIVANETTOSCCasscauzFIN * coefficiente));

@@ -25,6 +25,8 @@ namespace IxteNia
             public CheckBox Fisica;
             public Spinner Canale, Categoria, Pagamento, Listino, TipoCliente, Chiusura;
             public string Stato = "";
+            //codice letto dall'anagrafica e posizione della voce proposta: se l'utente non la cambia, il codice resta quello
+            public Dictionary<Spinner, Tuple<int, string>> Letti = new Dictionary<Spinner, Tuple<int, string>>();
         }
 
         Sezione dest, fat;
@@ -161,10 +163,17 @@ namespace IxteNia
             cbo.Adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleSpinnerItem, voci.ToList());
         }
 
-        static void Seleziona(Spinner cbo, List<string> codici, object codice)
+        static void Seleziona(Sezione s, Spinner cbo, List<string> codici, object codice)
         {
             int pos = codici.FindIndex(c => c.Trim() == codice.ToString().Trim());
             if (pos >= 0) cbo.SetSelection(pos);
+            s.Letti[cbo] = Tuple.Create(cbo.SelectedItemPosition, codice.ToString().Trim());
+        }
+
+        static string Codice(Sezione s, Spinner cbo, string scelto)
+        {
+            Tuple<int, string> letto;
+            return s.Letti.TryGetValue(cbo, out letto) && letto.Item1 == cbo.SelectedItemPosition ? letto.Item2 : scelto;
         }
 
         //Legge l'anagrafica esistente nella sezione
@@ -197,12 +206,12 @@ namespace IxteNia
                     s.Coord_y.Text = r["Coord_GPS_Y"].ToString();
                     s.Fisica.Checked = r["FlagFisica"].ToString() == "S";
                     s.Stato = r["Stato"].ToString().Trim();
-                    Seleziona(s.Canale, MyDatabase.LsCodici_Can, r["Canale"]);
-                    Seleziona(s.Categoria, MyDatabase.LsCodici_Cat, r["Tipologia"]);
-                    Seleziona(s.Pagamento, MyDatabase.LsCodici_Pag, r["Pagamento"]);
-                    Seleziona(s.Listino, MyDatabase.LsCodici_Lis, r["CodiceListino"]);
-                    Seleziona(s.TipoCliente, MyDatabase.LsCodici_Tpo, r["TipoCliente"]);
-                    Seleziona(s.Chiusura, MyDatabase.LsCodici_Gio, r["Chiusura"]);
+                    Seleziona(s, s.Canale, MyDatabase.LsCodici_Can, r["Canale"]);
+                    Seleziona(s, s.Categoria, MyDatabase.LsCodici_Cat, r["Tipologia"]);
+                    Seleziona(s, s.Pagamento, MyDatabase.LsCodici_Pag, r["Pagamento"]);
+                    Seleziona(s, s.Listino, MyDatabase.LsCodici_Lis, r["CodiceListino"]);
+                    Seleziona(s, s.TipoCliente, MyDatabase.LsCodici_Tpo, r["TipoCliente"]);
+                    Seleziona(s, s.Chiusura, MyDatabase.LsCodici_Gio, r["Chiusura"]);
                 }
             }
             MyDatabase.mycommand.Parameters.Clear();
@@ -249,12 +258,12 @@ namespace IxteNia
                 { "Coord_GPS_X", Numero(s.Coord_x.Text) },
                 { "Coord_GPS_Y", Numero(s.Coord_y.Text) },
                 { "FlagFisica", s.Fisica.Checked ? "S" : "N" },
-                { "Canale", MyDatabase.f_decodifica_Can(s.Canale.SelectedItemPosition) },
-                { "Tipologia", MyDatabase.f_decodifica_Cat(s.Categoria.SelectedItemPosition) },
-                { "Pagamento", MyDatabase.f_decodifica_Pag(s.Pagamento.SelectedItemPosition) },
-                { "CodiceListino", s.Listino.SelectedItemPosition >= 0 && s.Listino.SelectedItemPosition < MyDatabase.LsCodici_Lis.Count ? MyDatabase.LsCodici_Lis[s.Listino.SelectedItemPosition] : "" },
-                { "TipoCliente", MyDatabase.f_decodifica_Tcl(s.TipoCliente.SelectedItemPosition) },
-                { "Chiusura", MyDatabase.f_decodifica_Gio(s.Chiusura.SelectedItemPosition) },
+                { "Canale", Codice(s, s.Canale, MyDatabase.f_decodifica_Can(s.Canale.SelectedItemPosition)) },
+                { "Tipologia", Codice(s, s.Categoria, MyDatabase.f_decodifica_Cat(s.Categoria.SelectedItemPosition)) },
+                { "Pagamento", Codice(s, s.Pagamento, MyDatabase.f_decodifica_Pag(s.Pagamento.SelectedItemPosition)) },
+                { "CodiceListino", Codice(s, s.Listino, s.Listino.SelectedItemPosition >= 0 && s.Listino.SelectedItemPosition < MyDatabase.LsCodici_Lis.Count ? MyDatabase.LsCodici_Lis[s.Listino.SelectedItemPosition] : "") },
+                { "TipoCliente", Codice(s, s.TipoCliente, MyDatabase.f_decodifica_Tcl(s.TipoCliente.SelectedItemPosition)) },
+                { "Chiusura", Codice(s, s.Chiusura, MyDatabase.f_decodifica_Gio(s.Chiusura.SelectedItemPosition)) },
                 //un cliente nuovo resta 'N' finché non è trasmesso
                 { "Stato", nuovo || s.Stato == "N" ? "N" : "M" },
             };

@@ -479,7 +479,7 @@ namespace IxteNia.DefinizioneTipi
 		public string SottolineaStat { get; set; }
 		public string Sottolinea { get; set; }
 		public string Fornitore { get; set; }
-		public string Col { get; set; }
+		public string Col { get; set; } = "";
 		public string Nota { get; set; }
 		public string Foto1 { get; set; }
 		public string Foto2 { get; set; }

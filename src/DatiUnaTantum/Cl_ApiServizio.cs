@@ -12,7 +12,7 @@ namespace ApiServizio
 {
     class clsApiServizio
     {
-        public string link = "http://203.0.113.10:2082/";
+        public string link = Cl_Applicazione.WEB_APIDISPO; // indirizzo delle API (PARAMETRI.WEB_APIDISPO)
         public string IDUSR = "999";
         public string PWD = "API_PASSWORD";
         public string serrore="";

@@ -191,14 +191,14 @@ namespace IxteNia
 
             }
 
-            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButVW)).Checked = true;
-            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButToutCourt)).Checked = false;
-            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButtPezzi)).Checked = false;
-            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButCartoni)).Checked = false;
+            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnFatturato)).Checked = true;
+            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnCorrispettivo)).Checked = false;
+            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnPZ)).Checked = false;
+            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnCart)).Checked = false;
 
             if (Cl_Ordine.item_articolo.UnitaDefault == "C")
             {
-                ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButCartoni)).Checked = true;
+                ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnCart)).Checked = true;
                 if (!Cl_Applicazione.Layout_Vertical)
                 {
                     FindViewById<TextView>(Resource.Id.TxtUnitDa).SetTextColor(Android.Graphics.Color.Red);
@@ -206,20 +206,20 @@ namespace IxteNia
                 }
                 if (Cl_Applicazione.Layout_Vertical)
                 {
-                    ((TextView)FindViewById<ToggleButton>(Resource.Id.ToggleButCartoni)).SetTextColor(Android.Graphics.Color.White);
-                    ((TextView)FindViewById<ToggleButton>(Resource.Id.ToggleButtPezzi)).SetTextColor(Android.Graphics.Color.CadetBlue);
+                    ((TextView)FindViewById<ToggleButton>(Resource.Id.btnCart)).SetTextColor(Android.Graphics.Color.White);
+                    ((TextView)FindViewById<ToggleButton>(Resource.Id.btnPZ)).SetTextColor(Android.Graphics.Color.CadetBlue);
                 }
             }
 
             if (Cl_Ordine.item_articolo.UnitaDefault == "U")
             {
-                ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButtPezzi)).Checked = true;
+                ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnPZ)).Checked = true;
                 FindViewById<TextView>(Resource.Id.TxtUnitaD).SetTextColor(Android.Graphics.Color.Red);
                 FindViewById<TextView>(Resource.Id.TextView_DesCART_M).SetTextColor(Android.Graphics.Color.Red);
                 if (Cl_Applicazione.Layout_Vertical)
                 {
-                    ((TextView)FindViewById<ToggleButton>(Resource.Id.ToggleButCartoni)).SetTextColor(Android.Graphics.Color.CadetBlue);
-                    ((TextView)FindViewById<ToggleButton>(Resource.Id.ToggleButtPezzi)).SetTextColor(Android.Graphics.Color.White);
+                    ((TextView)FindViewById<ToggleButton>(Resource.Id.btnCart)).SetTextColor(Android.Graphics.Color.CadetBlue);
+                    ((TextView)FindViewById<ToggleButton>(Resource.Id.btnPZ)).SetTextColor(Android.Graphics.Color.White);
                 }
             }
 
@@ -251,15 +251,15 @@ namespace IxteNia
                 FindViewById<TextView>(Resource.Id.txtConsOmaggiOld).Text = String.Format("{0:0}", Cl_Ordine.item_articolo.ConsOmaggi_old);
             }
 
-            FindViewById<TextView>(Resource.Id.textviewPrezzoA).Text = String.Format("{0:f" + Cl_Applicazione.Decimali.ToString() + "}", Cl_Ordine.CalcolaPrezzo_UV_Default4(Cl_Ordine.item_articolo.PrezzoApplicato.ToString(), Cl_Ordine.item_articolo.UnitaDefault, Cl_Ordine.item_articolo.QxP, Cl_Ordine.item_articolo.QxcM, Cl_Ordine.item_articolo.QxcC, (Cl_Ordine.item_articolo.FlagPeso == "S")));
+            FindViewById<TextView>(Resource.Id.edtprezzo_venduto).Text = String.Format("{0:f" + Cl_Applicazione.Decimali.ToString() + "}", Cl_Ordine.CalcolaPrezzo_UV_Default4(Cl_Ordine.item_articolo.PrezzoApplicato.ToString(), Cl_Ordine.item_articolo.UnitaDefault, Cl_Ordine.item_articolo.QxP, Cl_Ordine.item_articolo.QxcM, Cl_Ordine.item_articolo.QxcC, (Cl_Ordine.item_articolo.FlagPeso == "S")));
 
-            FindViewById<TextView>(Resource.Id.textviewSconto1A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP1Applicato);
-            FindViewById<TextView>(Resource.Id.textviewSconto2A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP2Applicato);
-            FindViewById<TextView>(Resource.Id.textviewSconto3A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP3Applicato);
-            FindViewById<TextView>(Resource.Id.textviewSconto4A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP4Applicato);
-            FindViewById<TextView>(Resource.Id.textviewSconto5A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP5Applicato);
+            FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP1Applicato);
+            FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP2Applicato);
+            FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP3Applicato);
+            FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP4Applicato);
+            FindViewById<TextView>(Resource.Id.edtscontomerce_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP5Applicato);
 
-                FindViewById<TextView>(Resource.Id.textviewOmaggi).Text = Cl_Ordine.item_articolo.QtaOmaggio.ToString();
+                FindViewById<TextView>(Resource.Id.edtquantitaomaggio).Text = Cl_Ordine.item_articolo.QtaOmaggio.ToString();
               
                 if (Cl_Ordine.item_articolo.QtaOrdinata ==0)
                 {
@@ -268,7 +268,7 @@ namespace IxteNia
                      if (!Cl_Applicazione.Borsellinomerce || (FindViewById<TextView>(Resource.Id.txtBorremerce).Visibility == ViewStates.Invisible))
                      { 
                
-                           if (Cl_Ordine.item_articolo.QtaOmaggio == 0 && !Cl_Applicazione.ALGIDA) {     FindViewById<TextView>(Resource.Id.textviewOmaggi).Text = "1"; }
+                           if (Cl_Ordine.item_articolo.QtaOmaggio == 0 && !Cl_Applicazione.ALGIDA) {     FindViewById<TextView>(Resource.Id.edtquantitaomaggio).Text = "1"; }
                      }
                      else
                      {
@@ -286,17 +286,17 @@ namespace IxteNia
                     {
                     if (Cl_Applicazione.TypeBarcode_Use == 6003 && Adding && (qtalottobarcode>0) && (!DaRiepilogo))
                     {
-                        FindViewById<TextView>(Resource.Id.textviewQta).Text = qtalottobarcode.ToString();
+                        FindViewById<TextView>(Resource.Id.edtquantitavenduta).Text = qtalottobarcode.ToString();
 
                     }
                     else
                      if (qta_storico!=0)  
                         {
-                            FindViewById<TextView>(Resource.Id.textviewQta).Text = qta_storico.ToString();
+                            FindViewById<TextView>(Resource.Id.edtquantitavenduta).Text = qta_storico.ToString();
 
                         }
                         else
-                        { FindViewById<TextView>(Resource.Id.textviewQta).Text = (Cl_Applicazione.QtaDefault * (imultiplo == 0 ? 1 : imultiplo)).ToString(); }
+                        { FindViewById<TextView>(Resource.Id.edtquantitavenduta).Text = (Cl_Applicazione.QtaDefault * (imultiplo == 0 ? 1 : imultiplo)).ToString(); }
                     }
 
 
@@ -309,43 +309,43 @@ namespace IxteNia
                         Cl_Ordine.item_articolo.QtaOrdinata = qtalottobarcode;
                     }
                     else
-                        FindViewById<TextView>(Resource.Id.textviewQta).Text = qtalottobarcode.ToString();
+                        FindViewById<TextView>(Resource.Id.edtquantitavenduta).Text = qtalottobarcode.ToString();
 
                     Cl_Ordine.item_articolo.QtaOrdinata = Cl_Ordine.item_articolo.QtaOrdinata + incrementa;
                     old_qtaven = Cl_Ordine.item_articolo.QtaOrdinata;
 
-                        FindViewById<TextView>(Resource.Id.textviewQta).Text = Cl_Ordine.item_articolo.QtaOrdinata.ToString();
+                        FindViewById<TextView>(Resource.Id.edtquantitavenduta).Text = Cl_Ordine.item_articolo.QtaOrdinata.ToString();
 
                         if (Cl_Ordine.item_articolo.UVOrdinata == "C")
                         {
-                        ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButtPezzi)).Checked = false;
-                        ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButCartoni)).Checked = true;
+                        ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnPZ)).Checked = false;
+                        ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnCart)).Checked = true;
 
                          if (Cl_Applicazione.Layout_Vertical)
-                            {  ((TextView)FindViewById<ToggleButton>(Resource.Id.ToggleButCartoni)).SetTextColor(Android.Graphics.Color.CadetBlue);
-                               ((TextView)FindViewById<ToggleButton>(Resource.Id.ToggleButtPezzi)).SetTextColor(Android.Graphics.Color.White);
+                            {  ((TextView)FindViewById<ToggleButton>(Resource.Id.btnCart)).SetTextColor(Android.Graphics.Color.CadetBlue);
+                               ((TextView)FindViewById<ToggleButton>(Resource.Id.btnPZ)).SetTextColor(Android.Graphics.Color.White);
                             }
 
                         }
                         else
                         {
-                        ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButCartoni)).Checked = false;
-                        ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButtPezzi)).Checked = true;
+                        ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnCart)).Checked = false;
+                        ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnPZ)).Checked = true;
                         if (Cl_Applicazione.Layout_Vertical)
-                            {  ((TextView)FindViewById<ToggleButton>(Resource.Id.ToggleButCartoni)).SetTextColor(Android.Graphics.Color.White);
-                               ((TextView)FindViewById<ToggleButton>(Resource.Id.ToggleButtPezzi)).SetTextColor(Android.Graphics.Color.CadetBlue ); 
+                            {  ((TextView)FindViewById<ToggleButton>(Resource.Id.btnCart)).SetTextColor(Android.Graphics.Color.White);
+                               ((TextView)FindViewById<ToggleButton>(Resource.Id.btnPZ)).SetTextColor(Android.Graphics.Color.CadetBlue ); 
                             }
                         }
 
                         if (Cl_Ordine.item_articolo.tipo_fat == "C")
                         {
-                            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButToutCourt)).Checked = true;
-                            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButVW)).Checked = false;
+                            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnCorrispettivo)).Checked = true;
+                            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnFatturato)).Checked = false;
                         }
                         else
                         {
-                            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButToutCourt)).Checked = false;
-                            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.ToggleButVW)).Checked = true;
+                            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnCorrispettivo)).Checked = false;
+                            ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnFatturato)).Checked = true;
                         }
                     }
 
@@ -686,13 +686,13 @@ namespace IxteNia
                 {
                     Cl_Ordine.item_articolo.PrezzoApplicato = Cl_Ordine.item_articolo.PrezzoSpeciale;
 
-                    FindViewById<TextView>(Resource.Id.textviewPrezzoA).Text = String.Format("{0:f" + Cl_Applicazione.Decimali.ToString() + "}", Cl_Ordine.CalcolaPrezzo_UV_Default4(Cl_Ordine.item_articolo.PrezzoApplicato.ToString(), Cl_Ordine.item_articolo.UnitaDefault, Cl_Ordine.item_articolo.QxP, Cl_Ordine.item_articolo.QxcM, Cl_Ordine.item_articolo.QxcC, (Cl_Ordine.item_articolo.FlagPeso == "S")));
+                    FindViewById<TextView>(Resource.Id.edtprezzo_venduto).Text = String.Format("{0:f" + Cl_Applicazione.Decimali.ToString() + "}", Cl_Ordine.CalcolaPrezzo_UV_Default4(Cl_Ordine.item_articolo.PrezzoApplicato.ToString(), Cl_Ordine.item_articolo.UnitaDefault, Cl_Ordine.item_articolo.QxP, Cl_Ordine.item_articolo.QxcM, Cl_Ordine.item_articolo.QxcC, (Cl_Ordine.item_articolo.FlagPeso == "S")));
 
-                    FindViewById<TextView>(Resource.Id.textviewSconto1A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP1Speciale);
-                    FindViewById<TextView>(Resource.Id.textviewSconto2A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP2Speciale);
-                    FindViewById<TextView>(Resource.Id.textviewSconto3A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP3Speciale);
-                    FindViewById<TextView>(Resource.Id.textviewSconto4A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP4Speciale);
-                    FindViewById<TextView>(Resource.Id.textviewSconto5A).Text = "0";
+                    FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP1Speciale);
+                    FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP2Speciale);
+                    FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP3Speciale);
+                    FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP4Speciale);
+                    FindViewById<TextView>(Resource.Id.edtscontomerce_venduto).Text = "0";
 
 
                 }
@@ -700,13 +700,13 @@ namespace IxteNia
                 {
                     Cl_Ordine.item_articolo.PrezzoApplicato = Cl_Ordine.item_articolo.PrezzoRiferimento;
 
-                    FindViewById<TextView>(Resource.Id.textviewPrezzoA).Text = String.Format("{0:f" + Cl_Applicazione.Decimali.ToString() + "}", Cl_Ordine.CalcolaPrezzo_UV_Default4(Cl_Ordine.item_articolo.PrezzoApplicato.ToString(), Cl_Ordine.item_articolo.UnitaDefault, Cl_Ordine.item_articolo.QxP, Cl_Ordine.item_articolo.QxcM, Cl_Ordine.item_articolo.QxcC, (Cl_Ordine.item_articolo.FlagPeso == "S")));
+                    FindViewById<TextView>(Resource.Id.edtprezzo_venduto).Text = String.Format("{0:f" + Cl_Applicazione.Decimali.ToString() + "}", Cl_Ordine.CalcolaPrezzo_UV_Default4(Cl_Ordine.item_articolo.PrezzoApplicato.ToString(), Cl_Ordine.item_articolo.UnitaDefault, Cl_Ordine.item_articolo.QxP, Cl_Ordine.item_articolo.QxcM, Cl_Ordine.item_articolo.QxcC, (Cl_Ordine.item_articolo.FlagPeso == "S")));
 
-                    FindViewById<TextView>(Resource.Id.textviewSconto1A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP1Riferimento);
-                    FindViewById<TextView>(Resource.Id.textviewSconto2A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP2Riferimento);
-                    FindViewById<TextView>(Resource.Id.textviewSconto3A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP3Riferimento);
-                    FindViewById<TextView>(Resource.Id.textviewSconto4A).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP4Riferimento);
-                    FindViewById<TextView>(Resource.Id.textviewSconto5A).Text = "0";
+                    FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP1Riferimento);
+                    FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP2Riferimento);
+                    FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP3Riferimento);
+                    FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text = String.Format("{0:f2}", Cl_Ordine.item_articolo.ScontoP4Riferimento);
+                    FindViewById<TextView>(Resource.Id.edtscontomerce_venduto).Text = "0";
 
                 }
 

@@ -36,7 +36,7 @@ namespace IxteNia
                 myrec.ArticoloPrenotazione = myrec_ricerca.ArticoloPrenotazione==null ? "" : myrec_ricerca.ArticoloPrenotazione;
             myrec.CodiceMacro = myrec_ricerca.Macroreparto == null ? "" : myrec_ricerca.Macroreparto;
             myrec.Costo = myrec_ricerca.costo;
-                myrec.Descrizione = myrec_ricerca.Descrizione_Articolo;
+                myrec.Descrizione = myrec_ricerca.Descrizione;
                 myrec.FlagPubbl = myrec_ricerca.FlagPubbl==null ? "" : myrec_ricerca.FlagPubbl;
                 if (Cl_Applicazione.TentataVendita)
                 {

@@ -22,7 +22,7 @@ namespace IxteNia
 
             if (Cl_Applicazione.Watt_Desktop && imultiplo > 0)
             {
-                Double TQO = Convert.ToDouble(FindViewById<TextView>(Resource.Id.etQtaOrd).Text);
+                Double TQO = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtquantitavenduta).Text);
                 Int32 r1 = 0;
                 System.Math.DivRem(Convert.ToInt32(System.Math.Truncate(TQO)), imultiplo, out r1);
                 if (r1 != 0)
@@ -39,16 +39,16 @@ namespace IxteNia
             Cl_Ordine.item_articolo.QtaOrdinata = 0;
             try
             {
-                if (Cl_Ordine.item_articolo != null && (Object)FindViewById<TextView>(Resource.Id.etQtaOrd) != null)
+                if (Cl_Ordine.item_articolo != null && (Object)FindViewById<TextView>(Resource.Id.edtquantitavenduta) != null)
                 {
-                    Cl_Ordine.item_articolo.QtaOrdinata = Convert.ToDouble(FindViewById<TextView>(Resource.Id.etQtaOrd).Text);
+                    Cl_Ordine.item_articolo.QtaOrdinata = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtquantitavenduta).Text);
                 }
             }
             catch { };
             Cl_Ordine.item_articolo.QtaOmaggio = 0;
             try
             {
-                Cl_Ordine.item_articolo.QtaOmaggio = Convert.ToDouble(FindViewById<TextView>(Resource.Id.etQtaOma).Text);
+                Cl_Ordine.item_articolo.QtaOmaggio = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtquantitaomaggio).Text);
                 if (Cl_Applicazione.TentataVendita)
                 {
                     if (Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == Tipo_Doc.CAR || Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == Tipo_Doc.RESOMAG || (Cl_Applicazione.TELDAZA && !Cl_Applicazione.VELLAVIA && !Cl_Applicazione.Briravan && Cl_Applicazione.Societa.ToUpper().IndexOf("MARCHI") < 0
@@ -67,29 +67,29 @@ namespace IxteNia
                 {
                     if (Cl_Ordine.item_articolo.AListinoSpeciale == 1)
                     {
-                        FindViewById<TextView>(Resource.Id.etPrezzo).Text = Cl_Ordine.item_articolo.PrezzoSpeciale.ToString();
-                        FindViewById<TextView>(Resource.Id.etSconto1).Text = Cl_Ordine.item_articolo.ScontoP1Speciale.ToString();
-                        FindViewById<TextView>(Resource.Id.etSconto2).Text = Cl_Ordine.item_articolo.ScontoP2Speciale.ToString();
-                        FindViewById<TextView>(Resource.Id.etSconto3).Text = Cl_Ordine.item_articolo.ScontoP3Speciale.ToString();
+                        FindViewById<TextView>(Resource.Id.edtprezzo_venduto).Text = Cl_Ordine.item_articolo.PrezzoSpeciale.ToString();
+                        FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text = Cl_Ordine.item_articolo.ScontoP1Speciale.ToString();
+                        FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text = Cl_Ordine.item_articolo.ScontoP2Speciale.ToString();
+                        FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text = Cl_Ordine.item_articolo.ScontoP3Speciale.ToString();
                     }
                     else
                     {
-                        FindViewById<TextView>(Resource.Id.etPrezzo).Text = Cl_Ordine.item_articolo.PrezzoRiferimento.ToString();
-                        FindViewById<TextView>(Resource.Id.etSconto1).Text = Cl_Ordine.item_articolo.ScontoP1Riferimento.ToString();
-                        FindViewById<TextView>(Resource.Id.etSconto2).Text = Cl_Ordine.item_articolo.ScontoP2Riferimento.ToString();
-                        FindViewById<TextView>(Resource.Id.etSconto3).Text = Cl_Ordine.item_articolo.ScontoP3Riferimento.ToString();
+                        FindViewById<TextView>(Resource.Id.edtprezzo_venduto).Text = Cl_Ordine.item_articolo.PrezzoRiferimento.ToString();
+                        FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text = Cl_Ordine.item_articolo.ScontoP1Riferimento.ToString();
+                        FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text = Cl_Ordine.item_articolo.ScontoP2Riferimento.ToString();
+                        FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text = Cl_Ordine.item_articolo.ScontoP3Riferimento.ToString();
                     }
                 }
 
             }
             Cl_Ordine.item_articolo.tipo_fat = "F";
-            toggle_fatcar = FindViewById<ToggleButton>(Resource.Id.TBFatCar);
+            toggle_fatcar = FindViewById<ToggleButton>(Resource.Id.btnCorrispettivo);
             if (toggle_fatcar.Checked )
             {
                 Cl_Ordine.item_articolo.tipo_fat = "C";
             }
             Cl_Ordine.item_articolo.UVOrdinata = "C";
-            uv = FindViewById<ToggleButton>(Resource.Id.TBUV);
+            uv = FindViewById<ToggleButton>(Resource.Id.btnPZ);
             if (uv.Checked)
             {
                 Cl_Ordine.item_articolo.UVOrdinata = "U";
@@ -110,7 +110,7 @@ namespace IxteNia
 
                 Int32 QxP = Cl_Ordine.item_articolo.QxP;
                 Int32 QxcM = Cl_Ordine.item_articolo.QxcM;
-                Cl_Ordine.item_articolo.PrezzoApplicato = Cl_Ordine.CalcolaPrezzo_UV_AlQXP(FindViewById<TextView>(Resource.Id.etPrezzo).Text, Cl_Ordine.item_articolo.UnitaDefault, Cl_Ordine.item_articolo.QxP, Cl_Ordine.item_articolo.QxcM, Cl_Ordine.item_articolo.QxcC);
+                Cl_Ordine.item_articolo.PrezzoApplicato = Cl_Ordine.CalcolaPrezzo_UV_AlQXP(FindViewById<TextView>(Resource.Id.edtprezzo_venduto).Text, Cl_Ordine.item_articolo.UnitaDefault, Cl_Ordine.item_articolo.QxP, Cl_Ordine.item_articolo.QxcM, Cl_Ordine.item_articolo.QxcC);
 
                 FindViewById<TextView>(Resource.Id.textView9).Text = "Sc. 5 %";
                 if (Cl_Ordine.item_articolo.FlagTiposco == "F")
@@ -123,33 +123,33 @@ namespace IxteNia
 
             try
             {
-                Cl_Ordine.item_articolo.ScontoP1Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.etSconto1).Text);
+                Cl_Ordine.item_articolo.ScontoP1Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text);
             }
             catch { };
             try
             {
-                Cl_Ordine.item_articolo.ScontoP2Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.etSconto2).Text);
+                Cl_Ordine.item_articolo.ScontoP2Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text);
             }
             catch { };
             try
             {
-                Cl_Ordine.item_articolo.ScontoP3Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.etSconto3).Text);
+                Cl_Ordine.item_articolo.ScontoP3Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text);
             }
             catch { };
             try
             {
-                Cl_Ordine.item_articolo.ScontoP4Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.etSconto4).Text);
+                Cl_Ordine.item_articolo.ScontoP4Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text);
             }
             catch { };
             try
             {
-                Cl_Ordine.item_articolo.ScontoP5Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.etSconto5E).Text);
+                Cl_Ordine.item_articolo.ScontoP5Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontomerce_venduto).Text);
             }
             catch { };
             // OmaggioBorsellino
             try
             {
-                Cl_Ordine.item_articolo.Omaggiborsellino = Convert.ToDouble(FindViewById<TextView>(Resource.Id.omagb).Text);
+                Cl_Ordine.item_articolo.Omaggiborsellino = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtOmaggioBorsellino_applicato).Text);
                 if (Cl_Applicazione.TELDAZA)
                 {
                     Cl_Ordine.item_articolo.Omaggiborsellino = 0;
@@ -159,7 +159,7 @@ namespace IxteNia
 
             try
             {
-                Cl_Ordine.item_articolo.Scontoborsellino = Convert.ToDouble(FindViewById<TextView>(Resource.Id.EtSconto).Text);
+                Cl_Ordine.item_articolo.Scontoborsellino = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontoBorsellino_applicato).Text);
             }
             catch { };
 
@@ -212,18 +212,18 @@ namespace IxteNia
             if (Cl_Ordine.item_articolo.IDCanvass_ordine == "" && Cl_Ordine.item_articolo.FLAG_SPECIALE != "S")
             {
                 if(Cl_Applicazione.PosizioneScontoQta ==4)
-                    FindViewById<EditText>(Resource.Id.etSconto4).Text = String.Format("{0:f2}", 0);
+                    FindViewById<EditText>(Resource.Id.edtsconto4_venduto).Text = String.Format("{0:f2}", 0);
                 else
-                    FindViewById<EditText>(Resource.Id.etSconto5E).Text = String.Format("{0:f2}", 0);
+                    FindViewById<EditText>(Resource.Id.edtscontomerce_venduto).Text = String.Format("{0:f2}", 0);
                 if (Cl_Ordine.item_articolo.QtaOrdinata != 0 || (old_qtaven > 0 && Cl_Ordine.item_articolo.QtaOrdinata == 0))
                 {
                     if (Cl_Ordine.myList_Scontiqta.Where(ee => ee.CODICECLICAT == Cl_Cliente.CodiceScontoSpeciale && ee.CODICEARTGRU == Cl_Ordine.item_articolo.Codice).Count() > 0)
                     {
                         double sctq = MyDatabase.F_Imposta_QtaSCQuantita(Cl_Ordine.item_articolo.codice_sconto, Cl_Ordine.item_articolo.Codice, old_qtaven, Cl_Ordine.item_articolo.QtaOrdinata, true);
                         if (Cl_Applicazione.PosizioneScontoQta == 4)
-                            FindViewById<EditText>(Resource.Id.etSconto4).Text = String.Format("{0:f2}", sctq);
+                            FindViewById<EditText>(Resource.Id.edtsconto4_venduto).Text = String.Format("{0:f2}", sctq);
                         else
-                            FindViewById<EditText>(Resource.Id.etSconto5E).Text = String.Format("{0:f2}", sctq);
+                            FindViewById<EditText>(Resource.Id.edtscontomerce_venduto).Text = String.Format("{0:f2}", sctq);
                          FindViewById<ImageView>(Resource.Id.imageView14).Visibility = ViewStates.Visible;
                         MyDatabase.F_Imposta_TUTTIQtaSCQuantita(Cl_Ordine.item_articolo.codice_sconto, sctq);
                     }
@@ -231,9 +231,9 @@ namespace IxteNia
                     {
                         double sctq = MyDatabase.F_Imposta_QtaSCQuantita(Cl_Ordine.item_articolo.codice_sconto, Cl_Ordine.item_articolo.Codice, old_qtaven, Cl_Ordine.item_articolo.QtaOrdinata, true);
                         if (Cl_Applicazione.PosizioneScontoQta == 4)
-                            FindViewById<EditText>(Resource.Id.etSconto4).Text = String.Format("{0:f2}", sctq);
+                            FindViewById<EditText>(Resource.Id.edtsconto4_venduto).Text = String.Format("{0:f2}", sctq);
                         else
-                            FindViewById<EditText>(Resource.Id.etSconto5E).Text = String.Format("{0:f2}", sctq);
+                            FindViewById<EditText>(Resource.Id.edtscontomerce_venduto).Text = String.Format("{0:f2}", sctq);
                         FindViewById<ImageView>(Resource.Id.imageView14).Visibility = ViewStates.Visible;
                         MyDatabase.F_Imposta_TUTTIQtaSCQuantita(Cl_Ordine.item_articolo.codice_sconto, sctq);
                     }
@@ -241,9 +241,9 @@ namespace IxteNia
                     {
                         double sctq = MyDatabase.F_Imposta_QtaSCQuantita(Cl_Ordine.item_articolo.codice_sconto, Cl_Ordine.item_articolo.Codice, old_qtaven, Cl_Ordine.item_articolo.QtaOrdinata, true);
                         if (Cl_Applicazione.PosizioneScontoQta == 4)
-                            FindViewById<EditText>(Resource.Id.etSconto4).Text = String.Format("{0:f2}", sctq);
+                            FindViewById<EditText>(Resource.Id.edtsconto4_venduto).Text = String.Format("{0:f2}", sctq);
                         else
-                            FindViewById<EditText>(Resource.Id.etSconto5E).Text = String.Format("{0:f2}", sctq);
+                            FindViewById<EditText>(Resource.Id.edtscontomerce_venduto).Text = String.Format("{0:f2}", sctq);
                         FindViewById<ImageView>(Resource.Id.imageView14).Visibility = ViewStates.Visible;
                         MyDatabase.F_Imposta_TUTTIQtaSCQuantita(Cl_Ordine.item_articolo.codice_sconto, sctq);
                     }
@@ -251,9 +251,9 @@ namespace IxteNia
                     {
                         double sctq = MyDatabase.F_Imposta_QtaSCQuantita(Cl_Ordine.item_articolo.codice_sconto, Cl_Ordine.item_articolo.Codice, old_qtaven, Cl_Ordine.item_articolo.QtaOrdinata, true);
                         if (Cl_Applicazione.PosizioneScontoQta == 4)
-                            FindViewById<EditText>(Resource.Id.etSconto4).Text = String.Format("{0:f2}", sctq);
+                            FindViewById<EditText>(Resource.Id.edtsconto4_venduto).Text = String.Format("{0:f2}", sctq);
                         else
-                            FindViewById<EditText>(Resource.Id.etSconto5E).Text = String.Format("{0:f2}", sctq);
+                            FindViewById<EditText>(Resource.Id.edtscontomerce_venduto).Text = String.Format("{0:f2}", sctq);
                         FindViewById<ImageView>(Resource.Id.imageView14).Visibility = ViewStates.Visible;
                         MyDatabase.F_Imposta_TUTTIQtaSCQuantita(Cl_Ordine.item_articolo.codice_sconto, sctq);
                     }

@@ -202,7 +202,7 @@ namespace IxteNia
                     else
                     {
 
-                        mysql.Append("INSERT INTO PARTITE   values (");
+                        mysql.Append("INSERT INTO PARTITE ( Cliente , Tipo , DataScadenza , NumeroDoc ,  Prog , Rischio , Pagamento , Importo ,  DataDoc , TotaleDoc ,NumeroRata , NumeroEffetto ,  Banca1 ,Banca2 ,DataFattRiepilogo ,  NumeroFattRiepilogo ,Agente ,  GiorniRitardo , Interessi ,  DataInteressi ,DataScadRed ,TotaleIncasso ,  Incasso1 ,DataIncasso1 , Tipoincasso1 , Scadenzaincasso1 ,Abi1 ,   Cab1 , Nassegno1 , Incasso2 ,DataIncasso2 , Tipoincasso2 , Scadenzaincasso2 ,Abi2 ,  Cab2 , Nassegno2 ,  Incasso3 ,DataIncasso3 , Tipoincasso3 , Scadenzaincasso3 ,Abi3 ,  Cab3 , Nassegno3 ,codicefat )  values (");
 
                         ind = 0;
                         try { 
@@ -425,7 +425,7 @@ namespace IxteNia
                 {
                     if (File.Exists("./Assets/SIAGRU.029"))
                     {
-                        StreamReader sr = new StreamReader("./Assets/SIAGRU." + GestioneApplicazione.Cl_Applicazione.Codice_terminale);
+                        StreamReader sr = new StreamReader("./Assets/SIAGRU.029");
                         try
                         {
                             Importa_File(sr, "SIAGRU");
@@ -437,7 +437,7 @@ namespace IxteNia
 
                     if (File.Exists("./Assets/SIALIS.029"))
                     {
-                        StreamReader sr = new StreamReader("./Assets/SIALIS." + GestioneApplicazione.Cl_Applicazione.Codice_terminale);
+                        StreamReader sr = new StreamReader("./Assets/SIALIS.029");
                         Importa_File(sr, "SIALIS");
 
                         sr.Close(); sr = null;
@@ -445,27 +445,27 @@ namespace IxteNia
 
                     if (File.Exists("./Assets/SIAART.029"))
                     {
-                        StreamReader sr = new StreamReader("./Assets/SIAART." + GestioneApplicazione.Cl_Applicazione.Codice_terminale);
+                        StreamReader sr = new StreamReader("./Assets/SIAART.029");
                         Importa_File(sr, "SIAART");
                         sr.Close(); sr = null;
                     }
 
                     if (File.Exists("./Assets/GIRVIS.029"))
                     {
-                        StreamReader sr = new StreamReader("./Assets/GIRVIS." + GestioneApplicazione.Cl_Applicazione.Codice_terminale);
+                        StreamReader sr = new StreamReader("./Assets/GIRVIS.029");
                         Importa_File(sr, "GIRVIS");
                         sr.Close(); sr = null;
                     }
 
                     if (File.Exists("./Assets/SIAAGE.029"))
                     {
-                        StreamReader sr = new StreamReader("./Assets/SIAAGE." + GestioneApplicazione.Cl_Applicazione.Codice_terminale);
+                        StreamReader sr = new StreamReader("./Assets/SIAAGE.029");
                         Importa_File(sr, "SIAAGE");
                         sr.Close(); sr = null;
                     }
                     if (File.Exists("./Assets/SIATAB.029"))
                     {
-                        StreamReader sr = new StreamReader("./Assets/SIATAB." + GestioneApplicazione.Cl_Applicazione.Codice_terminale);
+                        StreamReader sr = new StreamReader("./Assets/SIATAB.029");
                         Importa_File(sr, "SIATAB");
                         sr.Close(); sr = null;
                     }
@@ -473,7 +473,7 @@ namespace IxteNia
                     {
                         if (File.Exists("./Assets/SIAPAR.029"))
                         {
-                            StreamReader sr = new StreamReader("./Assets/SIAPAR." + GestioneApplicazione.Cl_Applicazione.Codice_terminale);
+                            StreamReader sr = new StreamReader("./Assets/SIAPAR.029");
                             Importa_File(sr, "SIAPAR");
                             sr.Close(); sr = null;
 
@@ -482,7 +482,7 @@ namespace IxteNia
                     catch { }
                     if (File.Exists("./Assets/SIACLI.029"))
                     {
-                        StreamReader sr = new StreamReader("./Assets/SIACLI." + GestioneApplicazione.Cl_Applicazione.Codice_terminale);
+                        StreamReader sr = new StreamReader("./Assets/SIACLI.029");
                         Importa_File(sr, "SIACLI");
                         sr.Close(); sr = null;
                     }

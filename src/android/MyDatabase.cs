@@ -183,7 +183,7 @@ namespace IxteNia
                                                                                 " ,Visualizza_Margine_Totale" +
                                                                                         ")VALUES('" +
                         EscapeSqlText(Cl_Applicazione.Codice_terminale) + "','" +
-                        EscapeSqlText(Cl_Applicazione.Nomeagente) + "','','00','P','P','P','P','sia','" +
+                        EscapeSqlText(Cl_Applicazione.Nomeagente) + "','" + EscapeSqlText(Cl_Applicazione.Codicegente) + "','00','P','P','P','P','sia','" +
                         
                         EscapeSqlText(Cl_Applicazione.HostFTP) + "','" + EscapeSqlText(Cl_Applicazione.UserFTP) + "','" + EscapeSqlText(Cl_Applicazione.PasswordFTP) + "','" +
                         UseRXTX + "','" + EscapeSqlText(Cl_Applicazione.SottodirectoryFTP) + "',1,0," +
@@ -210,7 +210,7 @@ namespace IxteNia
                 {
 
                     mycommand.CommandText = "UPDATE PARAMETRI SET TERMINALE = " + "'" + EscapeSqlText(Cl_Applicazione.Codice_terminale) + "' , " +
-                          "NOME_AGENTE = " + "'" + EscapeSqlText(Cl_Applicazione.Nomeagente) + "', AGENTE =''" +",HOST_FTP = '" + EscapeSqlText(Cl_Applicazione.HostFTP) + "'," +
+                          "NOME_AGENTE = " + "'" + EscapeSqlText(Cl_Applicazione.Nomeagente) + "', AGENTE ='" + EscapeSqlText(Cl_Applicazione.Codicegente) + "'" +",HOST_FTP = '" + EscapeSqlText(Cl_Applicazione.HostFTP) + "'," +
         "USER_FTP = '" + EscapeSqlText(Cl_Applicazione.UserFTP) + "'," +
         "PASSWORD_FTP = '" + EscapeSqlText(Cl_Applicazione.PasswordFTP) + "'," +
         "  HOST_FTPWIFI = '" + EscapeSqlText(Cl_Applicazione.HostFTPWIFI) + "'," +
@@ -312,6 +312,7 @@ namespace IxteNia
                 Cl_Applicazione.Sposta_Livello = b("Sposta_Livello");
                 Cl_Applicazione.Recupera_Storico = b("Recupera_Storico");
                 Cl_Applicazione.QtaDefault = (int)d("QtaDefault");
+                Cl_Applicazione.Decimali = b("quattrodecimali") ? 4 : 2;
                 Cl_Applicazione.NoBorsellino = b("NoBorsellino");
                 Cl_Applicazione.Extrabudget = d("Extrabudget");
                 Cl_Applicazione.Fuorifidobors = b("fuorifidobors");
@@ -322,6 +323,8 @@ namespace IxteNia
                 Cl_Applicazione.ilprminimo = (int)d("ilprminimo");
                 Cl_Applicazione.Visualizza_Costo_Totale = b("Visualizza_Costo_Totale");
                 Cl_Applicazione.Visualizza_Margine_Totale = b("Visualizza_Margine_Totale");
+                Cl_Applicazione.Abilita_cliente_Nuovo = b("Abilita_cliente_Nuovo");
+                Cl_Applicazione.Gestione_Questionari = b("GESTIONE_QUESTIONARI");
                 if (s("sDataFiltro") != "")
                 {
                     Cl_Applicazione.s_datafiltro = s("sDataFiltro");

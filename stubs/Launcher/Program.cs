@@ -19,6 +19,8 @@ namespace Launcher
         public static int Main(string[] args)
         {
             Host.UseLooperOnThisThread();
+            // la lingua del dispositivo: l'app è scritta per un Android in italiano (date dd/MM/yyyy, virgola decimale)
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("it-IT");
             // la cartella di lavoro è quella dell'app installata (l'app apre "./Assets/..." con percorsi relativi)
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             var app = Assembly.Load("IxteNia");

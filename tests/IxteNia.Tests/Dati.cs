@@ -17,6 +17,9 @@ namespace IxteNia.Tests
             foreach (var d in Directory.GetDirectories(Home)) Directory.Delete(d, true);
             foreach (var f in Directory.GetFiles(Home)) File.Delete(f);
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            // app appena installata: nessuna ricerca clienti ricordata da un test precedente
+            GestioneApplicazione.Cl_Applicazione.Tipo_Ricerca_Cliente = 0;
+            GestioneApplicazione.Cl_Applicazione._stringa_ricerca = "";
         }
 
         // come alla chiusura dell'app: nessuna activity, connessione chiusa

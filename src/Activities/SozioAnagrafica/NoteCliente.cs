@@ -31,7 +31,7 @@ namespace IxteNia
 			cl_FATNOME.Text = "FATTURAZIONE";
 			fatnome.Text = GestioneApplicazione.Cl_Cliente.NomeFatturazione + " " + GestioneApplicazione.Cl_Cliente.Nome2_Fat;
 			cl_DescFatInd.Text = GestioneApplicazione.Cl_Cliente.IndirizzoFatturazione;
-			cl_DescFatCitta.Text = GestioneApplicazione.Cl_Cliente.CittaFatturazione_Fat;
+			cl_DescFatCitta.Text = GestioneApplicazione.Cl_Cliente.CittaFatturazione;
 			cl_FATPARTITAIVA.Text = "P.iva: " + GestioneApplicazione.Cl_Cliente.PivaFatturazione;
 
 			if (GestioneApplicazione.Cl_Applicazione.VELLAVIA) {

@@ -41,11 +41,11 @@ namespace IxteNia
 				MyListClienti.ItemClick += (sender, args) => {
 					ListView LList = sender as ListView;
 					View v2 = args.View;
-					String scod = v2.FindViewById<TextView> (Resource.Id.item_CodDest ).Text;
-					scodicedest = v2.FindViewById<TextView> (Resource.Id.item_vettoreCod ).Text;
-					FindViewById<TextView>(Resource.Id.txti_RagSociale_f).Text = v2.FindViewById<TextView> (Resource.Id.item_RagSociale).Text;
-					FindViewById<TextView>(Resource.Id.txti_Indirizzo_f).Text = v2.FindViewById<TextView> (Resource.Id.item_IndVia).Text;
-					FindViewById<TextView>(Resource.Id.txti_Localita_f).Text =  v2.FindViewById<TextView> (Resource.Id.item_vettoreLocalita).Text;
+					String scod = v2.FindViewById<TextView> (Resource.Id.t5 ).Text;
+					scodicedest = v2.FindViewById<TextView> (Resource.Id.t1 ).Text;
+					FindViewById<TextView>(Resource.Id.txti_RagSociale_f).Text = v2.FindViewById<TextView> (Resource.Id.t10).Text;
+					FindViewById<TextView>(Resource.Id.txti_Indirizzo_f).Text = v2.FindViewById<TextView> (Resource.Id.t2).Text;
+					FindViewById<TextView>(Resource.Id.txti_Localita_f).Text =  v2.FindViewById<TextView> (Resource.Id.t4).Text;
 					GestioneApplicazione.Cl_Ordine.vettore =   scodicedest ;
                 };
 			}

@@ -156,7 +156,7 @@ namespace IxteNia
                 this.qta = 0;
                 try
                 {
-                    TextView txt = args.View.FindViewById<TextView>(Resource.Id.txtquantita);
+                    TextView txt = args.View.FindViewById<TextView>(Resource.Id.DQTA);
                     qta = Convert.ToInt32(txt.Text);
                     if (edtquantita != null)
                     {
@@ -175,7 +175,7 @@ namespace IxteNia
                 this.qta = 0;
                 try
                 {
-                    TextView txt = args.View.FindViewById<TextView>(Resource.Id.txtquantita);
+                    TextView txt = args.View.FindViewById<TextView>(Resource.Id.DQTA);
                     qta = Convert.ToInt32(txt.Text);
                     if (edtquantita != null)
                     {
@@ -227,8 +227,8 @@ namespace IxteNia
                     if (Verifica_chiuso() == true)
                     {
                         View myview = args.View;
-                        TextView idd = myview.FindViewById<TextView>(Resource.Id.txtnewcanvass);
-                        TextView idpro = myview.FindViewById<TextView>(Resource.Id.txtProgressivo);
+                        TextView idd = myview.FindViewById<TextView>(Resource.Id.CANVASSM_ID);
+                        TextView idpro = myview.FindViewById<TextView>(Resource.Id.CANVASSM_PROGRESSIVO);
                         Reset(idd.Text, idpro.Text);
                     }
                 };
@@ -560,7 +560,7 @@ namespace IxteNia
             GestioneApplicazione.Cl_Ordine.Azzera_Canvass();
             if (GestioneApplicazione.Cl_Ordine.MyView_Canvass != null)
             {
-                var img_cross_up = GestioneApplicazione.Cl_Ordine.myView_Testata_Canvass.FindViewById<ImageView>(Resource.Id.img_row_cvcheck);
+                var img_cross_up = GestioneApplicazione.Cl_Ordine.myView_Testata_Canvass.FindViewById<ImageView>(Resource.Id.CANVASSM_Ok);
                 img_cross_up.Visibility = ViewStates.Invisible;
             }
             Reset(GestioneApplicazione.Cl_Ordine.IDCanvass, GestioneApplicazione.Cl_Ordine.ProgCanvass);
@@ -598,7 +598,7 @@ namespace IxteNia
 
                 if (myrow != null)
                 {
-                    TextView qtaart = myrow.FindViewById<TextView>(Resource.Id.txtquantita);
+                    TextView qtaart = myrow.FindViewById<TextView>(Resource.Id.DQTA);
                     qtaart.Text = string.Format("{0:f0}", GestioneApplicazione.Cl_Ordine.lista_detoma_canvass[position_riga].qtaord);
                 }
             }
@@ -615,7 +615,7 @@ namespace IxteNia
 
                 if (myrow != null)
                 {
-                    TextView qtaart = myrow.FindViewById<TextView>(Resource.Id.txtquantita);
+                    TextView qtaart = myrow.FindViewById<TextView>(Resource.Id.DQTA);
                     qtaart.Text = string.Format("{0:f0}", GestioneApplicazione.Cl_Ordine.lista_det_canvass[position_riga].qtaord);
                 }
 

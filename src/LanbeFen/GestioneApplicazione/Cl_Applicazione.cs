@@ -29,6 +29,7 @@ namespace IxteNia.GestioneApplicazione
         public static void Imposta_Directory()
         {
             string _path = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            spath_application = _path;
             System.IO.Directory.CreateDirectory(System.IO.Path.Combine(_path, "tx"));
             System.IO.Directory.CreateDirectory(System.IO.Path.Combine(_path, "rx"));
 

@@ -204,6 +204,7 @@ namespace IxteNia {
             public const int Listini = 2131427403;
             public const int ElencoOrdini = 2131427404;
             public const int Lista_Fat_Ord = 2131427405;
+            public const int Parametri = 2131427406;
         }
 
         public partial class Mipmap {

@@ -346,7 +346,20 @@ namespace Android.Content.Res
         }
 
         public string GetString(int id) => StringByName(NameOf("String", id));
-        public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.Drawable(id, NameOf("Drawable", id));
+        // il drawable esiste se c'è il suo file drawable/<nome>.png, come nell'apk
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id)
+        {
+            string n = NameOf("Drawable", id);
+            if (!File.Exists(Path.Combine(Host.ResourceDir, "drawable", n + ".png"))) throw new NotFoundException("Drawable resource not found: " + n);
+            return new Android.Graphics.Drawables.Drawable(id, n);
+        }
+        // colori da values/colors.xml
+        public Android.Graphics.Color GetColor(int id)
+        {
+            string n = NameOf("Color", id);
+            if (!Values("color").TryGetValue(n, out var c)) throw new NotFoundException("Color resource not found: " + n);
+            return Android.Graphics.Color.ParseColor(c);
+        }
     }
 
     public class AssetManager : Java.Lang.Object

@@ -49,7 +49,7 @@ namespace Android.Widget
 
         public int SelectionStart { get; private set; }
         public int SelectionEnd { get; private set; }
-        internal override void OnTextSet() { SelectionStart = SelectionEnd = Math.Min(SelectionEnd, Length()); }
+        internal override void OnTextSet() { SelectionStart = SelectionEnd = 0; } // come Android: setText riporta il cursore all'inizio
         public void SetSelection(int index) => SetSelection(index, index);
         public void SetSelection(int start, int stop)
         {

@@ -9,6 +9,8 @@ namespace Clans.Fab
         public FloatingActionButton(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
 
         public int ColorNormalResId { get; private set; }
-        public void SetColorNormalResId(int colorResId) { ColorNormalResId = colorResId; }
+        public Android.Graphics.Color ColorNormal { get; private set; }
+        // come setColorNormalResId di Clans: il colore si legge dalle risorse
+        public void SetColorNormalResId(int colorResId) { ColorNormal = Context.Resources.GetColor(colorResId); ColorNormalResId = colorResId; }
     }
 }

@@ -100,9 +100,9 @@ namespace IxteNia
                         Lista_Questionari[i].data_registrazione = data_registrazione;
                         if (testata_que != null)
                         {
-                            testata_que.FindViewById<TextView>(Resource.Id.item_dataregistrazione).Text = data_registrazione.ToString();
-                            testata_que.FindViewById<TextView>(Resource.Id.item_RaggiuntoSN).Text = "S";
-                            testata_que.FindViewById<ImageView>(Resource.Id.imageView_quest).Visibility= ViewStates.Visible;
+                            testata_que.FindViewById<TextView>(Resource.Id.RECORDQ_DataRegistrazione).Text = data_registrazione.ToString();
+                            testata_que.FindViewById<TextView>(Resource.Id.RECORDQ_Raggiunto).Text = "S";
+                            testata_que.FindViewById<ImageView>(Resource.Id.RECORDQ_ImgRaggiunto).Visibility= ViewStates.Visible;
                             break;
                         }
                         Refresh_Questionari();
@@ -157,9 +157,9 @@ namespace IxteNia
             {
                 var line = args.View;
 
-                scodice_questionario = line.FindViewById<TextView>(Resource.Id.item_CODICE).Text;
+                scodice_questionario = line.FindViewById<TextView>(Resource.Id.RECORDQ_Codice).Text;
 
-                    Seleziona_Questionario(scodice_questionario, scliente , false, Convert.ToDateTime(line.FindViewById<TextView>(Resource.Id.item_validita_al).Text),Convert.ToDateTime(line.FindViewById<TextView>(Resource.Id.item_dataregistrazione).Text));
+                    Seleziona_Questionario(scodice_questionario, scliente , false, Convert.ToDateTime(line.FindViewById<TextView>(Resource.Id.RECORDQ_VALIDITAAL).Text),Convert.ToDateTime(line.FindViewById<TextView>(Resource.Id.RECORDQ_DataRegistrazione).Text));
                 testata_que = args.View;
                
 

@@ -204,7 +204,8 @@ namespace IxteNia
             }
             else if (nomefile.ToUpper().Trim().IndexOf("SIAART") >= 0)
             {
-                _sql.Append("INSERT INTO ARTICOLI Values (");
+                _sql.Append("INSERT INTO ARTICOLI (Codice,Descrizione,QConf,CodSconto1,CodSconto2,CodPromo,Macroreparto,Reparto,Sottoreparto,FlagPubbl,IVA,FlagDisp,EAN,Tassa,Accisa,Contrassegno,CONAI,UM,UV1,UV2,EANPezzo,PesoPezzo,PesoCartone,QxcC,QxcM," +
+                    "CategoriaBorsellino,Fornitore,Sottolinea,DesConf,DesMin,MinORd,DesCluster,QxCCluster,FlagPeso,FlagPesovar,UMStandard,descrizione2,scontomerce,ettolitri,articolosconto,notaarticolo,costo) Values (");
                 try { _sql.Append("'" + SafeTrim(ss.Substring(start, 15).Trim()) + "'"); } catch { _sql.Append(",''"); }
                 start += 15;
                 try { _sql.Append(",'" + SafeTrim(ss.Substring(start, 40).Trim()) + "'"); } catch { _sql.Append(",''"); }
@@ -307,8 +308,6 @@ namespace IxteNia
                 SqliteDataReader conniSelectDataReader;
                 try
                 {
-                    // open connection
-                    conni.Open();
                     // start data reader
                     conniSelectDataReader = conniSelect.ExecuteReader();
                     if (conniSelectDataReader.Read())
@@ -332,7 +331,7 @@ namespace IxteNia
                     }
                     else
                     {
-                        _sql.Append("INSERT INTO STORICO Values (");
+                        _sql.Append("INSERT INTO STORICO (Cliente,Articolo,DataAcquisto,QtaVenduta,UnitaVendita,Prezzo,ScontoP1,ScontoP2,ScontoP3,ScontoP4,ScontoP5,Omaggi,UvOma) Values (");
                         _sql.Append("'" + EscapeQuotes(ss.Substring(0, 10).Trim()) + "'");
                         _sql.Append(", '" + EscapeQuotes(ss.Substring(112, 15).Trim()) + "'");
                         _sql.Append(", '" + GetDateValue(ss.Substring(56, 8).Trim(), false) + "'");
@@ -363,7 +362,7 @@ namespace IxteNia
                             _sql.Append(",''");
                         }
                     }
-                    conni.Close();
+                    conniSelectDataReader.Close();
                 }
                 catch (System.Exception exx)
                 {
@@ -374,7 +373,10 @@ namespace IxteNia
             else if (nomefile.ToUpper().Trim().IndexOf("SIACLI") >= 0)
             {
 
-                _sql.Append("INSERT INTO AnagraficaClienti Values (");
+                _sql.Append("INSERT INTO AnagraficaClienti (Codice,RagioneSociale1,RagioneSociale2,Indirizzo,Citta,Provincia,Cap,flagscaduto,flagfuorifido,Partiva,Pagamento,ScontoCassa,Canale,CodiceListino,CodiceSconto,CodiceListinoSpeciale," +
+                    "CodiceScontoSpeciale,ListinoCauzioni,Chiusura,FlagPromo,NumeroCons,Telefono,Fax,FidoImporto,FidoGiorni,FidoScoperti,ScopertiGiorno,Scaduto,InScadenza,Scadere,Rischio,NumPartite,GiorniPartite,Saldo,SaldoDoc," +
+                    "FlagFidoImporto,FlagFidoGiorni,FlagFidoPartite,FILIALE,HMS1,HMS2,GCONSEGNA,NUMGIRO,Zona,Banca,CC,ABI,CAB,FlagStop,Trasporto,Email,TipoCliente,CodiceFatt,Tipologia,ExtraFido,CODICEZONACONS,TipoDocumento," +
+                    "ValorizzaBolla,Agente,Vettore,FlagFisica,CodiceFiscale,Cellulare) Values (");
                 _sql.Append("'" + EscapeQuotes(ss.Substring(start, 10).Trim()) + "',");
                 start += 10;
                 _sql.Append("'" + SafeTrim(ss.Substring(start, 35)).Trim() + "',");
@@ -541,7 +543,7 @@ namespace IxteNia
             }
             else if (nomefile.ToUpper().Trim().IndexOf("SIAAGE") >= 0)
             {
-                _sql.Append("INSERT INTO AGENTI Values (");
+                _sql.Append("INSERT INTO AGENTI (CODICE,NOME_AGENTE,TERMINALE,LISTINO_BASE,TIPOSCONTO1,TIPOSCONTO2,TIPOSCONTO3,TIPOSCONTO4,SCONTO_BASE,Filiale) Values (");
                 _sql.Append("'" + EscapeQuotes(ss.Substring(0, 4).Trim().Trim()) + "',");
                 start += 4;
                 _sql.Append("'" + SafeTrim(ss.Substring(start, 50)).Trim() + "',");
@@ -563,7 +565,7 @@ namespace IxteNia
             }
             else if (nomefile.ToUpper().Trim().IndexOf("SIATAB") >= 0)
             {
-                _sql.Append("INSERT INTO TABELLE Values (");
+                _sql.Append("INSERT INTO TABELLE (TIPO,CODICE,DESCRIZIONE) Values (");
                 _sql.Append("'" + EscapeQuotes(ss.Substring(0, 3).Trim().Trim()) + "',");
 
                 _sql.Append("'" + SafeTrim(ss.Substring(3, 8)).Trim() + "',");

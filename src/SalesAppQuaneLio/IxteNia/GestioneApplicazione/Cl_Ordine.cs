@@ -491,11 +491,11 @@ namespace IxteNia.GestioneApplicazione
                         var vv = ((ViewGroup)MYListPartite).GetChildAt(i - firstVisiblePosition);
                         if (vv != null)
                         {
-                            vv.FindViewById<TextView>(Resource.Id.textView_Incassato).Text = string.Format("{0:0.00}", myCollectionpartite[i].TotaleIncassato);
-                            vv.FindViewById<TextView>(Resource.Id.textView_Tipopagamento).Text = myCollectionpartite[i].Tipopagamento + " " + myCollectionpartite[i].Tipopagamento2 + " " + myCollectionpartite[i].Tipopagamento3;
+                            vv.FindViewById<TextView>(Resource.Id.IMPINCASSATO).Text = string.Format("{0:0.00}", myCollectionpartite[i].TotaleIncassato);
+                            vv.FindViewById<TextView>(Resource.Id.editIncasso1).Text = myCollectionpartite[i].Tipopagamento + " " + myCollectionpartite[i].Tipopagamento2 + " " + myCollectionpartite[i].Tipopagamento3;
 
-                            vv.FindViewById<TextView>(Resource.Id.textView_DaIncassare).Text = string.Format("{0:0.00}", myCollectionpartite[i].DaIncassare);
-                            vv.FindViewById<CheckBox>(Resource.Id.checkBox_Selezione).Checked = false;
+                            vv.FindViewById<TextView>(Resource.Id.NETTO2).Text = string.Format("{0:0.00}", myCollectionpartite[i].DaIncassare);
+                            vv.FindViewById<CheckBox>(Resource.Id.checkBox1).Checked = false;
                         }
                     }
 
@@ -509,7 +509,7 @@ namespace IxteNia.GestioneApplicazione
             bool isSel = false;
             if (MyView_Partita != null && mypart != null)
             {
-                MyView_Partita.FindViewById<TextView>(Resource.Id.textView_Incassato).Text = string.Format("{0:0.00}", mypart.Incasso + mypart.Incasso2 + mypart.Incasso3);
+                MyView_Partita.FindViewById<TextView>(Resource.Id.IMPINCASSATO).Text = string.Format("{0:0.00}", mypart.Incasso + mypart.Incasso2 + mypart.Incasso3);
                 if (mypart.Incasso == 0)
                 {
                     mypart.Abi = "";
@@ -539,7 +539,7 @@ namespace IxteNia.GestioneApplicazione
                     mypart.Tipopagamento3 = "";
                     mypart.Abbuono3 = 0;
                 }
-                MyView_Partita.FindViewById<TextView>(Resource.Id.textView_Tipopagamento).Text = mypart.Tipopagamento + " " + mypart.Tipopagamento2 + " " + mypart.Tipopagamento3;
+                MyView_Partita.FindViewById<TextView>(Resource.Id.editIncasso1).Text = mypart.Tipopagamento + " " + mypart.Tipopagamento2 + " " + mypart.Tipopagamento3;
 
                 if (myCollectionpartite[Position_Partita] != null)
                 {
@@ -583,7 +583,7 @@ namespace IxteNia.GestioneApplicazione
                         var vv = ((ViewGroup)MYListPartite).GetChildAt(i - firstVisiblePosition);
                         if (vv != null)
                         {
-                            CheckBox checkBox = vv.FindViewById<CheckBox>(Resource.Id.checkBox_Selezione);
+                            CheckBox checkBox = vv.FindViewById<CheckBox>(Resource.Id.checkBox1);
                             if (checkBox.Checked)
                             {
                                 isSel = true;

@@ -33,8 +33,8 @@ namespace IxteNia
 
 		private void Reset_View_Dettaglio(int quale)
 		{
-      var myQtaTot = FindViewById<EditText>(Resource.Id.txt_qxc_posted);
-      var mySost = FindViewById<EditText>(Resource.Id.txt_qxc_posted_sost);
+      var myQtaTot = FindViewById<EditText>(Resource.Id.edtquantitavenduta);
+      var mySost = FindViewById<EditText>(Resource.Id.edtquantitaomaggio);
 
       ToggleButton tab_tutto_righe = FindViewById<ToggleButton>(Resource.Id.tab_tutto);
             ToggleButton btn_listino = FindViewById<ToggleButton>(Resource.Id.btn_listino);
@@ -121,7 +121,7 @@ namespace IxteNia
 
               if (Cl_Applicazione.Gestione_Sostituzione)
 							{
-                  nextScreen.PutExtra("QtaSost", (FindViewById<EditText>(Resource.Id.txt_qxc_posted_sost).Text));
+                  nextScreen.PutExtra("QtaSost", (FindViewById<EditText>(Resource.Id.edtquantitaomaggio).Text));
               }
 
 							nextScreen.PutExtra("QtaTot", (Convert.ToDouble(myQtaTot.Text) + Convert.ToDouble(mySost.Text)).ToString());
@@ -158,7 +158,7 @@ namespace IxteNia
 
               if (Cl_Applicazione.Gestione_Sostituzione)
               {
-                nextScreen.PutExtra("QtaSost", (FindViewById<EditText>(Resource.Id.txt_qxc_posted_sost).Text));	              
+                nextScreen.PutExtra("QtaSost", (FindViewById<EditText>(Resource.Id.edtquantitaomaggio).Text));	              
               }                
               
               nextScreen.PutExtra("In_Carico_Scarico", "N");
@@ -188,11 +188,11 @@ namespace IxteNia
 						double sconto4 = Convert.ToDouble(data.GetStringExtra("sconto4"));
 						int qxc = Convert.ToInt16(data.GetStringExtra("qxc"));
 
-						FindViewById<TextView>(Resource.Id.txt_prezzo).Text = string.Format("{0:f" + Cl_Applicazione.Decimali + "}", prezzo);
-						FindViewById<TextView>(Resource.Id.txt_sconto1).Text = string.Format("{0:f2}", sconto1);
-						FindViewById<TextView>(Resource.Id.txt_sconto2).Text = string.Format("{0:f2}", sconto2);
-						FindViewById<TextView>(Resource.Id.txt_sconto3).Text = string.Format("{0:f2}", sconto3);
-						FindViewById<TextView>(Resource.Id.txt_sconto4).Text = string.Format("{0:f2}", sconto4);								
+						FindViewById<TextView>(Resource.Id.edtprezzo_venduto).Text = string.Format("{0:f" + Cl_Applicazione.Decimali + "}", prezzo);
+						FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text = string.Format("{0:f2}", sconto1);
+						FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text = string.Format("{0:f2}", sconto2);
+						FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text = string.Format("{0:f2}", sconto3);
+						FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text = string.Format("{0:f2}", sconto4);								
 					}
 					break;
 				}
@@ -201,7 +201,7 @@ namespace IxteNia
   
 				  if (resultCode != 0)
 					{
-                        ((TextView)FindViewById<EditText>(Resource.Id.txt_qxc_posted)).Text = data.GetStringExtra("qtatot");
+                        ((TextView)FindViewById<EditText>(Resource.Id.edtquantitavenduta)).Text = data.GetStringExtra("qtatot");
                         Conferma_Riga(false);						               
             		}
 					break;
@@ -212,16 +212,16 @@ namespace IxteNia
                     {
                         if (Cl_Applicazione.Gestione_Sostituzione)
                         {
-                            ((TextView)FindViewById<EditText>(Resource.Id.txt_qxc_posted)).Text = data.GetStringExtra("qtatot");
+                            ((TextView)FindViewById<EditText>(Resource.Id.edtquantitavenduta)).Text = data.GetStringExtra("qtatot");
 
-                            ((TextView)FindViewById<EditText>(Resource.Id.txt_qxc_posted_sost)).Text = data.GetStringExtra("qtasost");
+                            ((TextView)FindViewById<EditText>(Resource.Id.edtquantitaomaggio)).Text = data.GetStringExtra("qtasost");
                         }
                         else
                         {
-                            if ((Convert.ToDouble(((TextView)FindViewById<EditText>(Resource.Id.txt_qxc_posted)).Text) + Convert.ToDouble(((TextView)FindViewById<EditText>(Resource.Id.txt_qxc_posted_sost)).Text) != Convert.ToDouble(data.GetStringExtra("qtatot"))))
+                            if ((Convert.ToDouble(((TextView)FindViewById<EditText>(Resource.Id.edtquantitavenduta)).Text) + Convert.ToDouble(((TextView)FindViewById<EditText>(Resource.Id.edtquantitaomaggio)).Text) != Convert.ToDouble(data.GetStringExtra("qtatot"))))
                             {
-                                ((TextView)FindViewById<EditText>(Resource.Id.txt_qxc_posted)).Text = data.GetStringExtra("qtatot");
-                                ((TextView)FindViewById<EditText>(Resource.Id.txt_qxc_posted_sost)).Text = "0";
+                                ((TextView)FindViewById<EditText>(Resource.Id.edtquantitavenduta)).Text = data.GetStringExtra("qtatot");
+                                ((TextView)FindViewById<EditText>(Resource.Id.edtquantitaomaggio)).Text = "0";
                             }
                         }
                     }

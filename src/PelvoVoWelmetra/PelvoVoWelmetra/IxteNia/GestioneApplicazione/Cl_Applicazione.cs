@@ -101,7 +101,7 @@ namespace IxteNia.GestioneApplicazione
         public static bool Flag10 { get; set; }
         public static bool Recupera_Storico { get; set; }
         public static int QtaDefault { get; set; }
-        public static string spath_catalogo { get; set; }
+        public static string spath_catalogo { get; set; } = "";
         public static bool NoBorsellino { get; set; }
         public static double Extrabudget { get; set; }
         public static bool Fuorifidobors { get; set; }
@@ -126,7 +126,7 @@ namespace IxteNia.GestioneApplicazione
         public static bool ModPaginTestata { get; set; }
         public static int Decimali { get; set; }
         public static int Decimaliqta { get; set; }
-        public static string Societa { get; set; }
+        public static string Societa { get; set; } = "";
         public static bool Zenletra { get; set; }
         public static bool Visualizza_Costo_Totale { get; set; }
         public static bool Visualizza_Margine_Totale { get; set; }

@@ -1,0 +1,74 @@
+using System.IO;
+using System.Reflection;
+using System.Text;
+using Android.App;
+using Xunit;
+
+namespace IxteNia.Tests
+{
+    public class ImportazioneTests
+    {
+        [Fact]
+        public void Primo_avvio_importa_i_file_di_Assets_nelle_tabelle()
+        {
+            Dati.Nuova();
+            Host.Start(typeof(MainMenu));
+
+            foreach (var (file, tabella) in new[] { ("SIAGRU", "SOTTOREPARTI"), ("SIALIS", "LISTINO"), ("SIAART", "ARTICOLI"), ("GIRVIS", "GIRVIS"),
+                                                    ("SIAAGE", "AGENTI"), ("SIATAB", "TABELLE"), ("SIAPAR", "PARTITE"), ("SIACLI", "AnagraficaClienti") })
+                Assert.Equal(File.ReadAllLines("Assets/" + file + ".029").Length.ToString(), Dati.Valore("SELECT count(*) FROM " + tabella));
+            // storico: una riga per cliente e articolo (la vendita più vecchia dello stesso articolo non la sostituisce)
+            Assert.Equal("3", Dati.Valore("SELECT count(*) FROM STORICO"));
+            // dati legati: ogni articolo ha il prezzo del listino base, c'è un giro per ogni giorno, le partite sono di clienti
+            Assert.Equal(Dati.Valore("SELECT count(*) FROM ARTICOLI"), Dati.Valore("SELECT count(*) FROM ARTICOLI A JOIN LISTINO L ON L.Codicearticolo = A.articolosconto AND L.Codice = '1'"));
+            Assert.Equal("7", Dati.Valore("SELECT count(DISTINCT G.GIORNO) FROM GIRVIS G JOIN AnagraficaClienti A ON A.Codice = G.CLIENTE"));
+            Assert.Equal(Dati.Valore("SELECT count(*) FROM PARTITE"), Dati.Valore("SELECT count(*) FROM PARTITE P JOIN AnagraficaClienti A ON A.Codice = P.Cliente"));
+        }
+
+        [Fact]
+        public void Importazione_carica_SIACLI_419_e_apre_l_elenco_clienti_e_la_seconda_volta_sostituisce()
+        {
+            Dati.Nuova();
+            Host.Start(typeof(Importazione));
+            Host.Start(typeof(Importazione));
+
+            Assert.IsType<ElencoClienti>(Host.Top);
+            Assert.Equal("2", Dati.Valore("SELECT count(*) FROM AnagraficaClienti"));
+            Assert.Equal("PANETTERIA COLOMBO|VIA MAZZINI 8|BRESCIA|BS|1|419",
+                         Dati.Valore("SELECT RagioneSociale1 || '|' || Indirizzo || '|' || Citta || '|' || Provincia || '|' || CodiceListino || '|' || trim(Agente) FROM AnagraficaClienti WHERE Codice = '419002'"));
+        }
+
+        [Fact]
+        public void SIAPAR_si_legge_col_suo_tracciato_segno_compreso_e_la_seconda_importazione_sostituisce()
+        {
+            Dati.Nuova();
+            string riga = "000001".PadRight(10) + "0" + "310125" + "NC 2025/7".PadRight(14) + " R" + "0000000005000-" + "011224" +
+                          "0000000005000-" + new string(' ', 71) + "011224" + "NC 2025/" + "029 ";
+            for (int i = 0; i < 2; i++)
+                MyDatabase.Importa_File(new StreamReader(new MemoryStream(Encoding.ASCII.GetBytes(riga + "\n"))), "SIAPAR");
+
+            Assert.Equal("1", Dati.Valore("SELECT count(*) FROM PARTITE"));
+            Assert.Equal("-50|-50|NC 2025/7|2025-01-31|029",
+                         Dati.Valore("SELECT CAST(Importo AS int) || '|' || CAST(TotaleDoc AS int) || '|' || NumeroDoc || '|' || date(DataScadenza) || '|' || Agente FROM PARTITE"));
+        }
+
+        [Fact]
+        public void File_dei_parametri_aggiorna_PARAMETRI_e_TERMINALTENTATA()
+        {
+            // f_Update_Parametri: il suo solo chiamante (Importa_File_ per SIAPARAMETRI) è nel file lasciato fuori
+            Dati.Nuova();
+            Host.Start(typeof(MainMenu));
+            var f = typeof(MyDatabase).GetMethod("f_Update_Parametri", BindingFlags.NonPublic | BindingFlags.Static);
+            var arg = new object[] { "", "", "", 0 };
+            foreach (var riga in new[] { "UPDATE TERMINAL SET GIORNICONSEGNA = 3", "UPDATE TERMINAL SET SCO1 = 'S'",
+                                         "UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'", "UPDATE TERMINALTENTATA SET NUMERO_DDT = 15" })
+            {
+                arg[0] = riga;
+                f.Invoke(null, arg);
+            }
+
+            Assert.Equal("3|N", Dati.Valore("SELECT GiorniConsegna || '|' || Sco1 FROM PARAMETRI"));
+            Assert.Equal("1|15", Dati.Valore("SELECT ABILITA_TENTATA_VENDITA || '|' || NUMERO_DDT FROM TERMINALTENTATA"));
+        }
+    }
+}

@@ -1,0 +1,125 @@
+using System;
+using System.Globalization;
+using Android.App;
+using Android.Widget;
+using IxteNia.GestioneApplicazione;
+using Xunit;
+
+namespace IxteNia.Tests
+{
+    // Ordini: dal menu al cliente, testata, articoli, riga ordine, riepilogo e registrazione; canvass; listini; elenco documenti
+    public class OrdiniTests : IDisposable
+    {
+        readonly CultureInfo lingua = CultureInfo.CurrentCulture;
+
+        public OrdiniTests()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("it-IT");
+            Dati.Nuova();
+            Host.Start(typeof(MainMenu));
+            // agente 029 (listino base 1); listino 2 del cliente 000003: ACQ001 a 1,80 (0,30 al pezzo) con sconto 5%
+            Dati.Esegui(@"UPDATE PARAMETRI SET AGENTE = '029', TERMINALE = '029';
+UPDATE LISTINO SET Prezzo = 1.8 WHERE Codice = '2' AND Codicearticolo = 'ACQ001';
+INSERT INTO CANVASSM (ID,PROGRESSIVO,DESCRIZIONE,Dal,Al,Tutti,Canale,Filiale,Agente,Cliente,Soglia,Tiposconto,Listino) VALUES ('CV1','1','PROMO ACQUA','2020-01-01','2099-12-31','S','','','','',0,'P','');
+INSERT INTO CANVASSD (ID,PROGRESSIVO,riga,Flag,Articolo,qtaminima,sconto,Prezzo2,FlagTiposco,Dal_tes,Al_tes,Tutti_tes,Canale_tes,Filiale_tes,Agente_tes,Cliente_tes,Listino_tes) VALUES ('CV1','1',1,'V','BIB001',10,10,0,'','2020-01-01','2099-12-31','S','','','','','');");
+            Dati.Chiudi();
+            Host.Start(typeof(MainMenu));
+            // cliente 000003 dall'indice alfabetico, testata, ordine
+            Tocca("btnInserimento");
+            Elenco("listaalfabetico").PerformItemClick(19);
+            Elenco("listaclienti").PerformItemClick(0);
+            Tocca("btnOrdine_TestataOrdine");
+        }
+
+        public void Dispose() => CultureInfo.CurrentCulture = lingua;
+
+        static void Tocca(string id) => Host.FindView(id).PerformClick();
+        static AdapterView Elenco(string id) => (AdapterView)Host.FindView(id);
+        static AlertDialog Dialogo => (AlertDialog)Host.TopDialog;
+
+        // la riga ordine dell'articolo, dall'elenco del dettaglio
+        static void Apri_Articolo(string codice)
+        {
+            Elenco("listaArticoli").PerformItemClick(Cl_Ordine.myCollection_Prodotti.FindIndex(a => a.Codice == codice));
+            Assert.IsType<Riga_Ordine>(Host.Top);
+        }
+
+        static void Registra_Acqua()
+        {
+            Apri_Articolo("ACQ001");
+            Tocca("btnnum_1");
+            Tocca("btnnum_2");
+            Tocca("btnok");
+            Tocca("btnRiepilogo");
+            Tocca("btnRegistra_Ordine");
+        }
+
+        [Fact]
+        public void L_ordine_registrato_ha_righe_prezzi_sconti_e_totali_del_listino_del_cliente()
+        {
+            Apri_Articolo("ACQ001");
+            Assert.Equal("0,30", ((EditText)Host.FindView("edtprezzo_venduto")).Text);
+            Assert.Equal("5,00", ((EditText)Host.FindView("edtsconto1_venduto")).Text);
+            Tocca("btnnum_1");
+            Tocca("btnnum_2");
+            Tocca("btnok");
+            Tocca("btnRiepilogo");
+            Assert.Equal("20,52", ((TextView)Host.FindView("lbltotimp")).Text);
+            Tocca("btnRegistra_Ordine");
+
+            Assert.IsType<ElencoClienti>(Host.Top);
+            Assert.Equal("ACQ001|12.0|U|1.8|5.0|20.52", Dati.Valore("SELECT Codice_Articolo_ordine || '|' || Quantita_ordine || '|' || UV_ordine || '|' || Prezzo_Unitario_ordine || '|' || scontoP1_ordine || '|' || Totale_Riga FROM Righe_Ordini"));
+            Assert.Equal("000003|20.52|22.0|4.51", Dati.Valore("SELECT Codice_Cliente || '|' || Imponibile1 || '|' || Perciva1 || '|' || Iva1 FROM Testata_Ordine"));
+            Assert.Equal("0", Dati.Valore("SELECT count(*) FROM TEMP_Righe_Ordini"));
+        }
+
+        [Fact]
+        public void Il_canvass_si_registra_solo_a_quantita_minima_raggiunta()
+        {
+            Tocca("btnCanvass");
+            Elenco("MYListdetCanvass").PerformItemClick(0);
+            Tocca("Button_num_5");
+            Dialogo.PressButton(-2); // Conferma
+            Tocca("btn_registra_canvass");
+            Assert.Equal("Quantità minime non raggiunte", Dialogo.Title);
+            Dialogo.PressButton(-1);
+            Assert.Equal("0", Dati.Valore("SELECT count(*) FROM TEMP_Righe_Ordini"));
+
+            Elenco("MYListdetCanvass").PerformItemClick(0);
+            Tocca("Button_num_0");
+            Dialogo.PressButton(-2); // 50
+            Tocca("btn_registra_canvass");
+            Dialogo.PressButton(-3); // Registra
+
+            Assert.Equal("BIB001|50.0|CV1|10.0", Dati.Valore("SELECT Codice_Articolo_ordine || '|' || Quantita_ordine || '|' || IDCanvass || '|' || scontoP5_ordine FROM TEMP_Righe_Ordini"));
+        }
+
+        [Fact]
+        public void Il_listino_scelto_passa_alla_riga()
+        {
+            Apri_Articolo("ACQ001");
+            Tocca("btnPrezzoRif_View");
+            Elenco("listaListini").PerformItemClick(0); // listino 1: 1,50 senza sconti
+            Assert.Equal("0,25", ((EditText)Host.FindView("edtprezzo_venduto")).Text);
+            Tocca("btnnum_6");
+            Tocca("btnok");
+
+            Assert.Equal("1.5|0.0", Dati.Valore("SELECT Prezzo_Unitario_ordine || '|' || scontoP1_ordine FROM TEMP_Righe_Ordini"));
+        }
+
+        [Fact]
+        public void L_elenco_documenti_mostra_l_ordine_e_lo_annulla()
+        {
+            Registra_Acqua();
+            Host.Back();
+            Tocca("btnConsultazione");
+            Assert.Equal(1, Elenco("listaOrdini").Count);
+
+            Tocca("listaOrdini/0/DL_TO_Documenti");
+            Dialogo.PressButton(-2); // Annulla documento
+
+            Assert.Equal(0, Elenco("listaOrdini").Count);
+            Assert.Equal("0|0", Dati.Valore("SELECT (SELECT count(*) FROM Testata_Ordine) || '|' || (SELECT count(*) FROM Righe_Ordini)"));
+        }
+    }
+}

@@ -1,0 +1,174 @@
+using System;
+using System.Globalization;
+using Android.App;
+using Android.Content;
+using Android.Widget;
+using IxteNia.GestioneApplicazione;
+using Xunit;
+
+namespace IxteNia.Tests
+{
+    // Tentata vendita: carichi, giro, conta monete, scadenzario e incassi, statistiche (dal menu, come l'agente)
+    public class TentataVenditaTests : IDisposable
+    {
+        readonly CultureInfo lingua = CultureInfo.CurrentCulture;
+        readonly MainMenu menu;
+
+        public TentataVenditaTests()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("it-IT");
+            Dati.Nuova();
+            Host.Start(typeof(MainMenu));
+            // dati propri al posto di quelli spediti: un cliente con due partite aperte
+            Dati.Esegui(@"UPDATE PARAMETRI SET TERMINALE = '029', AGENTE = 'A1', NOME_AGENTE = 'ROSSI';
+DELETE FROM AnagraficaClienti; DELETE FROM PARTITE; DELETE FROM STATISTICHE; DELETE FROM GIACENZETENTATA;
+INSERT INTO AnagraficaClienti (Codice,RagioneSociale1,Indirizzo,Citta,Agente) VALUES ('C1','BAR SPORT','VIA ROMA 1','MILANO','A1');
+INSERT INTO PARTITE (Cliente,Tipo,DataScadenza,NumeroDoc,Prog,Rischio,Importo,DataDoc,TotaleDoc) VALUES
+ ('C1','0','2026-01-31','F101',1,'3',100,'2025-12-31',100),('C1','0','2026-02-28','F102',1,'3',50,'2026-01-31',50);");
+            Dati.Chiudi();
+            menu = (MainMenu)Host.Start(typeof(MainMenu));
+        }
+
+        public void Dispose() => CultureInfo.CurrentCulture = lingua;
+
+        static void Tocca(string id) => Host.FindView(id).PerformClick();
+        static void Scrivi(string id, string testo) => ((EditText)Host.FindView(id)).Text = testo;
+        static string Testo(string id) => ((TextView)Host.FindView(id)).Text;
+
+        [Fact]
+        public void Il_carico_da_magazzino_registrato_con_il_lotto_porta_la_merce_nel_furgone()
+        {
+            Dati.Esegui(@"UPDATE TERMINALTENTATA SET Abilita_Tentata_Vendita = 1;
+DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1);");
+            Dati.Chiudi();
+            Host.Start(typeof(MainMenu));
+            Tocca("btnCaricoMagazzino");
+            Tocca("button_carmag");
+            Tocca("btnRicerca");
+            ((AdapterView)Host.FindView("listaArticoli")).PerformItemClick(0);
+            Scrivi("edtquantitavenduta", "12");
+            Tocca("btnok");
+            Tocca("btnRiepilogo");
+            // il lotto caricato, con la scadenza
+            Tocca("listaRiepilogo/0/btnLotti");
+            Scrivi("lottoqtanew", "L25");
+            Scrivi("qtanum1", "12");
+            Tocca("btnconferma");
+            Tocca("lottilist/0/button1");
+            var data = (DatePickerDialog)Host.TopDialog;
+            data.UpdateDate(new DateTime(2027, 6, 30));
+            data.PressButton((int)DialogButtonType.Positive);
+            Tocca("floatingActionButtonConf");
+            Tocca("btnConfermaDocumento");
+
+            Assert.Equal("ART1 L25 0 12", Dati.Valore("SELECT printf('%s %s %g %g', CODICEPRODOTTO, LOTTO, InizQtaUV1, CarQtaUV1) FROM GIACENZETENTATA"));
+            Assert.Equal("1", Dati.Valore("SELECT Numero_CAR FROM TERMINALTENTATA"));
+        }
+
+        [Fact]
+        public void La_fattura_fornitore_caricata_nel_furgone_non_si_propone_una_seconda_volta()
+        {
+            string ieri = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+            Dati.Esegui($@"UPDATE PARAMETRI SET Societa = 'MELRALIX'; UPDATE TERMINALTENTATA SET Abilita_Tentata_Vendita = 1;
+DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1);
+INSERT INTO Testata_Ordine_Sto (NumeroOrdine,Data_Ordine) VALUES (7,'{ieri}');
+INSERT INTO SIAFTCAR (TERMINALE,ANNO,NUMEROORDINE,DATAORDINE,NUMEROFATTURA,DATAFATTURA,DATACONSEGNA,NRiga,CODICEARTICOLO,QUANTITATOTALE,Lotto,QtaLotto,ScadenzaLotto,New)
+ VALUES ('029','2026','000007','{ieri}','FT 900','{ieri}','{ieri}',1,'ART1',24,'L9',24,'2027-05-31','');");
+            Dati.Chiudi();
+            Host.Start(typeof(MainMenu));
+            Tocca("btnCaricoMagazzino");
+            Tocca("button_carmag");
+            ((AdapterView)Host.FindView("listaFattureOrd")).PerformItemClick(0);
+            Tocca("btnConfermaDocumento");
+            Assert.Equal("ART1 L9 24", Dati.Valore("SELECT printf('%s %s %g', CODICEPRODOTTO, LOTTO, InizQtaUV1 + CarQtaUV1) FROM GIACENZETENTATA"));
+
+            Tocca("btnCaricoMagazzino");
+            Tocca("button_carmag");
+            Assert.Equal(0, ((AdapterView)Host.FindView("listaFattureOrd")).Count);
+        }
+
+        [Fact]
+        public void Il_giro_si_apre_con_le_giacenze_riportate_resta_aperto_al_riavvio_e_si_chiude()
+        {
+            Dati.Esegui("INSERT INTO GIACENZETENTATA (CODICEPRODOTTO,LOTTO,SCADENZA,InizQtaUV1,CarQtaUV1,VendutoQTAUV1) VALUES ('ART1','L1','2027-01-31',10,5,3)");
+            Tocca("btninizio_giro");
+            Assert.Equal("1", Dati.Valore("SELECT STATO FROM TERMINALTENTATA"));
+            Assert.Equal("12|0|0", Dati.Valore("SELECT printf('%g|%g|%g', InizQtaUV1, CarQtaUV1, VendutoQTAUV1) FROM GIACENZETENTATA"));
+
+            Dati.Chiudi();
+            Cl_Applicazione.Obj_vendita = new Tentata_Vendita(); // un processo nuovo
+            var riavvio = (MainMenu)Host.Start(typeof(MainMenu));
+            Assert.Equal("Fine giro", Testo("btninizio_giro"));
+
+            // dopo la stampa di fine giro PrintModule chiede la chiusura
+            riavvio.Ask_fineGiro();
+            ((AlertDialog)Host.TopDialog).PressButton((int)DialogButtonType.Positive);
+            Assert.Equal("0", Dati.Valore("SELECT STATO FROM TERMINALTENTATA"));
+            Assert.Equal("Inizio giro", Testo("btninizio_giro"));
+        }
+
+        [Fact]
+        public void La_conta_monete_rifiuta_un_residuo_e_salva_i_tagli_che_pareggiano_gli_incassi()
+        {
+            Dati.Esegui("UPDATE PARTITE SET Incasso1 = 60 WHERE NumeroDoc = 'F101'");
+            menu.Run_Count_Money();
+            Tocca("txt_mon50");
+            Tocca("button1");
+            Assert.Equal("10,00", Testo("txt_ResiduoConta"));
+            Tocca("fabmonexit");
+            Assert.Equal("Il residuo deve essere a zero", ((AlertDialog)Host.TopDialog).Message);
+            Assert.Equal("0", Dati.Valore("SELECT count(*) FROM TOTMONETE"));
+
+            ((AlertDialog)Host.TopDialog).PressButton((int)DialogButtonType.Positive);
+            Tocca("txt_mon10");
+            Tocca("button1");
+            Tocca("fabmonexit");
+            Assert.Equal("1", Dati.Valore("SELECT valore FROM TOTMONETE WHERE tipo = '50'"));
+            Assert.Equal("1", Dati.Valore("SELECT valore FROM TOTMONETE WHERE tipo = '10'"));
+        }
+
+        [Fact]
+        public void Due_partite_incassate_in_due_pagamenti_si_registrano_sulle_partite()
+        {
+            Tocca("btnInserimento");
+            ((AdapterView)Host.FindView("listaclienti")).PerformItemClick(0);
+            Tocca("btnIncassi");
+            Assert.Equal("150,00", Testo("totgenerale"));
+
+            // incasso sulle due partite selezionate: 120 salda la prima e ne lascia 30 sulla seconda
+            Host.FindView("list_vociscaduto/0/checkBox1").PerformClick();
+            Host.FindView("list_vociscaduto/1/checkBox1").PerformClick();
+            Tocca("Button_incasso");
+            Scrivi("edtIncassoPartita", "120");
+            Tocca("btnOk");
+            // secondo pagamento, con assegno, sulla seconda partita
+            Tocca("list_vociscaduto/1/NUMDOCUMENTO");
+            Tocca("btnIncasso2");
+            Scrivi("edtIncassoPartita2", "30");
+            Tocca("chkAssegno2");
+            Scrivi("edtAssegnoPartita2", "123456");
+            Scrivi("edtAbiPartita2", "03069");
+            Scrivi("edtCabPartita2", "01600");
+            Tocca("btnOk");
+            Assert.Equal("0,00", Testo("totgenerale"));
+            Tocca("Btn_Registra_Part");
+
+            Assert.Equal("100 C", Dati.Valore("SELECT printf('%g ', Incasso1) || Tipoincasso1 FROM PARTITE WHERE NumeroDoc = 'F101'"));
+            Assert.Equal("20 C 30 A 123456", Dati.Valore("SELECT printf('%g %s %g %s %s', Incasso1, Tipoincasso1, Incasso2, Tipoincasso2, Nassegno2) FROM PARTITE WHERE NumeroDoc = 'F102'"));
+        }
+
+        [Fact]
+        public void Le_statistiche_per_cliente_sommano_lo_storico_dell_anno()
+        {
+            int anno = DateTime.Today.Year;
+            Dati.Esegui($@"INSERT INTO STATISTICHE (Tiporecord,Cliente,Anno,Gruppo,Articolo,Mese,Quantita,Valore) VALUES
+ ('1','C1','{anno}','','','3',10,120),('1','C1','{anno}','','','4',5,80),('1','C1','{anno - 1}','','','3',8,100);");
+            Tocca("btnStatistiche");
+            Tocca("btnqualesta");
+            Assert.Equal("BAR SPORT", ((TextView)Host.FindView("listView_Statistiche/0/DescrizioneGruppo")).Text);
+            Assert.Equal("200,00", ((TextView)Host.FindView("listView_Statistiche/0/G13")).Text);
+            Assert.Equal("100,00", ((TextView)Host.FindView("listView_Statistiche/1/G13")).Text);
+            Assert.Equal("TOTALE", ((TextView)Host.FindView("listView_Statistiche/3/DescrizioneGruppo")).Text);
+        }
+    }
+}
