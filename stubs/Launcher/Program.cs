@@ -38,7 +38,8 @@ namespace Launcher
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 Console.WriteLine("> " + line);
-                try { Perform(line); }
+                // prima il lavoro accodato nel frattempo dai thread dell'app (es. il log della trasmissione)
+                try { Host.RunPending(); Host.Layout(); Perform(line); }
                 catch (Exception e) { Error(e); }
                 try { Host.RunPending(); Host.Layout(); }
                 catch (Exception e) { Error(e); }

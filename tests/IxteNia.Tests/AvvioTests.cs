@@ -23,5 +23,16 @@ namespace IxteNia.Tests
             Assert.Equal("80", Dati.Valore("SELECT VERSIONEDB FROM PARAMETRI"));
             Assert.Equal("ROSSI", menu.FindViewById<TextView>(Resource.Id.lblAgente_Main).Text);
         }
+
+        [Fact]
+        public void Ogni_layout_e_ogni_testo_delle_risorse_si_caricano()
+        {
+            Dati.Nuova();
+            var menu = Host.Start(typeof(MainMenu));
+            foreach (var f in typeof(Resource.Layout).GetFields())
+                Assert.NotNull(menu.LayoutInflater.Inflate((int)f.GetValue(null), null));
+            foreach (var f in typeof(Resource.String).GetFields())
+                Assert.NotEqual("", menu.GetString((int)f.GetValue(null)));
+        }
     }
 }
