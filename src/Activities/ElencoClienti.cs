@@ -88,6 +88,20 @@ namespace IxteNia
                 StartActivity(new Intent(this, typeof(NuovoCliente)));
             };
 
+            //DDT di consegna dal numero di registrazione del documento da consegnare (SIA_TESTATAORDINI_CONTA): il cliente è il suo
+            FindViewById<Button>(Resource.Id.btnnuovoDDT).Click += delegate
+            {
+                string scliente = "", sreg = "", sclifat = "", snumerp = "";
+                DateTime dtdoc = DateTime.Today;
+                string esito = Cl_Applicazione.Obj_vendita.f_recCliReg(FindViewById<EditText>(Resource.Id.edtDocDelivery).Text.Trim(), ref scliente, ref sreg, ref sclifat, ref dtdoc, ref snumerp);
+                if (esito != "")
+                {
+                    Toast.MakeText(this, esito, ToastLength.Short).Show();
+                    return;
+                }
+                Cl_Applicazione.Obj_vendita.Genera_DDT_DELIVERY(sreg, scliente, this, true, false, sclifat, dtdoc, snumerp);
+            };
+
             //Ripropone l'ultima ricerca; altrimenti il giro di oggi, o tutti i clienti se il giro è vuoto
             if (Cl_Applicazione.Tipo_Ricerca_Cliente >= 20)
             {

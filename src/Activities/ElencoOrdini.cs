@@ -90,6 +90,22 @@ namespace IxteNia
 					Carica_Elenco ();
 				});
 
+			// dallo storico, in tentata vendita: fattura dall'ordine evaso (it_Genera), nota di credito dal documento (it_GeneraNota)
+			bool ordine = tipo == "" || tipo == "O";
+			if (storico && Cl_Applicazione.Obj_vendita.Abilita_Tentata_Vendita && (ordine || "FDSVE".Contains (tipo)))
+				menu.SetItems (new [] { ordine ? "Genera fattura" : "Genera nota credito" }, (s, e) => {
+					if (ordine) {
+						Cl_Applicazione.Obj_vendita.Genera_Fattura_Da_Ordine (numero, this);
+						return;
+					}
+					AlertDialog.Builder reintegro = new AlertDialog.Builder (this);
+					reintegro.SetTitle ("Nota credito");
+					reintegro.SetMessage ("Reintegro la merce nel furgone?");
+					reintegro.SetPositiveButton ("SI", (s2, e2) => Cl_Applicazione.Obj_vendita.Genera_NC (numero, true, this));
+					reintegro.SetNegativeButton ("NO", (s2, e2) => Cl_Applicazione.Obj_vendita.Genera_NC (numero, false, this));
+					reintegro.Create ().Show ();
+				});
+
 			menu.Create ().Show ();
 		}
 	}

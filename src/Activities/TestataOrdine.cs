@@ -22,6 +22,7 @@ namespace IxteNia
         EditText edtDataConsegna;
         EditText edtNoteOrdine;
         List<TableItem_Giri> lista_giri = new List<TableItem_Giri>();
+        List<TableItem_ElencoDDT> lista_ddt = new List<TableItem_ElencoDDT>();
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -81,6 +82,17 @@ namespace IxteNia
             FindViewById<Button>(Resource.Id.btn_SCO).Click += delegate { Apri_Documento("S"); };
             FindViewById<Button>(Resource.Id.btn_NC).Click += delegate { Apri_Documento("N"); };
             FindViewById<Button>(Resource.Id.btn_Reso).Click += delegate { Apri_Documento("R"); };
+            // fattura differita: i DDT del cliente da fatturare (Genera_Fattura_Differita sui selezionati)
+            FindViewById<Button>(Resource.Id.btn_Differita).Click += delegate { Elenco_DDT(); };
+            FindViewById<Button>(Resource.Id.btnFatturazione).Click += delegate
+            {
+                if (!lista_ddt.Any(ee => ee.Selezionato))
+                {
+                    Toast.MakeText(this, "Selezionare i DDT da fatturare", ToastLength.Short).Show();
+                    return;
+                }
+                Cl_Applicazione.Obj_vendita.Genera_Fattura_Differita(lista_ddt);
+            };
 
             // i documenti di tentata vendita solo se abilitata sul terminale
             bool tentata = Cl_Applicazione.TentataVendita && Cl_Applicazione.Obj_vendita.Abilita_Tentata_Vendita && !Cl_Applicazione.Obj_vendita.PrevenditaDiretta;
@@ -123,6 +135,27 @@ namespace IxteNia
             FindViewById<Button>(Resource.Id.btn_SCO).Visibility = vs;
             FindViewById<Button>(Resource.Id.btn_NC).Visibility = vs;
             FindViewById<Button>(Resource.Id.btn_Reso).Visibility = visibili && Cl_Applicazione.Obj_vendita.Abilita_Reso_Clienti ? ViewStates.Visible : ViewStates.Gone;
+            FindViewById<Button>(Resource.Id.btn_Differita).Visibility = vs;
+            FindViewById<LinearLayout>(Resource.Id.LayFatturazione).Visibility = ViewStates.Gone;
+        }
+
+        /// <summary>
+        /// DDT del cliente nello storico (Testata_Ordine_Sto), non annullati, da scegliere per la fattura differita
+        /// </summary>
+        void Elenco_DDT()
+        {
+            lista_ddt.Clear();
+            MyDatabase.mycommand.CommandText = "SELECT NumeroOrdine, NumeroDocumento, Data_Ordine FROM Testata_Ordine_Sto WHERE TipoDocumento = 'D' AND Codice_Cliente = @cliente AND ifnull(Annullato, '') <> 'S' ORDER BY Data_Ordine, NumeroOrdine";
+            MyDatabase.mycommand.Parameters.Clear();
+            MyDatabase.mycommand.Parameters.AddWithValue("@cliente", Cl_Cliente.Codice);
+            using (var rr = MyDatabase.mycommand.ExecuteReader())
+                while (rr.Read())
+                    lista_ddt.Add(new TableItem_ElencoDDT { irow = lista_ddt.Count, Numero_Ordine = rr["NumeroOrdine"].ToString(), Numero_DDT = rr["NumeroDocumento"].ToString(), Data_DDT = Convert.ToDateTime(rr["Data_Ordine"].ToString()) });
+            MyDatabase.mycommand.Parameters.Clear();
+            FindViewById<ListView>(Resource.Id.lista_DDT).Adapter = new cl_Riga_ElencoDDT(this, lista_ddt);
+            FindViewById<LinearLayout>(Resource.Id.LayFatturazione).Visibility = ViewStates.Visible;
+            if (lista_ddt.Count == 0)
+                Toast.MakeText(this, "Nessun DDT da fatturare", ToastLength.Short).Show();
         }
 
         private void OnDateSet(object sender, DatePickerDialog.DateSetEventArgs e)

@@ -292,6 +292,7 @@ namespace IxteNia.GestioneApplicazione
             if (!Recupero)
             {
                 MyDatabase.Pulisci_temporanei();
+                Cl_Applicazione.Obj_vendita.Deleting_Lotti(); // come i lotti temporanei: niente lotti del documento precedente
             }
 
 
@@ -329,6 +330,7 @@ namespace IxteNia.GestioneApplicazione
             Rivalsaiva3 = 0;
             Rivalsaiva4 = 0;
             Provvisorio = "";
+            Caricato = "N";
             CodicePrenotazione = "";
             NumeroDocumentoERP = "";
             Incasso = 0;

@@ -116,5 +116,28 @@ INSERT INTO DETTAGLIO_QUESTIONARIO (CODICEQUESTIONARIO,CODICEDOMANDA,CODICEPAGIN
             Assert.Equal("N", Dati.Valore("SELECT HARISPOSTO FROM RISPOSTE_Questionari WHERE CLIENTE = 'C001' AND CODICERISPOSTADOMANDA = '2'"));
             Assert.Equal("S", ((TextView)Host.FindView("lista_tes_questionario/0/RECORDQ_Raggiunto")).Text);
         }
+
+        [Fact]
+        public void Le_risposte_di_testo_e_numero_si_scrivono_nei_loro_dialog()
+        {
+            Dati.Esegui(@"INSERT INTO TESTATA_QUESTIONARIO (CODICE,DESCRIZIONE,VALIDITADAL,VALIDITAAL,ATTIVOCLIENTI,OBBLIGATORIOCLIENTI,CLIENTIPERIODICITA) VALUES (1,'ESPOSIZIONE','2020-01-01','2099-12-31','S','S',30);
+INSERT INTO PAGINE VALUES (1,1,'GENERALE');
+INSERT INTO TIPOLOGIA_DOMANDA (CODICEQUESTIONARIO,CODICETIPODOMANDA,TIPOLOGIA,PESO) VALUES (1,'1','S',10),(1,'2','N',5);
+INSERT INTO DETTAGLIO_QUESTIONARIO (CODICEQUESTIONARIO,CODICEDOMANDA,CODICEPAGINA,POSIZIONE,CODICETIPODOMANDA,OBBLIGATORIO,DESCRIZIONE) VALUES (1,1,1,1,'1','S','Concorrenti?'),(1,2,1,2,'2','N','Metri di scaffale?');");
+            Cerca("ZETA BAR");
+            Host.FindView("listaclienti/0/iconr").PerformClick();
+
+            Host.FindView("listView_dettaglioquestionari/0/rpdetquest_rtesto").PerformClick();
+            Scrivi("et_note_descrizione_view", "DUE CONCORRENTI");
+            ((AlertDialog)Host.TopDialog).PressButton(-2); // Conferma
+            Host.FindView("listView_dettaglioquestionari/1/rpdetquest_rnumero").PerformClick();
+            Tocca("Button_num_1");
+            Tocca("Button_num_2");
+            ((AlertDialog)Host.TopDialog).PressButton(-2);
+            Tocca("btn_Registra");
+
+            Assert.Equal("DUE CONCORRENTI|S", Dati.Valore("SELECT RISPOSTA_STRINGA || '|' || HARISPOSTO FROM RISPOSTE_Questionari WHERE CLIENTE = 'C001' AND CODICERISPOSTADOMANDA = '1'"));
+            Assert.Equal("12|S", Dati.Valore("SELECT CAST(RISPOSTA_NUMERICA AS INT) || '|' || HARISPOSTO FROM RISPOSTE_Questionari WHERE CLIENTE = 'C001' AND CODICERISPOSTADOMANDA = '2'"));
+        }
     }
 }

@@ -157,6 +157,84 @@ INSERT INTO SIAFTCAR (TERMINALE,ANNO,NUMEROORDINE,DATAORDINE,NUMEROFATTURA,DATAF
             Assert.Equal("20 C 30 A 123456", Dati.Valore("SELECT printf('%g %s %g %s %s', Incasso1, Tipoincasso1, Incasso2, Tipoincasso2, Nassegno2) FROM PARTITE WHERE NumeroDoc = 'F102'"));
         }
 
+        // documenti dello storico (trasmessi): ART1 nel listino 1, il lotto L1 nel furgone
+        static void Storico(string sql)
+        {
+            Dati.Esegui(@"UPDATE TERMINALTENTATA SET Abilita_Tentata_Vendita = 1;
+DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1);
+DELETE FROM LISTINO; INSERT INTO LISTINO (Codice,Codicearticolo,Prezzo) VALUES ('1','ART1',1.5);
+INSERT INTO GIACENZETENTATA (CODICEPRODOTTO,LOTTO,SCADENZA,CarQtaUV1,VendutoQTAUV1) VALUES ('ART1','L1','2027-06-30',10,4);" + sql);
+            Dati.Chiudi();
+            Host.Start(typeof(MainMenu));
+        }
+
+        [Fact]
+        public void La_nota_di_credito_dalla_fattura_dello_storico_col_reintegro_rimette_la_merce_nel_furgone()
+        {
+            Storico(@"INSERT INTO Testata_Ordine_Sto (NumeroOrdine,Data_Ordine,Data_Consegna,Codice_Cliente,TipoDocumento,NumeroDocumento) VALUES (40,'2026-01-10','2026-01-10','C1','F','7');
+INSERT INTO Righe_Ordini_Sto (NumeroOrdine,NumeroRiga,Codice_Articolo_ordine,Quantita_ordine,Prezzo_Unitario_ordine,IVA) VALUES (40,1,'ART1',4,1.5,22);
+INSERT INTO Righe_Ordini_LOTTI_Sto (NumeroOrdine,NumeroRiga,Codice_Articolo_ordine,LOTTO,Scadenza,Quantita) VALUES (40,1,'ART1','L1','2027-06-30',4);");
+            Tocca("btnConsultazione");
+            Tocca("btnStorico");
+            Tocca("listaOrdini/0/DL_TO_Documenti");
+            ((AlertDialog)Host.TopDialog).PressItem(0);
+            ((AlertDialog)Host.TopDialog).PressButton((int)DialogButtonType.Positive);
+            Tocca("btnConfermaDocumento");
+            Assert.Equal("N 1", Dati.Valore("SELECT TipoDocumento || ' ' || NumeroDocumento FROM Testata_Ordine"));
+            Assert.Equal("14 4", Dati.Valore("SELECT printf('%g %g', CarQtaUV1, VendutoQTAUV1) FROM GIACENZETENTATA"));
+        }
+
+        [Fact]
+        public void La_fattura_differita_raccoglie_i_due_DDT_scelti_del_cliente_senza_muovere_il_furgone()
+        {
+            Storico(@"INSERT INTO Testata_Ordine_Sto (NumeroOrdine,Data_Ordine,Codice_Cliente,TipoDocumento,NumeroDocumento) VALUES (41,'2026-01-10','C1','D','11'),(42,'2026-01-12','C1','D','12');
+INSERT INTO Righe_Ordini_Sto (NumeroOrdine,NumeroRiga,Codice_Articolo_ordine,Quantita_ordine,Prezzo_Unitario_ordine) VALUES (41,1,'ART1',2,1.5),(42,1,'ART1',3,1.5);");
+            Tocca("btnInserimento");
+            ((AdapterView)Host.FindView("listaclienti")).PerformItemClick(0);
+            Tocca("btnDocumenti_TestataOrdine");
+            Tocca("btn_Differita");
+            Tocca("lista_DDT/0/CheckRow");
+            Tocca("lista_DDT/1/CheckRow");
+            Tocca("btnFatturazione");
+            Tocca("btnConfermaDocumento");
+            Assert.Equal("E 1 5", Dati.Valore("SELECT printf('%s %s %g', TipoDocumento, NumeroDocumento, (SELECT sum(Quantita_ordine) FROM Righe_Ordini)) FROM Testata_Ordine"));
+            Assert.Equal("1", Dati.Valore("SELECT NumeroFattDiff FROM TERMINALTENTATA"));
+            Assert.Equal("10 4", Dati.Valore("SELECT printf('%g %g', CarQtaUV1, VendutoQTAUV1) FROM GIACENZETENTATA"));
+        }
+
+        [Fact]
+        public void La_fattura_dall_ordine_evaso_prende_il_numero_e_il_lotto_del_carico()
+        {
+            Storico(@"UPDATE TERMINALTENTATA SET Numero_FAT = 4;
+INSERT INTO Testata_Ordine_Sto (NumeroOrdine,Data_Ordine,Data_Consegna,Codice_Cliente,TipoDocumento,NumeroDocumento) VALUES (43,'2026-01-10','2026-01-10','C1','O','43');
+INSERT INTO Righe_Ordini_Sto (NumeroOrdine,NumeroRiga,Codice_Articolo_ordine,Quantita_ordine,Prezzo_Unitario_ordine) VALUES (43,1,'ART1',6,1.5);
+INSERT INTO SIANUMORD (NumeroOrdine,NumeroPrenotazione,Terminale) VALUES ('000043','P100','029');
+INSERT INTO SIAFTCAR (TERMINALE,ANNO,NUMEROORDINE,DATAORDINE,NUMEROFATTURA,DATAFATTURA,DATACONSEGNA,NRiga,CODICEARTICOLO,QUANTITATOTALE,Lotto,QtaLotto,ScadenzaLotto,New)
+ VALUES ('029','2026','P100','2026-01-11','FT 900','2026-01-11','2026-01-12',1,'ART1',6,'L5',6,'2027-05-31','');");
+            Tocca("btnConsultazione");
+            Tocca("btnStorico");
+            Tocca("listaOrdini/0/DL_TO_Documenti");
+            ((AlertDialog)Host.TopDialog).PressItem(0);
+            Tocca("btnRiepilogo");
+            Tocca("btnConfermaDocumento");
+            Assert.Equal("F 5", Dati.Valore("SELECT TipoDocumento || ' ' || NumeroDocumento FROM Testata_Ordine"));
+            Assert.Equal("ART1 L5 6", Dati.Valore("SELECT printf('%s %s %g', Codice_Articolo_ordine, LOTTO, Quantita) FROM Righe_Ordini_LOTTI"));
+        }
+
+        [Fact]
+        public void Il_DDT_di_consegna_dal_numero_di_registrazione_va_al_cliente_del_documento()
+        {
+            Storico(@"INSERT INTO SIA_TestataORDINI_CONTA (ANNO,NumeroDocumento,Data_Documento,Codice_Cliente,TipoDocumento,NUMEROREGISTRAZIONE,GENERATO) VALUES (2026,'B 55','2026-01-09','C1','D','2026000123','');
+INSERT INTO SIA_RigheORDINI_CONTA (ANNO,NumeroDocumento,Data_Documento,NumeroRiga,Codice_Articolo,Quantita,QxC,UV,PREZZO,IVA,NUMEROREGISTRAZIONE,GENERATO)
+ VALUES (2026,'B 55','2026-01-09',1,'ART1',8,6,'C',1.5,22,'2026000123','');");
+            Tocca("btnInserimento");
+            Scrivi("edtDocDelivery", "123");
+            Tocca("btnnuovoDDT");
+            Tocca("btnConfermaDocumento");
+            Assert.Equal("C1 2026000123 X", Dati.Valore("SELECT Codice_Cliente || ' ' || Nota || ' ' || CodicePrenotazione FROM Testata_Ordine"));
+            Assert.Equal("ART1 8", Dati.Valore("SELECT printf('%s %g', Codice_Articolo_ordine, Quantita_Omaggio_ordine) FROM Righe_Ordini"));
+        }
+
         [Fact]
         public void Le_statistiche_per_cliente_sommano_lo_storico_dell_anno()
         {

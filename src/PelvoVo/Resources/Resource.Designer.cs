@@ -205,6 +205,8 @@ namespace IxteNia {
             public const int ElencoOrdini = 2131427404;
             public const int Lista_Fat_Ord = 2131427405;
             public const int Parametri = 2131427406;
+            public const int Layout_NoteQuestionario = 2131427407;
+            public const int DialogNumQuestionario = 2131427408;
         }
 
         public partial class Mipmap {

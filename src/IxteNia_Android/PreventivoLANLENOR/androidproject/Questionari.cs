@@ -453,6 +453,46 @@ namespace IxteNia
             dialog_tab = builder.Create();
             dialog_tab.Show();
         }
+        protected override Dialog OnCreateDialog(int id)
+        {
+            switch (id)
+            {
+                case 15:
+                    AlertDialog.Builder build_note = new AlertDialog.Builder(this);
+                    build_note.SetIcon(Resource.Drawable.ic_ai_png);
+                    build_note.SetTitle("Risposta testuale");
+                    view_NoteOrdine = LayoutInflater.Inflate(Resource.Layout.Layout_NoteQuestionario, null);
+                    view_NoteOrdine.FindViewById<TextView>(Resource.Id.et_note_descrizione_view).Text = risposta_testo;
+                    build_note.SetView(view_NoteOrdine);
+                    build_note.SetNegativeButton("Conferma", OkClicked_Nota);
+                    build_note.SetPositiveButton("Annulla", CancelClicked);
+                    return build_note.Create();
+
+                case 502:
+                    AlertDialog.Builder build_num = new AlertDialog.Builder(this);
+                    build_num.SetIcon(Resource.Drawable.ic_ai_png);
+                    build_num.SetTitle("Risposta numerica");
+                    text_entry_tastiera = LayoutInflater.Inflate(Resource.Layout.DialogNumQuestionario, null);
+                    edtquantita = text_entry_tastiera.FindViewById<EditText>(Resource.Id.et_note_descrizione);
+                    edtquantita.Text = edtrispostatesto.Text;
+                    edtquantita.SelectAll();
+                    foreach (int id_tasto in new int[] { Resource.Id.Button_num_0, Resource.Id.Button_num_1, Resource.Id.Button_num_2, Resource.Id.Button_num_3, Resource.Id.Button_num_4, Resource.Id.Button_num_5, Resource.Id.Button_num_6, Resource.Id.Button_num_7, Resource.Id.Button_num_8, Resource.Id.Button_num_9 })
+                    {
+                        Button btnnum = text_entry_tastiera.FindViewById<Button>(id_tasto);
+                        btnnum.Click += (object b, EventArgs c) => { Key_Edit(btnnum.Text.Trim()); };
+                    }
+                    text_entry_tastiera.FindViewById<Button>(Resource.Id.Button_numCanc).Click += om;
+                    build_num.SetView(text_entry_tastiera);
+                    build_num.SetNegativeButton("Conferma", OkConfermaQuantita);
+                    build_num.SetPositiveButton("Annulla", CancelClicked);
+                    return build_num.Create();
+
+                case 112:
+                    Crea_Dialog();
+                    return dialog_tab;
+            }
+            return null;
+        }
         public void Imposta_Risposta_Non_Tabellare(string scodice_questionario, string scodice_domanda, string stesto, string snumero,bool check)
         {
             if (snumero == "") snumero = "0";

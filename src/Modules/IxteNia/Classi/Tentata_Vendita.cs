@@ -2176,7 +2176,7 @@ namespace IxteNia
                 bsolounavolta = true;
                 DocumentoGenerato = true;
                 Da_Movimentare = false;
-                MyDatabase.mycommand_inc.CommandText = "select righe_ordini_sto.*, ARTICOLI.Codice , ARTICOLI.Descrizione as DesArt, ARTICOLI.MACROREPARTO ,ARTICOLI.QConf ,ARTICOLI.QxcC ,LISTINO.prezzo as prezzolis , LISTINO.*  FROM righe_ordini_sto  inner join " +
+                MyDatabase.mycommand_inc.CommandText = "select righe_ordini_sto.*, ARTICOLI.Codice , ARTICOLI.Descrizione as DesArt, ARTICOLI.MACROREPARTO, ARTICOLI.LineaStat, ARTICOLI.SottolineaStat, ARTICOLI.Categoria ,ARTICOLI.QConf ,ARTICOLI.QxcC ,LISTINO.prezzo as prezzolis , LISTINO.*  FROM righe_ordini_sto  inner join " +
                   " ARTICOLI on (trim(Articoli.Codice)= trim(righe_ordini_sto.codice_articolo_ordine)) inner join  " +
                   " LISTINO on (trim(Listino.CodiceArticolo) = Trim(righe_ordini_sto.codice_articolo_ordine) AND trim(Listino.Codice)='1') where righe_ordini_sto.NumeroOrdine=" + iddts.Numero_Ordine + " order by NumeroRiga";
                 rr = MyDatabase.mycommand_inc.ExecuteReader();
