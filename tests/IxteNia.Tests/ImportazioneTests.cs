@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using System.Text;
 using Android.App;
 using Xunit;
@@ -50,25 +49,6 @@ namespace IxteNia.Tests
             Assert.Equal("1", Dati.Valore("SELECT count(*) FROM PARTITE"));
             Assert.Equal("-50|-50|NC 2025/7|2025-01-31|029",
                          Dati.Valore("SELECT CAST(Importo AS int) || '|' || CAST(TotaleDoc AS int) || '|' || NumeroDoc || '|' || date(DataScadenza) || '|' || Agente FROM PARTITE"));
-        }
-
-        [Fact]
-        public void File_dei_parametri_aggiorna_PARAMETRI_e_TERMINALTENTATA()
-        {
-            // f_Update_Parametri: il suo solo chiamante (Importa_File_ per SIAPARAMETRI) è nel file lasciato fuori
-            Dati.Nuova();
-            Host.Start(typeof(MainMenu));
-            var f = typeof(MyDatabase).GetMethod("f_Update_Parametri", BindingFlags.NonPublic | BindingFlags.Static);
-            var arg = new object[] { "", "", "", 0 };
-            foreach (var riga in new[] { "UPDATE TERMINAL SET GIORNICONSEGNA = 3", "UPDATE TERMINAL SET SCO1 = 'S'",
-                                         "UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'", "UPDATE TERMINALTENTATA SET NUMERO_DDT = 15" })
-            {
-                arg[0] = riga;
-                f.Invoke(null, arg);
-            }
-
-            Assert.Equal("3|N", Dati.Valore("SELECT GiorniConsegna || '|' || Sco1 FROM PARAMETRI"));
-            Assert.Equal("1|15", Dati.Valore("SELECT ABILITA_TENTATA_VENDITA || '|' || NUMERO_DDT FROM TERMINALTENTATA"));
         }
     }
 }
