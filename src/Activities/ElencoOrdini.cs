@@ -13,7 +13,7 @@ using IxteNia.GestioneApplicazione;
 namespace IxteNia
 {
 	// Elenco dei documenti/ordini inseriti (Testata_Ordine) o storicizzati (Testata_Ordine_Sto),
-	// con il menu di riga: ristampa, pdf ordine, annullamento.
+	// con il menu di riga: ristampa, pdf ordine, annullamento, modifica dell'ordine in corso.
 	[Activity (Label = "Elenco documenti")]
 	public class ElencoOrdini : Activity
 	{
@@ -90,8 +90,18 @@ namespace IxteNia
 					Carica_Elenco ();
 				});
 
-			// dallo storico, in tentata vendita: fattura dall'ordine evaso (it_Genera), nota di credito dal documento (it_GeneraNota)
+			// ordine in corso (non trasmesso, non caricato, non annullato): si recupera nei temporanei e si riapre dalla testata,
+			// la registrazione lo riscrive con lo stesso numero
 			bool ordine = tipo == "" || tipo == "O";
+			if (!storico && ordine && caricato != "S" && doc.Annullato != "S")
+				menu.SetItems (new [] { "Modifica ordine" }, (s, e) => {
+					Cl_Ordine.Recupera_Ordine (doc.CodiceCliente, Convert.ToInt32 (numero), false, false, tipo);
+					Intent intent = new Intent (this, typeof (TestataOrdine));
+					intent.PutExtra ("Recupero", "S");
+					StartActivity (intent);
+				});
+
+			// dallo storico, in tentata vendita: fattura dall'ordine evaso (it_Genera), nota di credito dal documento (it_GeneraNota)
 			if (storico && Cl_Applicazione.Obj_vendita.Abilita_Tentata_Vendita && (ordine || "FDSVE".Contains (tipo)))
 				menu.SetItems (new [] { ordine ? "Genera fattura" : "Genera nota credito" }, (s, e) => {
 					if (ordine) {

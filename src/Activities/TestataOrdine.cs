@@ -31,7 +31,9 @@ namespace IxteNia
             Cl_Applicazione.Testata_Ordine_Act = this;
 
             // nuovo ordine del cliente: numero (Prossimo_Ordine), date, tipo documento di default, giri, temporanei
-            Cl_Ordine.Recupera_Ordine(Cl_Cliente.Codice, 0, false, false, "");
+            // (l'ordine da modificare l'ha gia' recuperato ElencoOrdini)
+            if (Intent.GetStringExtra("Recupero") != "S")
+                Cl_Ordine.Recupera_Ordine(Cl_Cliente.Codice, 0, false, false, "");
 
             FindViewById<TextView>(Resource.Id.edtragioneSociale1_TestataOrdine).Text = Cl_Cliente.Codice + " " + Cl_Cliente.Nome;
             FindViewById<TextView>(Resource.Id.edtragioneSociale2_TestataOrdine).Text = Cl_Cliente.Nome2;

@@ -22,7 +22,8 @@ namespace IxteNia
 
             if (Cl_Applicazione.Watt_Desktop && imultiplo > 0)
             {
-                Double TQO = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtquantitavenduta).Text);
+                Double TQO = 0;
+                try { TQO = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtquantitavenduta).Text); } catch { }; // vuota: 0, come la lettura di QtaOrdinata qui sotto
                 Int32 r1 = 0;
                 System.Math.DivRem(Convert.ToInt32(System.Math.Truncate(TQO)), imultiplo, out r1);
                 if (r1 != 0)

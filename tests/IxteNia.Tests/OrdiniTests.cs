@@ -108,18 +108,72 @@ INSERT INTO CANVASSD (ID,PROGRESSIVO,riga,Flag,Articolo,qtaminima,sconto,Prezzo2
         }
 
         [Fact]
-        public void L_elenco_documenti_mostra_l_ordine_e_lo_annulla()
+        public void L_elenco_documenti_mostra_l_ordine_lo_riapre_e_lo_annulla()
         {
             Registra_Acqua();
+            string numero = Dati.Valore("SELECT NumeroOrdine FROM Testata_Ordine");
             Host.Back();
             Tocca("btnConsultazione");
             Assert.Equal(1, Elenco("listaOrdini").Count);
+
+            // modifica: l'ordine torna nei temporanei, 24 al posto di 12, e si riregistra con lo stesso numero
+            Tocca("listaOrdini/0/DL_TO_Documenti");
+            Dialogo.PressItem(0); // Modifica ordine
+            Tocca("btnOrdine_TestataOrdine");
+            Apri_Articolo("ACQ001");
+            Assert.Equal("12", ((EditText)Host.FindView("edtquantitavenduta")).Text);
+            Tocca("btncanc");
+            Tocca("btnnum_2");
+            Tocca("btnnum_4");
+            Tocca("btnok");
+            Tocca("btnRiepilogo");
+            Tocca("btnRegistra_Ordine");
+            Assert.IsType<ElencoOrdini>(Host.Top);
+            Assert.Equal(numero + "|24.0|1", Dati.Valore("SELECT NumeroOrdine || '|' || Quantita_ordine || '|' || (SELECT count(*) FROM Testata_Ordine) FROM Righe_Ordini"));
 
             Tocca("listaOrdini/0/DL_TO_Documenti");
             Dialogo.PressButton(-2); // Annulla documento
 
             Assert.Equal(0, Elenco("listaOrdini").Count);
             Assert.Equal("0|0", Dati.Valore("SELECT (SELECT count(*) FROM Testata_Ordine) || '|' || (SELECT count(*) FROM Righe_Ordini)"));
+        }
+
+        [Fact]
+        public void Una_quantita_zero_o_vuota_non_lascia_la_riga()
+        {
+            Apri_Articolo("ACQ001");
+            Tocca("btnnum_6");
+            Tocca("btnok");
+            Apri_Articolo("ACQ001");
+            Tocca("btncanc"); // 0: la riga dell'articolo si toglie
+            Tocca("btnok");
+            Apri_Articolo("PAS001");
+            ((EditText)Host.FindView("edtquantitavenduta")).Text = "";
+            Tocca("btnok");
+
+            Assert.Equal("0", Dati.Valore("SELECT count(*) FROM TEMP_Righe_Ordini"));
+            Tocca("btnRiepilogo");
+            Tocca("btnRegistra_Ordine");
+            Assert.Equal("0", Dati.Valore("SELECT count(*) FROM Testata_Ordine"));
+        }
+
+        [Fact]
+        public void La_riga_del_DDT_prende_il_lotto_del_furgone()
+        {
+            Dati.Esegui(@"UPDATE TERMINALTENTATA SET Abilita_Tentata_Vendita = 1;
+INSERT INTO GIACENZETENTATA (CODICEPRODOTTO,LOTTO,SCADENZA,CarQtaUV1,VendutoQTAUV1) VALUES ('ACQ001','L1','2027-06-30',10,4);");
+            Dati.Chiudi();
+            Host.Start(typeof(MainMenu));
+            Tocca("btnInserimento");
+            Elenco("listaalfabetico").PerformItemClick(19);
+            Elenco("listaclienti").PerformItemClick(0);
+            Tocca("btnDocumenti_TestataOrdine");
+            Tocca("btn_DDT");
+            Apri_Articolo("ACQ001");
+            Tocca("btnnum_5");
+            Tocca("btnok");
+
+            Assert.Equal("ACQ001 L1 5", Dati.Valore("SELECT printf('%s %s %g', Codice_Articolo_ordine, LOTTO, Quantita) FROM TEMP_Righe_Ordini_LOTTI"));
         }
     }
 }
