@@ -261,12 +261,9 @@ namespace IxteNia
             bool trovato = myreader.Read();
             if (trovato)
             {
-                Func<string, string> s = (campo) =>
-                {
-                    try { return myreader[campo] == DBNull.Value ? "" : myreader[campo].ToString(); } catch { return ""; }
-                };
-                Func<string, bool> b = (campo) => { string v = s(campo).Trim().ToUpper(); return v == "1" || v == "S" || v == "TRUE"; };
-                Func<string, double> d = (campo) => { double v; return double.TryParse(s(campo).Replace(",", "."), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : 0; };
+                Func<string, string> s = (campo) => Testo(myreader, campo);
+                Func<string, bool> b = (campo) => Flag(myreader, campo);
+                Func<string, double> d = (campo) => Numero(myreader, campo);
 
                 Cl_Applicazione.Codice_terminale = s("TERMINALE").Trim();
                 Cl_Applicazione.Nomeagente = s("NOME_AGENTE");

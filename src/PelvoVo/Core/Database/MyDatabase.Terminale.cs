@@ -24,7 +24,7 @@ namespace IxteNia
                 {
                     return;
                 }
-                Func<string, bool> b = (campo) => { string v = Testo(r, campo).Trim().ToUpper(); return v == "1" || v == "S" || v == "TRUE"; };
+                Func<string, bool> b = (campo) => Flag(r, campo);
                 tv.Abilita_Tentata_Vendita = b("Abilita_Tentata_Vendita");
                 tv.Abilita_Ciclo_Vendita = b("Abilita_Ciclo_Vendita");
                 tv.Abilita_Annulla_Doc = b("Abilita_Annulla_Doc");
