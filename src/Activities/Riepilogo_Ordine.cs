@@ -28,7 +28,7 @@ namespace IxteNia
             SetContentView(Resource.Layout.RiepilogoOrdine);
 
             FindViewById<TextView>(Resource.Id.edtNumeroOrdine_RiepilogoOrdine).Text =
-                Cl_Applicazione.Obj_vendita.Descrizione_Doc() + " " + Cl_Ordine.Numero_Ordine.ToString();
+                Cl_Applicazione.Obj_vendita.Descrizione_Doc() + " " + (Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == Tipo_Doc.ORD ? Cl_Ordine.Numero_Ordine : Cl_Applicazione.Obj_vendita.MyDoc.Numero).ToString();
             FindViewById<TextView>(Resource.Id.edtDataOrdine_RiepilogoOrdine).Text = Cl_Ordine.DataOrdine.ToString("dd/MM/yyyy");
             FindViewById<TextView>(Resource.Id.edtDataConsegna_RiepilogoOrdine).Text = Cl_Ordine.DataConsegna.ToString("dd/MM/yyyy");
 
@@ -113,8 +113,7 @@ namespace IxteNia
             Cl_Ordine.item_articolo = riga.Riga_Articolo;
             if (string.IsNullOrEmpty(qta)) qta = riga.Riga_Articolo.QtaOrdinata.ToString();
             bool carico = Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == Tipo_Doc.CAR || Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == Tipo_Doc.INV;
-            if (!carico)
-                Cl_Applicazione.Obj_vendita.Recupera_Lotti(codice, riga.Riga_Articolo.QtaOrdinata);
+            Cl_Applicazione.Obj_vendita.Recupera_Lotti(codice, riga.Riga_Articolo.QtaOrdinata);
 
             Intent intent = new Intent(this, typeof(Lotti_Frag));
             intent.PutExtra("QtaTot", qta);

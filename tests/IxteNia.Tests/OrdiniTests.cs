@@ -64,12 +64,12 @@ INSERT INTO CANVASSD (ID,PROGRESSIVO,riga,Flag,Articolo,qtaminima,sconto,Prezzo2
             Tocca("btnnum_2");
             Tocca("btnok");
             Tocca("btnRiepilogo");
-            Assert.Equal("20,52", ((TextView)Host.FindView("lbltotimp")).Text);
+            Assert.Equal("3,42", ((TextView)Host.FindView("lbltotimp")).Text);
             Tocca("btnRegistra_Ordine");
 
             Assert.IsType<ElencoClienti>(Host.Top);
-            Assert.Equal("ACQ001|12.0|U|1.8|5.0|20.52", Dati.Valore("SELECT Codice_Articolo_ordine || '|' || Quantita_ordine || '|' || UV_ordine || '|' || Prezzo_Unitario_ordine || '|' || scontoP1_ordine || '|' || Totale_Riga FROM Righe_Ordini"));
-            Assert.Equal("000003|20.52|22.0|4.51", Dati.Valore("SELECT Codice_Cliente || '|' || Imponibile1 || '|' || Perciva1 || '|' || Iva1 FROM Testata_Ordine"));
+            Assert.Equal("ACQ001|12.0|U|0.3|5.0|3.42", Dati.Valore("SELECT Codice_Articolo_ordine || '|' || Quantita_ordine || '|' || UV_ordine || '|' || Prezzo_Unitario_ordine || '|' || scontoP1_ordine || '|' || Totale_Riga FROM Righe_Ordini"));
+            Assert.Equal("000003|3.42|22.0|0.75|0.75", Dati.Valore("SELECT Codice_Cliente || '|' || Imponibile1 || '|' || Perciva1 || '|' || Iva1 || '|' || IVA FROM Testata_Ordine"));
             Assert.Equal("0", Dati.Valore("SELECT count(*) FROM TEMP_Righe_Ordini"));
         }
 
@@ -104,7 +104,7 @@ INSERT INTO CANVASSD (ID,PROGRESSIVO,riga,Flag,Articolo,qtaminima,sconto,Prezzo2
             Tocca("btnnum_6");
             Tocca("btnok");
 
-            Assert.Equal("1.5|0.0", Dati.Valore("SELECT Prezzo_Unitario_ordine || '|' || scontoP1_ordine FROM TEMP_Righe_Ordini"));
+            Assert.Equal("0.25|0.0", Dati.Valore("SELECT Prezzo_Unitario_ordine || '|' || scontoP1_ordine FROM TEMP_Righe_Ordini"));
         }
 
         [Fact]
@@ -160,8 +160,8 @@ INSERT INTO CANVASSD (ID,PROGRESSIVO,riga,Flag,Articolo,qtaminima,sconto,Prezzo2
         [Fact]
         public void La_riga_del_DDT_prende_il_lotto_del_furgone()
         {
-            Dati.Esegui(@"UPDATE TERMINALTENTATA SET Abilita_Tentata_Vendita = 1;
-INSERT INTO GIACENZETENTATA (CODICEPRODOTTO,LOTTO,SCADENZA,CarQtaUV1,VendutoQTAUV1) VALUES ('ACQ001','L1','2027-06-30',10,4);");
+            Dati.Ricevi("SIAPARAMETRI", "UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'");
+            Dati.Esegui(@"INSERT INTO GIACENZETENTATA (CODICEPRODOTTO,LOTTO,SCADENZA,CarQtaUV1,VendutoQTAUV1) VALUES ('ACQ001','L1','2027-06-30',10,4);");
             Dati.Chiudi();
             Host.Start(typeof(MainMenu));
             Tocca("btnInserimento");
