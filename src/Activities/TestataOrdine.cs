@@ -34,6 +34,8 @@ namespace IxteNia
             // (l'ordine da modificare l'ha gia' recuperato ElencoOrdini)
             if (Intent.GetStringExtra("Recupero") != "S")
                 Cl_Ordine.Recupera_Ordine(Cl_Cliente.Codice, 0, false, false, "");
+            // promozioni (canvass) con i listini del cliente letti da Recupera_Cliente
+            MyDatabase.Query_Ricerca_Articoli_Canvass(Cl_Ordine.myList_Prodotti_Canvass, Cl_Ordine.myList_Prodotti_OmaCanvass);
 
             FindViewById<TextView>(Resource.Id.edtragioneSociale1_TestataOrdine).Text = Cl_Cliente.Codice + " " + Cl_Cliente.Nome;
             FindViewById<TextView>(Resource.Id.edtragioneSociale2_TestataOrdine).Text = Cl_Cliente.Nome2;
@@ -106,6 +108,7 @@ namespace IxteNia
             // schede del cliente
             FindViewById<Button>(Resource.Id.btnAnagrafica).Click += delegate { StartActivity(new Intent(this, typeof(Anagrafica_Cliente))); };
             FindViewById<Button>(Resource.Id.btnRischio).Click += delegate { StartActivity(new Intent(this, typeof(SaldiActivity))); };
+            FindViewById<Button>(Resource.Id.btnNota).Click += delegate { StartActivity(new Intent(this, typeof(Note_Cliente))); };
             FindViewById<Button>(Resource.Id.btnIncassi).Click += delegate
             {
                 Cl_Ordine.No_Activity_part = false;

@@ -792,29 +792,8 @@ namespace IxteNia.GestioneApplicazione
             Sottogruppo = "";
             CodiceGamma = "";
             DDTVal = "";
-            CHIUSURA1 = CHIUSURA2 = CHIUSURA3 = CHIUSURA4 = CHIUSURA5 = "";
-            HMS1 = HMS2 = HMS3 = HMS4 = "";
-            NOTEFISSETESTATA1 = NoteFattura = PreavvisoTelefonico = "";
 
             MyDatabase.Leggi_Cliente(Codice_Cliente);
-            try
-            {
-                using (Mono.Data.Sqlite.SqliteCommand cmd = new Mono.Data.Sqlite.SqliteCommand("SELECT HMS1, HMS2 FROM AnagraficaClienti where codice = @codice", MyDatabase.GetConnection()))
-                {
-                    cmd.Parameters.AddWithValue("@codice", Codice_Cliente ?? "");
-                    using (Mono.Data.Sqlite.SqliteDataReader dr = cmd.ExecuteReader())
-                    {
-                        if (dr.Read())
-                        {
-                            HMS1 = dr["HMS1"].ToString().Trim();
-                            HMS2 = dr["HMS2"].ToString().Trim();
-                        }
-                    }
-                }
-            }
-            catch (System.Exception)
-            {
-            }
 
             if (Cl_Ordine.New_Ordine)
             {

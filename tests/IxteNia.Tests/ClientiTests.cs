@@ -41,6 +41,9 @@ INSERT INTO AnagraficaClienti (Codice,RagioneSociale1,Indirizzo,Citta,Provincia,
         [Fact]
         public void La_ricerca_restringe_l_elenco_e_la_riga_sceglie_il_cliente()
         {
+            // 000001 dei dati dell'host ha dello scaduto, 000002 no
+            Assert.Equal(Resource.Drawable.radio_clir, ((ImageView)Host.FindView("listaclienti/0/iconexpired")).ImageResource);
+            Assert.Equal(Resource.Drawable.radio_off, ((ImageView)Host.FindView("listaclienti/1/iconexpired")).ImageResource);
             Cerca("ZETA");
             Assert.Equal(2, Elenco("listaclienti").Count);
             Cerca("ZETA BAR");
@@ -81,6 +84,17 @@ INSERT INTO AnagraficaClienti (Codice,RagioneSociale1,Indirizzo,Citta,Provincia,
             Tocca("btnConfermaNuovoCliente");
 
             Assert.Equal("029999|XX|YY|M", Dati.Valore("SELECT Telefono || '|' || Pagamento || '|' || Canale || '|' || Stato FROM AnagraficaClienti WHERE Codice = 'C001'"));
+        }
+
+        [Fact]
+        public void Le_note_dalla_testata_mostrano_la_fatturazione_del_cliente()
+        {
+            Cerca("BAR CENTRALE");
+            Elenco("listaclienti").PerformItemClick(0);
+            Tocca("btnNota");
+
+            Assert.IsType<Note_Cliente>(Host.Top);
+            Assert.Equal("BAR CENTRALE SNC |VIA ROMA 1|MILANO", ((TextView)Host.FindView("cl_FATNOME")).Text + "|" + ((TextView)Host.FindView("cl_DescInd")).Text + "|" + ((TextView)Host.FindView("cl_DescCitta")).Text);
         }
 
         [Fact]

@@ -29,9 +29,9 @@ namespace IxteNia
 			TextView cl_FATPARTITAIVA = view.FindViewById<TextView> (Resource.Id.cl_FATPARTITAIVA);
 
 			cl_FATNOME.Text = "FATTURAZIONE";
-			fatnome.Text = GestioneApplicazione.Cl_Cliente.NomeFatturazione + " " + GestioneApplicazione.Cl_Cliente.Nome2_Fat;
+			fatnome.Text = GestioneApplicazione.Cl_Cliente.Nome_Fat + " " + GestioneApplicazione.Cl_Cliente.Nome2_Fat;
 			cl_DescFatInd.Text = GestioneApplicazione.Cl_Cliente.IndirizzoFatturazione;
-			cl_DescFatCitta.Text = GestioneApplicazione.Cl_Cliente.CittaFatturazione;
+			cl_DescFatCitta.Text = GestioneApplicazione.Cl_Cliente.CittaFatturazione_Fat;
 			cl_FATPARTITAIVA.Text = "P.iva: " + GestioneApplicazione.Cl_Cliente.PivaFatturazione;
 
 			if (GestioneApplicazione.Cl_Applicazione.VELLAVIA) {

@@ -105,14 +105,14 @@ namespace IxteNia {
             public const int music64 = 2131165243;
             public const int network64 = 2131165244;
             public const int nofoto = 2131165245;
-            public const int offerta_card = 2131165246;
+            public const int offerta_card = 2131165613;
             public const int pdf2 = 2131165247;
             public const int phone64 = 2131165248;
             public const int player = 2131165249;
             public const int printer64 = 2131165250;
-            public const int radio_claron = 2131165251;
-            public const int radio_clir = 2131165252;
-            public const int radio_off = 2131165253;
+            public const int radio_claron = 2131165328;
+            public const int radio_clir = 2131165327;
+            public const int radio_off = 2131165329;
             public const int RoutenablerC = 2131165254;
             public const int RoutenablerNC = 2131165255;
             public const int small_bluetooth256 = 2131165256;
@@ -123,6 +123,13 @@ namespace IxteNia {
             public const int textbox_white = 2131165261;
             public const int toys = 2131165262;
             public const int volantino_red = 2131165263;
+            public const int ic_info = 2131165479;
+            public const int questionario_obbl = 2131165600;
+            public const int prezzo_speciale = 2131165601;
+            public const int foto_prodotto = 2131165604;
+            public const int questionario = 2131165615;
+            public const int questionario_ok = 2131165616;
+            public const int questionario_nonobbl = 2131165617;
         }
 
         public partial class Layout {
