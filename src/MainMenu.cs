@@ -138,6 +138,7 @@ namespace IxteNia
             bool conferme = false, agg = false;
             Apdate_Dati("Trasmissione dati in corso...\n");
             Cl_Applicazione.Esporta_Anavar(Path.Combine(Cl_Applicazione.spath_application, "tx"));
+            MyDatabase.Imposta_Ordini(); // i documenti registrati (stato N) passano a S: Esporta_Ordini esporta quelli
             if (!Cl_Trasmission.Trasmetti(ref msg, ref msgInc, wifi, false, invia_db, ricevi_db))
             {
                 Apdate_Dati("Errore trasmissione: " + msg + msgInc + "\n", true);

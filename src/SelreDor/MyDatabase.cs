@@ -101,6 +101,8 @@ namespace IxteNia
             Int64 conta = 0;
             StringBuilder mysql = new StringBuilder(4048);
             mysql.Length = 0;
+            string flagparam1 = "1", flagparam2 = "0";
+            int irec = 0;
 
 
             if (snomefile.ToUpper().Trim().IndexOf("GIRVIS") >= 0)
@@ -132,7 +134,7 @@ namespace IxteNia
             {
                 mysql.Append("DELETE FROM SOTTOREPARTI");
             }
-            else if (snomefile.ToUpper().Trim().IndexOf("SIAPAR") >= 0)
+            else if (snomefile.ToUpper().Trim().IndexOf("SIAPAR") >= 0 && snomefile.ToUpper().Trim().IndexOf("SIAPARAMETRI") < 0)
             {
                 mysql.Append("DELETE FROM  PARTITE");
             }
@@ -194,7 +196,12 @@ namespace IxteNia
 
 
 
-                    if (snomefile.ToUpper().Trim().IndexOf("SIAPAR") < 0)
+                    if (snomefile.ToUpper().Trim().IndexOf("SIAPARAMETRI") >= 0)
+                    {
+                        //parametri della sede: una riga alla volta (come Importa_File_)
+                        try { f_Update_Parametri(rigafile, ref flagparam1, ref flagparam2, ref irec); } catch (Exception ex) { string messaggio = ex.Message; }
+                    }
+                    else if (snomefile.ToUpper().Trim().IndexOf("SIAPAR") < 0)
                     {
                         mysql.Append(f_stringa_importazione(rigafile, snomefile, conn));
 

@@ -3,11 +3,10 @@
 //   HelloWorld() e DownloadOrdini(DataSet ds), che tiene ordini, righe, lotti, incassi, clienti nuovi e visite ricevuti
 //   e risponde come si aspetta Cl_TrasmissioneSQL.Trasmetti: l'esito TBLESITO, o con ricevi_agg='S' la tabella
 //   FileTransfer del file zip (scaricato da /file/) con le sue tabelle cambiate dopo l'IdModify del terminale;
-// - le chiamate REST di clsApiServizio: orders/listwebordg7, orders/listwebincg7, api/siadisp/listproord, GET ?CMD=API1/2/4.
+// - le chiamate REST di clsApiServizio: orders/listwebordg7, orders/listwebincg7, api/siadisp/listproord.
 // I dati sono un DataSet in CARTELLA/server.xml; al primo avvio si caricano da Dati.xml (accanto all'exe).
 // Avvio a mano: mono Server.exe PORTA CARTELLA_DATI
 using System;
-using System.Collections.Specialized;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -98,7 +97,6 @@ namespace Server
             if (percorso.EndsWith("/orders/listwebordg7")) Json(c, Ordini_Web(JArray.Parse(corpo)));
             else if (percorso.EndsWith("/orders/listwebincg7")) Json(c, Incassi_Web(JArray.Parse(corpo)));
             else if (percorso.EndsWith("/api/siadisp/listproord")) Json(c, Disponibilita(JObject.Parse(corpo)));
-            else if (c.Request.QueryString["CMD"] != null) Api(c, c.Request.QueryString);
             else if (c.Request.Headers["SOAPAction"] != null) Soap(c, corpo);
             else if (percorso.StartsWith("/file/") && File.Exists(Path.Combine(cartella, "file", Path.GetFileName(percorso))))
                 Scrivi(c, 200, "application/zip", File.ReadAllBytes(Path.Combine(cartella, "file", Path.GetFileName(percorso))));
@@ -236,26 +234,6 @@ namespace Server
                 risposta.Add(new JObject { ["codiceprodotto"] = art, ["giacenza"] = q, ["controllodisp"] = q > 0 ? "S" : "N" });
             }
             return risposta;
-        }
-
-        // GET ?CMD=API1 (l'esercizio: il cliente), API2 (le codifiche di una tabella), API4 (lo stato di un ordine ricevuto)
-        void Api(HttpListenerContext c, NameValueCollection q)
-        {
-            JObject r = null;
-            string codice = q["CODICE"] ?? "";
-            DataRow cli = Righe("SIA_ANAGRAFICACLIENTI").FirstOrDefault(x => x["Codice"].ToString().Trim() == codice);
-            if (q["CMD"] == "API1" && cli != null)
-                r = new JObject { ["Codice"] = codice, ["Nome"] = cli["RagioneSociale1"].ToString(), ["IDCanale"] = cli["Canale"].ToString() };
-            else if (q["CMD"] == "API2")
-                r = new JObject { [codice] = new JArray(Righe("CODIFICHE").Where(x => x["Tabella"].ToString() == codice)
-                        .Select(x => new JObject { ["Codice"] = x["Codice"].ToString(), ["Descrizione"] = x["Descrizione"].ToString() })) };
-            else if (q["CMD"] == "API4" && int.TryParse(q["NUMORD"], out int num)
-                     && (Righe("SIA_Testata_Ordini").Any(x => Convert.ToInt32(x["NumeroOrdine"]) == num && x["Codice_Terminale"].ToString().Trim() == q["IDTERM"])
-                         || Righe("WEB_ORDINI").Any(x => x["NumeroOrdine"].ToString() == num.ToString() && x["Terminale"].ToString() == q["IDTERM"])))
-                r = new JObject { ["Esercizio"] = codice, ["Ordine"] = q["NUMORD"], ["Data ordine"] = q["DTORD"], ["Stato"] = "030",
-                                  ["Numero ordine Sia"] = q["NUMORD"], ["ID terminale Sia"] = q["IDTERM"] };
-            if (r == null) Scrivi(c, 404, "text/plain", Encoding.UTF8.GetBytes("non trovato"));
-            else Json(c, r);
         }
 
         DataRow[] Righe(string tabella) => dati.Tables[tabella]?.Select() ?? new DataRow[0];

@@ -76,11 +76,15 @@ namespace IxteNia.Tests
                 var menu = (MainMenu)Host.Start(typeof(MainMenu));
                 Imposta(ftp.Host, ServerFtp.Password);
                 Ordine();
-                // la sede prepara sede029.000: lo zip con SIACLI.029 con un cliente in più
+                // la sede prepara sede029.000: lo zip con SIACLI.029 con un cliente in più e SIAPARAMETRI.029 con la tentata vendita
                 string riga = File.ReadLines(Path.Combine(Environment.CurrentDirectory, "Assets", "SIACLI.029")).First();
                 using (var z = ZipFile.Open(Path.Combine(ftp.Cartella, "tx", "sede029.000"), ZipArchiveMode.Create))
-                using (var w = new StreamWriter(z.CreateEntry("SIACLI.029").Open()))
-                    w.Write(riga + "\r\n" + "000099    BAR NUOVO".PadRight(80) + riga.Substring(80) + "\r\n");
+                {
+                    using (var w = new StreamWriter(z.CreateEntry("SIACLI.029").Open()))
+                        w.Write(riga + "\r\n" + "000099    BAR NUOVO".PadRight(80) + riga.Substring(80) + "\r\n");
+                    using (var w = new StreamWriter(z.CreateEntry("SIAPARAMETRI.029").Open()))
+                        w.Write("UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'\r\n");
+                }
 
                 Trasmetti(menu);
 
@@ -90,9 +94,10 @@ namespace IxteNia.Tests
                 using (var z = ZipFile.OpenRead(age))
                 using (var r = new StreamReader(z.GetEntry("ordini.029").Open()))
                     Assert.Contains("000001", r.ReadToEnd());
-                Assert.Equal("1", Dati.Valore("SELECT count(*) FROM Testata_Ordine_Sto WHERE NumeroOrdine = 7"));
+                Assert.Equal("0|1", Dati.Valore("SELECT (SELECT count(*) FROM Testata_Ordine) || '|' || count(*) FROM Testata_Ordine_Sto"));
                 Assert.False(File.Exists(Path.Combine(ftp.Cartella, "tx", "sede029.000")));
                 Assert.Equal("BAR NUOVO", Dati.Valore("SELECT RagioneSociale1 FROM AnagraficaClienti WHERE Codice = '000099'"));
+                Assert.Equal("1|3", Dati.Valore("SELECT Abilita_Tentata_Vendita || '|' || (SELECT count(*) FROM PARTITE) FROM TERMINALTENTATA"));
             }
         }
 
@@ -116,12 +121,19 @@ namespace IxteNia.Tests
             }
         }
 
-        // un ordine registrato (stato S) del cliente 000001 dei dati di prova
+        // un ordine registrato dalle schermate: cliente 000001 (lettera B), 4 del primo articolo, riepilogo, registra; poi il menu
         static void Ordine()
         {
-            string art = Dati.Valore("SELECT Codice FROM ARTICOLI LIMIT 1");
-            Dati.Esegui("INSERT INTO Testata_Ordine (NumeroOrdine, Codice_Cliente, Codice_Terminale, TipoDocumento, Stato, Data_Ordine, Data_Consegna) VALUES (7, '000001', '029', 'O', 'S', date('now'), date('now'));" +
-                        "INSERT INTO Righe_Ordini (NumeroOrdine, NumeroRiga, Codice_Articolo_ordine, Quantita_ordine) VALUES (7, 1, '" + art + "', 4)");
+            Tocca("btnInserimento");
+            ((AdapterView)Host.FindView("listaalfabetico")).PerformItemClick(1);
+            ((AdapterView)Host.FindView("listaclienti")).PerformItemClick(0);
+            Tocca("btnOrdine_TestataOrdine");
+            ((AdapterView)Host.FindView("listaArticoli")).PerformItemClick(0);
+            Tocca("btnnum_4");
+            Tocca("btnok");
+            Tocca("btnRiepilogo");
+            Tocca("btnRegistra_Ordine");
+            Host.Back();
         }
 
         // Trasmetti e attende la fine (il pulsante di chiusura compare con Stop_Imp)

@@ -31,6 +31,10 @@ namespace IxteNia.Tests
                 // dal server: il prezzo cambiato e il cliente nuovo
                 Assert.Equal("1.65", Dati.Valore("SELECT Prezzo FROM LISTINO WHERE Codice = '1' AND Codicearticolo = 'ACQ001'"));
                 Assert.Equal("PANIFICIO VERDI SAS", Dati.Valore("SELECT RagioneSociale1 FROM AnagraficaClienti WHERE Codice = '000005'"));
+                // agenti, canvass, statistiche, documento da consegnare, tabelle della scelta nel cliente nuovo
+                Assert.Equal("2|1|1|5|1|1|4|1", Dati.Valore("SELECT (SELECT count(*) FROM AGENTI) || '|' || (SELECT count(*) FROM CANVASSM) || '|' || (SELECT count(*) FROM CANVASSD) || '|' || " +
+                    "(SELECT count(*) FROM STATISTICHE) || '|' || (SELECT count(*) FROM SIA_TestataORDINI_CONTA) || '|' || (SELECT count(*) FROM SIA_RigheORDINI_CONTA) || '|' || " +
+                    "(SELECT count(*) FROM TABELLE WHERE TIPO = 'VET') || '|' || (SELECT count(*) FROM TABELLE WHERE TIPO = 'TCL' AND FLAG = '1')"));
                 Assert.Contains("Fine elaborazione...", menu.FindViewById<EditText>(Resource.Id.edtLog_Trasmissione).Text);
             }
         }
