@@ -2,7 +2,6 @@ using System.Resources;
 
 [assembly: NeutralResourcesLanguage ("en")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("IxteNia.Tests")]
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Launcher")]
 
 namespace IxteNia
 {

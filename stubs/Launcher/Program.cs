@@ -3,11 +3,13 @@
 // poi legge da stdin un'azione dell'utente per riga e la esegue sullo schermo in cima:
 //   tap ID | type ID TESTO | pick ID POSIZIONE | check ID | key ID TASTO | dialog PULSANTE-O-VOCE | back | show
 // ID è il nome in Resource.Id ("lista/3/campo" = il campo della riga 3 dell'elenco). Righe vuote e "#..." si saltano.
-// Un errore stampa "ERRORE: ..." e si va avanti; alla fine dell'input esce con 0. HOME è la cartella dei dati.
+// Un errore stampa "ERRORE: ..." e si va avanti; alla fine dell'input lascia finire il lavoro avviato dall'app
+// (al più 60 secondi) ed esce con 0. HOME è la cartella dei dati.
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Android.App;
 using Android.Views;
 using Android.Widget;
@@ -44,9 +46,26 @@ namespace Launcher
                 try { Host.RunPending(); Host.Layout(); }
                 catch (Exception e) { Error(e); }
             }
+
+            // fine dell'input: prima di uscire finisce il lavoro avviato dall'app (es. la stampa, in un task che scrive
+            // sul Bluetooth, e quel che poi accoda), al più per 60 secondi; i suoi thread in primo piano li aspetta il runtime
+            var fine = DateTime.Now.AddSeconds(60);
+            new Thread(() => { Thread.Sleep(60000); Console.Out.Flush(); Environment.Exit(0); }) { IsBackground = true }.Start();
+            while (DateTime.Now < fine)
+            {
+                bool occupato = PoolOccupato(); // prima: ciò che un task accoda lo accoda prima di liberare il thread
+                try { if (!Host.RunPending() && !occupato) break; Host.Layout(); }
+                catch (Exception e) { Error(e); }
+            }
             Console.Out.Flush();
-            Environment.Exit(0);
             return 0;
+        }
+
+        static bool PoolOccupato()
+        {
+            ThreadPool.GetMaxThreads(out int max, out _);
+            ThreadPool.GetAvailableThreads(out int liberi, out _);
+            return liberi < max;
         }
 
         static void Error(Exception e)

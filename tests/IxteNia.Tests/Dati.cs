@@ -5,7 +5,8 @@ using Mono.Data.Sqlite;
 
 namespace IxteNia.Tests
 {
-    // Cartella dati nuova per ogni test: HOME (la cartella Personal dell'app) viene svuotata
+    // Cartella dati nuova per ogni test: HOME (la cartella Personal dell'app) viene svuotata; è la cartella temporanea
+    // che IxteNia.Tests.csproj dà al processo dei test, e nessun'altra
     static class Dati
     {
         public static string Home => Environment.GetFolderPath(Environment.SpecialFolder.Personal);
@@ -13,6 +14,8 @@ namespace IxteNia.Tests
 
         public static void Nuova()
         {
+            if (!Path.GetFileName(Home).StartsWith("IxteNia.Tests-")) throw new InvalidOperationException("HOME non è la cartella temporanea dei test: " + Home);
+            Directory.CreateDirectory(Home);
             Chiudi();
             foreach (var d in Directory.GetDirectories(Home)) Directory.Delete(d, true);
             foreach (var f in Directory.GetFiles(Home)) File.Delete(f);
@@ -20,6 +23,7 @@ namespace IxteNia.Tests
             // app appena installata: nessuna ricerca clienti ricordata da un test precedente
             GestioneApplicazione.Cl_Applicazione.Tipo_Ricerca_Cliente = 0;
             GestioneApplicazione.Cl_Applicazione._stringa_ricerca = "";
+            GestioneApplicazione.Cl_Cliente.NomeFatturazione = ""; // né la fatturazione di un ordine modificato prima
         }
 
         // come alla chiusura dell'app: nessuna activity, connessione chiusa
@@ -44,6 +48,10 @@ namespace IxteNia.Tests
                 }
             }
         }
+
+        // un file della sede (es. SIAPARAMETRI) ricevuto: importato come fa la trasmissione, Importa_File col nome del file
+        public static void Ricevi(string file, params string[] righe) =>
+            MyDatabase.Importa_File(new StreamReader(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(string.Join("\r\n", righe) + "\r\n"))), file);
 
         public static void Esegui(string sql)
         {

@@ -88,6 +88,8 @@ INSERT OR REPLACE INTO Righe_Ordini (NumeroOrdine,NumeroRiga,Codice_Articolo_ord
             Dialog("STAMPA").PressButton((int)DialogButtonType.Positive);
             Assert.Contains("FINE GIRO", File.ReadAllText(FileStampante));
             Assert.Equal("Chiudere il giro di tentata vendita?", Dialog("Fine giro").Message);
+            Dialog("Fine giro").PressButton((int)DialogButtonType.Positive);
+            Assert.Equal("0", Dati.Valore("SELECT STATO FROM TERMINALTENTATA"));
         }
 
         [Fact]

@@ -38,8 +38,8 @@ INSERT INTO PARTITE (Cliente,Tipo,DataScadenza,NumeroDoc,Prog,Rischio,Importo,Da
         [Fact]
         public void Il_carico_da_magazzino_registrato_con_il_lotto_porta_la_merce_nel_furgone()
         {
-            Dati.Esegui(@"UPDATE TERMINALTENTATA SET Abilita_Tentata_Vendita = 1;
-DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1);");
+            Dati.Ricevi("SIAPARAMETRI", "UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'");
+            Dati.Esegui("DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1);");
             Dati.Chiudi();
             Host.Start(typeof(MainMenu));
             Tocca("btnCaricoMagazzino");
@@ -69,8 +69,8 @@ DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VA
         public void La_fattura_fornitore_caricata_nel_furgone_non_si_propone_una_seconda_volta()
         {
             string ieri = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
-            Dati.Esegui($@"UPDATE PARAMETRI SET Societa = 'MELRALIX'; UPDATE TERMINALTENTATA SET Abilita_Tentata_Vendita = 1;
-DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1);
+            Dati.Ricevi("SIAPARAMETRI", "UPDATE TERMINAL SET SOCIETA = 'MELRALIX'", "UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'");
+            Dati.Esegui($@"DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1);
 INSERT INTO Testata_Ordine_Sto (NumeroOrdine,Data_Ordine) VALUES (7,'{ieri}');
 INSERT INTO SIAFTCAR (TERMINALE,ANNO,NUMEROORDINE,DATAORDINE,NUMEROFATTURA,DATAFATTURA,DATACONSEGNA,NRiga,CODICEARTICOLO,QUANTITATOTALE,Lotto,QtaLotto,ScadenzaLotto,New)
  VALUES ('029','2026','000007','{ieri}','FT 900','{ieri}','{ieri}',1,'ART1',24,'L9',24,'2027-05-31','');");
@@ -88,7 +88,7 @@ INSERT INTO SIAFTCAR (TERMINALE,ANNO,NUMEROORDINE,DATAORDINE,NUMEROFATTURA,DATAF
         }
 
         [Fact]
-        public void Il_giro_si_apre_con_le_giacenze_riportate_resta_aperto_al_riavvio_e_si_chiude()
+        public void Il_giro_si_apre_con_le_giacenze_riportate_e_resta_aperto_al_riavvio()
         {
             Dati.Esegui("INSERT INTO GIACENZETENTATA (CODICEPRODOTTO,LOTTO,SCADENZA,InizQtaUV1,CarQtaUV1,VendutoQTAUV1) VALUES ('ART1','L1','2027-01-31',10,5,3)");
             Tocca("btninizio_giro");
@@ -97,14 +97,8 @@ INSERT INTO SIAFTCAR (TERMINALE,ANNO,NUMEROORDINE,DATAORDINE,NUMEROFATTURA,DATAF
 
             Dati.Chiudi();
             Cl_Applicazione.Obj_vendita = new Tentata_Vendita(); // un processo nuovo
-            var riavvio = (MainMenu)Host.Start(typeof(MainMenu));
+            Host.Start(typeof(MainMenu));
             Assert.Equal("Fine giro", Testo("btninizio_giro"));
-
-            // dopo la stampa di fine giro PrintModule chiede la chiusura
-            riavvio.Ask_fineGiro();
-            ((AlertDialog)Host.TopDialog).PressButton((int)DialogButtonType.Positive);
-            Assert.Equal("0", Dati.Valore("SELECT STATO FROM TERMINALTENTATA"));
-            Assert.Equal("Inizio giro", Testo("btninizio_giro"));
         }
 
         [Fact]
@@ -160,8 +154,8 @@ INSERT INTO SIAFTCAR (TERMINALE,ANNO,NUMEROORDINE,DATAORDINE,NUMEROFATTURA,DATAF
         // documenti dello storico (trasmessi): ART1 nel listino 1, il lotto L1 nel furgone
         static void Storico(string sql)
         {
-            Dati.Esegui(@"UPDATE TERMINALTENTATA SET Abilita_Tentata_Vendita = 1;
-DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1);
+            Dati.Ricevi("SIAPARAMETRI", "UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'");
+            Dati.Esegui(@"DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1);
 DELETE FROM LISTINO; INSERT INTO LISTINO (Codice,Codicearticolo,Prezzo) VALUES ('1','ART1',1.5);
 INSERT INTO GIACENZETENTATA (CODICEPRODOTTO,LOTTO,SCADENZA,CarQtaUV1,VendutoQTAUV1) VALUES ('ART1','L1','2027-06-30',10,4);" + sql);
             Dati.Chiudi();

@@ -1,4 +1,4 @@
-// Stand-in dell'host Android (non è Android): adapter e viste a elenco (ListView, GridView, Spinner).
+// Stand-in dell'host Android (non è Android): adapter e viste a elenco (ListView, Spinner).
 // Le righe si costruiscono come fa Android quando l'elenco viene mostrato: Count e GetView dell'adapter,
 // al passo di layout (Host.Layout) o quando servono (PerformItemClick, Describe).
 using System;
@@ -13,20 +13,12 @@ namespace Android.Widget
     public interface IAdapter : IDisposable
     {
         int Count { get; }
-        bool HasStableIds { get; }
-        bool IsEmpty { get; }
-        int ViewTypeCount { get; }
-        Java.Lang.Object GetItem(int position);
         long GetItemId(int position);
         int GetItemViewType(int position);
         View GetView(int position, View convertView, ViewGroup parent);
     }
 
-    public interface IListAdapter : IAdapter
-    {
-        bool AreAllItemsEnabled();
-        bool IsEnabled(int position);
-    }
+    public interface IListAdapter : IAdapter { }
 
     public interface ISpinnerAdapter : IAdapter
     {
@@ -35,21 +27,13 @@ namespace Android.Widget
 
     public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
     {
-        internal event Action Changed;
         protected BaseAdapter() { }
         public abstract int Count { get; }
         public abstract Java.Lang.Object GetItem(int position);
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
         public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
-        public virtual bool HasStableIds => false;
-        public virtual bool IsEmpty => Count == 0;
-        public virtual int ViewTypeCount => 1;
         public virtual int GetItemViewType(int position) => 0;
-        public virtual bool AreAllItemsEnabled() => true;
-        public virtual bool IsEnabled(int position) => true;
-        public virtual void NotifyDataSetChanged() => Changed?.Invoke();
-        public virtual void NotifyDataSetInvalidated() => Changed?.Invoke();
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
@@ -72,8 +56,6 @@ namespace Android.Widget
         readonly int resource, fieldId;
         readonly List<T> objects;
 
-        public ArrayAdapter(Context context, int resource) : this(context, resource, 0, new List<T>()) { }
-        public ArrayAdapter(Context context, int resource, int textViewResourceId) : this(context, resource, textViewResourceId, new List<T>()) { }
         public ArrayAdapter(Context context, int resource, IList<T> objects) : this(context, resource, 0, objects) { }
         public ArrayAdapter(Context context, int resource, T[] objects) : this(context, resource, 0, objects) { }
         public ArrayAdapter(Context context, int resource, int textViewResourceId, T[] objects) : this(context, resource, textViewResourceId, (IList<T>)objects) { }
@@ -83,13 +65,10 @@ namespace Android.Widget
             this.objects = new List<T>(objects ?? new List<T>()); // Xamarin copia l'elenco in una java.util.ArrayList
         }
 
-        public Context Context => context;
         public override int Count => objects.Count;
         public new T GetItem(int position) => objects[position];
         internal override object ItemAt(int position) => objects[position];
         public override long GetItemId(int position) => position;
-        public void Add(T item) { objects.Add(item); NotifyDataSetChanged(); }
-        public void Clear() { objects.Clear(); NotifyDataSetChanged(); }
 
         public override View GetView(int position, View convertView, ViewGroup parent) => Bind(position, convertView, parent, resource);
 
@@ -121,7 +100,6 @@ namespace Android.Widget
         public int Count => RawAdapter?.Count ?? 0;
         public virtual int FirstVisiblePosition => 0;
         public virtual int LastVisiblePosition => FirstVisiblePosition + ChildCount - 1;
-        public Java.Lang.Object GetItemAtPosition(int position) => RawAdapter == null || position < 0 ? null : RawAdapter.GetItem(position);
         public long GetItemIdAtPosition(int position) => RawAdapter == null || position < 0 ? long.MinValue : RawAdapter.GetItemId(position);
 
         /// <summary>La posizione della riga che contiene la view (come getPositionForView), o InvalidPosition.</summary>
@@ -139,7 +117,7 @@ namespace Android.Widget
         public virtual bool PerformItemClick(View view, int position, long id)
         {
             if (ItemClick == null) return false;
-            ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+            ItemClick(this, new ItemClickEventArgs(view, position));
             return true;
         }
 
@@ -154,10 +132,8 @@ namespace Android.Widget
 
         internal void RaiseItemSelected(int position)
         {
-            if (position >= 0) ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, GetChildAt(0), position, RawAdapter.GetItemId(position)));
+            if (position >= 0) ItemSelected?.Invoke(this, new ItemSelectedEventArgs(position));
         }
-
-        internal void AdapterChanged() => dirty = true;
 
         /// <summary>Costruisce le righe se l'adapter è cambiato (il passo di layout di Android).</summary>
         internal void EnsureLayout()
@@ -170,29 +146,17 @@ namespace Android.Widget
 
         internal abstract void LayoutRows();
 
-        internal void SubscribeTo(IAdapter oldA, IAdapter newA)
-        {
-            if (oldA is BaseAdapter o) o.Changed -= AdapterChanged;
-            if (newA is BaseAdapter n) n.Changed += AdapterChanged;
-            dirty = true;
-        }
-
         public class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-            public AdapterView Parent { get; }
+            public ItemClickEventArgs(View view, int position) { View = view; Position = position; }
             public View View { get; }
             public int Position { get; }
-            public long Id { get; }
         }
 
         public class ItemSelectedEventArgs : EventArgs
         {
-            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-            public AdapterView Parent { get; }
-            public View View { get; }
+            public ItemSelectedEventArgs(int position) { Position = position; }
             public int Position { get; }
-            public long Id { get; }
         }
     }
 
@@ -204,7 +168,7 @@ namespace Android.Widget
         public virtual T Adapter
         {
             get => adapter;
-            set { SubscribeTo(adapter, value); adapter = value; RemoveAllViews(); OnAdapterSet(); } // come resetList() di Android
+            set { adapter = value; dirty = true; RemoveAllViews(); OnAdapterSet(); } // come resetList() di Android
         }
         internal virtual void OnAdapterSet() { }
         internal override IAdapter RawAdapter => adapter;
@@ -213,13 +177,11 @@ namespace Android.Widget
     /// <summary>Elenco a scorrimento: tutte le righe sono "visibili" (lo schermo del stand-in non ha altezza).</summary>
     public abstract class AbsListView : AdapterView<IListAdapter>
     {
-        int selection = InvalidPosition;
         protected AbsListView(Context c) : base(c) { }
         protected AbsListView(Context c, IAttributeSet a) : base(c, a) { }
         public bool FastScrollEnabled { get; set; }
         public bool TextFilterEnabled { get; set; }
-        public int SelectedItemPosition => selection;
-        public void SetSelection(int position) => selection = position;
+        public void SetSelection(int position) { }
 
         readonly List<int> rowTypes = new List<int>();
 
@@ -251,13 +213,6 @@ namespace Android.Widget
         public ListView(Context c, IAttributeSet a, int defStyle) : base(c, a) { }
     }
 
-    public class GridView : AbsListView
-    {
-        public GridView(Context c) : base(c) { }
-        public GridView(Context c, IAttributeSet a) : base(c, a) { }
-        public int NumColumns { get; set; } = 1;
-    }
-
     public abstract class AbsSpinner : AdapterView<ISpinnerAdapter>
     {
         int selected = InvalidPosition, notified = InvalidPosition;
@@ -265,7 +220,6 @@ namespace Android.Widget
         protected AbsSpinner(Context c, IAttributeSet a) : base(c, a) { }
 
         public int SelectedItemPosition => selected;
-        public Java.Lang.Object SelectedItem => selected < 0 ? null : Adapter.GetItem(selected);
 
         internal override void OnAdapterSet() { selected = Adapter != null && Adapter.Count > 0 ? 0 : InvalidPosition; notified = InvalidPosition; }
 

@@ -18,7 +18,6 @@ namespace Android.App
         public string Label { get; set; }
         public bool MainLauncher { get; set; }
         public string Theme { get; set; }
-        public string Icon { get; set; }
         public bool NoHistory { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
         public ConfigChanges ConfigurationChanges { get; set; }
@@ -34,7 +33,7 @@ namespace Android.App
         public ActivityNotFoundException(string message) : base(message) { }
     }
 
-    public class Application : ContextWrapper
+    public class Application : Context
     {
         internal static readonly Application Instance = new Application();
         public Application() { }
@@ -42,7 +41,7 @@ namespace Android.App
         public static Android.Content.Context Context => Instance;
     }
 
-    public class Activity : ContextWrapper
+    public class Activity : Context
     {
         internal enum State { None, Creating, Created, Started, Resumed, Paused, Stopped, Destroyed }
         internal State state;
@@ -62,28 +61,23 @@ namespace Android.App
         public Window Window => window ?? (window = new Window(this));
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public FragmentManager FragmentManager => fragmentManager ?? (fragmentManager = new FragmentManager(this));
-        public Application Application => Application.Instance;
         public bool IsFinishing { get; internal set; }
         internal bool IsDestroyed => state == State.Destroyed;
         public Activity Parent { get; internal set; }
         public ScreenOrientation RequestedOrientation { get; set; } = ScreenOrientation.Unspecified;
-        public bool ProgressBarIndeterminateVisible { get; private set; }
-        public string Title { get; set; }
 
         // --- contenuto ---
         public virtual void SetContentView(int layoutResID) => Window.SetContentView(layoutResID);
         public virtual void SetContentView(View view) => Window.SetContentView(view);
-        public virtual void SetContentView(View view, ViewGroup.LayoutParams @params) => Window.SetContentView(view, @params);
         public View FindViewById(int id) => Window.FindViewById(id);
         public T FindViewById<T>(int id) where T : View => (T)Window.FindViewById(id);
         public bool RequestWindowFeature(WindowFeatures featureId) => Window.RequestFeature(featureId);
-        public void SetProgressBarIndeterminateVisibility(bool visible) => ProgressBarIndeterminateVisible = visible;
+        public void SetProgressBarIndeterminateVisibility(bool visible) { }
         public void RunOnUiThread(Action action) => Host.RunOnUiThread(action);
 
         // --- altre activity ---
         public override void StartActivity(Intent intent) => Host.StartFrom(this, intent, -1);
         public void StartActivityForResult(Intent intent, int requestCode) => Host.StartFrom(this, intent, requestCode);
-        public void StartActivityForResult(Type activityType, int requestCode) => StartActivityForResult(new Intent(this, activityType), requestCode);
         public void SetResult(Result resultCode) { ResultCode = resultCode; ResultData = null; }
         public void SetResult(Result resultCode, Intent data) { ResultCode = resultCode; ResultData = data; }
         public virtual void Finish() => Host.Finish(this);
@@ -135,16 +129,8 @@ namespace Android.App
         }
         internal void DeliverResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
-        /// <summary>L'etichetta di [Activity(Label=...)] o il titolo impostato.</summary>
-        internal string LabelText
-        {
-            get
-            {
-                if (Title != null) return Title;
-                var a = (ActivityAttribute)Attribute.GetCustomAttribute(GetType(), typeof(ActivityAttribute), false);
-                return a?.Label;
-            }
-        }
+        /// <summary>L'etichetta di [Activity(Label=...)].</summary>
+        internal string LabelText => ((ActivityAttribute)Attribute.GetCustomAttribute(GetType(), typeof(ActivityAttribute), false))?.Label;
     }
 
     // --- Fragment (android.app.Fragment) ---
@@ -153,7 +139,6 @@ namespace Android.App
     {
         public Fragment() { }
         public Activity Activity { get; internal set; }
-        public Android.Content.Context Context => Activity;
         public View View { get; internal set; }
         internal int ContainerId;
 

@@ -37,15 +37,9 @@ namespace Android.Runtime
 
 namespace Android.Util
 {
-    public interface IAttributeSet
-    {
-        int AttributeCount { get; }
-        string GetAttributeName(int index);
-        string GetAttributeValue(int index);
-        string GetAttributeValue(string ns, string name);
-    }
+    public interface IAttributeSet { }
 
-    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5 }
+    public enum ComplexUnitType { Dip = 1 }
 
     public class AndroidRuntimeException : Exception
     {
@@ -56,15 +50,7 @@ namespace Android.Util
 
 namespace Android.Text
 {
-    public class TextChangedEventArgs : EventArgs
-    {
-        public TextChangedEventArgs(IEnumerable<char> text, int start, int beforeCount, int afterCount)
-        { Text = text; Start = start; BeforeCount = beforeCount; AfterCount = afterCount; }
-        public IEnumerable<char> Text { get; }
-        public int Start { get; }
-        public int BeforeCount { get; }
-        public int AfterCount { get; }
-    }
+    public class TextChangedEventArgs : EventArgs { }
 }
 
 namespace Android.OS
@@ -72,25 +58,16 @@ namespace Android.OS
     public class Bundle : Java.Lang.Object
     {
         internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
-        public Bundle() { }
-        public Bundle(Bundle other) { if (other != null) foreach (var kv in other.Values) Values[kv.Key] = kv.Value; }
-        public bool ContainsKey(string key) => Values.ContainsKey(key);
-        public object Get(string key) => Values.TryGetValue(key, out var v) ? v : null;
-        public string GetString(string key) => Get(key) as string;
     }
 
     public interface IBinder { }
     public class Binder : Java.Lang.Object, IBinder { }
-
-    public interface IParcelable { }
 
     public static class Environment
     {
         public const string DirectoryDcim = "DCIM";
 
         // La memoria esterna del dispositivo è la cartella dati dell'host.
-        public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(Android.App.Host.DataDir);
-
         public static Java.IO.File GetExternalStoragePublicDirectory(string type)
         {
             string dir = Path.Combine(Android.App.Host.DataDir, type ?? "");
@@ -99,11 +76,7 @@ namespace Android.OS
         }
     }
 
-    public enum BuildVersionCodes
-    {
-        Base = 1, IceCreamSandwich = 14, JellyBean = 16, Kitkat = 19, Lollipop = 21, LollipopMr1 = 22, M = 23,
-        N = 24, NMr1 = 25, O = 26, OMr1 = 27, P = 28, Q = 29, R = 30, S = 31, SV2 = 32, Tiramisu = 33
-    }
+    public enum BuildVersionCodes { Q = 29 }
 
     public static class Build
     {
@@ -114,23 +87,18 @@ namespace Android.OS
     }
 
     [Flags]
-    public enum WakeLockFlags
-    {
-        Partial = 1, ScreenDim = 6, ScreenBright = 10, Full = 26, AcquireCausesWakeup = 0x10000000, OnAfterRelease = 0x20000000
-    }
+    public enum WakeLockFlags { ScreenDim = 6, Full = 26, OnAfterRelease = 0x20000000 }
 
     public class PowerManager : Java.Lang.Object
     {
         internal PowerManager() { }
-        public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock(levelAndFlags, tag);
+        public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock(tag);
 
         public class WakeLock : Java.Lang.Object
         {
             int count;
-            internal WakeLock(WakeLockFlags flags, string tag) { Flags = flags; Tag = tag; }
-            public WakeLockFlags Flags { get; }
+            internal WakeLock(string tag) { Tag = tag; }
             public string Tag { get; }
-            public bool IsHeld => count > 0;
             public void Acquire() { count++; }
             public void Release()
             {
@@ -141,7 +109,7 @@ namespace Android.OS
         }
     }
 
-    public class ParcelUuid : Java.Lang.Object, IParcelable
+    public class ParcelUuid : Java.Lang.Object
     {
         public ParcelUuid(Java.Util.UUID uuid) { Uuid = uuid; }
         public Java.Util.UUID Uuid { get; }

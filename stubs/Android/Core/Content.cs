@@ -18,7 +18,6 @@ namespace Android.Content
         public virtual Android.Content.Res.Resources Resources => Android.Content.Res.Resources.Shared;
         public virtual Android.Content.Res.AssetManager Assets => Resources.Assets;
         public virtual Java.IO.File CacheDir => HostDir("cache");
-        public virtual Java.IO.File FilesDir => HostDir("files");
 
         static Java.IO.File HostDir(string sub)
         {
@@ -56,18 +55,7 @@ namespace Android.Content
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => Host.Unregister(receiver);
     }
 
-    public class ContextWrapper : Context
-    {
-        public ContextWrapper() { }
-        public ContextWrapper(Context baseContext) { BaseContext = baseContext; }
-        public Context BaseContext { get; }
-    }
-
-    public interface IDialogInterface
-    {
-        void Cancel();
-        void Dismiss();
-    }
+    public interface IDialogInterface { }
 
     public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
 
@@ -77,17 +65,12 @@ namespace Android.Content
         public int Which { get; }
     }
 
-    public enum FileCreationMode { Private = 0, WorldReadable = 1, WorldWriteable = 2, Append = 0x8000, MultiProcess = 4 }
+    public enum FileCreationMode { Private = 0 }
 
     [Flags]
-    public enum ActivityFlags
-    {
-        GrantReadUriPermission = 0x1, GrantWriteUriPermission = 0x2, ClearTask = 0x8000, ReorderToFront = 0x20000,
-        NewDocument = 0x80000, ClearWhenTaskReset = 0x80000, MultipleTask = 0x8000000, ClearTop = 0x4000000,
-        SingleTop = 0x20000000, NoHistory = 0x40000000, NewTask = 0x10000000
-    }
+    public enum ActivityFlags { GrantReadUriPermission = 0x1, NewDocument = 0x80000, ClearTop = 0x4000000, NoHistory = 0x40000000, NewTask = 0x10000000 }
 
-    public class Intent : Java.Lang.Object, IParcelable
+    public class Intent : Java.Lang.Object
     {
         public const string ActionView = "android.intent.action.VIEW";
         public const string ExtraNotUnknownSource = "android.intent.extra.NOT_UNKNOWN_SOURCE";
@@ -98,11 +81,6 @@ namespace Android.Content
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context packageContext, System.Type type) { ComponentType = type; }
-        public Intent(Intent o)
-        {
-            Action = o.Action; Data = o.Data; Type = o.Type; Flags = o.Flags; ComponentType = o.ComponentType;
-            if (o.extras != null) extras = new Bundle(o.extras);
-        }
 
         /// <summary>La classe dell'Activity destinataria (intent esplicito), o null.</summary>
         public System.Type ComponentType { get; set; }
@@ -110,7 +88,6 @@ namespace Android.Content
         public Android.Net.Uri Data { get; set; }
         public string Type { get; set; }
         public ActivityFlags Flags { get; set; }
-        public Bundle Extras => extras == null ? null : new Bundle(extras);
 
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
@@ -119,23 +96,14 @@ namespace Android.Content
         Intent Put(string name, object value) { (extras ?? (extras = new Bundle())).Values[name] = value; return this; }
         public Intent PutExtra(string name, string value) => Put(name, value);
         public Intent PutExtra(string name, int value) => Put(name, value);
-        public Intent PutExtra(string name, long value) => Put(name, value);
-        public Intent PutExtra(string name, double value) => Put(name, value);
         public Intent PutExtra(string name, bool value) => Put(name, value);
-        public Intent PutExtra(string name, string[] value) => Put(name, value);
-        public Intent PutExtra(string name, byte[] value) => Put(name, value);
-        public Intent PutExtra(string name, Java.Lang.Object value) => Put(name, value);
-        public bool HasExtra(string name) => extras != null && extras.Values.ContainsKey(name);
 
         object Get(string name) => extras != null && extras.Values.TryGetValue(name, out var v) ? v : null;
         // Come Bundle di Android: un valore di tipo diverso dà il valore di default.
         public string GetStringExtra(string name) => Get(name) as string;
         public int GetIntExtra(string name, int defaultValue) => Get(name) is int v ? v : defaultValue;
-        public long GetLongExtra(string name, long defaultValue) => Get(name) is long v ? v : defaultValue;
         public double GetDoubleExtra(string name, double defaultValue) => Get(name) is double v ? v : defaultValue;
         public bool GetBooleanExtra(string name, bool defaultValue) => Get(name) is bool v ? v : defaultValue;
-        public string[] GetStringArrayExtra(string name) => Get(name) as string[];
-        public byte[] GetByteArrayExtra(string name) => Get(name) as byte[];
         public Java.Lang.Object GetParcelableExtra(string name) => Get(name) as Java.Lang.Object;
 
         public override string ToString()
@@ -153,9 +121,7 @@ namespace Android.Content
     public class IntentFilter : Java.Lang.Object
     {
         readonly List<string> actions = new List<string>();
-        public IntentFilter() { }
         public IntentFilter(string action) { actions.Add(action); }
-        public void AddAction(string action) => actions.Add(action);
         public bool HasAction(string action) => actions.Contains(action);
     }
 
@@ -166,21 +132,16 @@ namespace Android.Content
 
     public interface ISharedPreferences
     {
-        bool Contains(string key);
         ISharedPreferencesEditor Edit();
         string GetString(string key, string defValue);
         int GetInt(string key, int defValue);
-        bool GetBoolean(string key, bool defValue);
     }
 
     public interface ISharedPreferencesEditor
     {
         ISharedPreferencesEditor PutString(string key, string value);
         ISharedPreferencesEditor PutInt(string key, int value);
-        ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor Remove(string key);
         bool Commit();
-        void Apply();
     }
 
     /// <summary>Preferenze nel file &lt;dati&gt;/shared_prefs/&lt;nome&gt;.xml, nel formato di Android.</summary>
@@ -213,7 +174,6 @@ namespace Android.Content
                 {
                     case "string": map[key] = e.Value; break;
                     case "int": map[key] = int.Parse(v, ci); break;
-                    case "boolean": map[key] = v == "true"; break;
                 }
             }
         }
@@ -227,10 +187,8 @@ namespace Android.Content
                 throw new InvalidCastException("java.lang.ClassCastException: " + key + " is a " + v.GetType().Name + ", not " + typeof(T).Name);
             }
         }
-        public bool Contains(string key) { lock (map) return map.ContainsKey(key); }
         public string GetString(string key, string defValue) => Read(key, defValue);
         public int GetInt(string key, int defValue) => Read(key, defValue);
-        public bool GetBoolean(string key, bool defValue) => Read(key, defValue);
         public ISharedPreferencesEditor Edit() => new Editor(this);
 
         void Write()
@@ -245,7 +203,6 @@ namespace Android.Content
                     {
                         case string s: root.Add(new XElement("string", name, s)); break;
                         case int i: root.Add(new XElement("int", name, new XAttribute("value", i.ToString(ci)))); break;
-                        case bool b: root.Add(new XElement("boolean", name, new XAttribute("value", b ? "true" : "false"))); break;
                     }
                 }
             Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -262,8 +219,6 @@ namespace Android.Content
             ISharedPreferencesEditor Put(string k, object v) { changes[k] = v ?? Removed; return this; }
             public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
             public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
-            public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
-            public ISharedPreferencesEditor Remove(string key) => Put(key, null);
             public bool Commit()
             {
                 lock (prefs.map)
@@ -275,7 +230,6 @@ namespace Android.Content
                 prefs.Write();
                 return true;
             }
-            public void Apply() => Commit();
         }
     }
 }
@@ -283,18 +237,9 @@ namespace Android.Content
 namespace Android.Content.PM
 {
     [Flags]
-    public enum ConfigChanges
-    {
-        Mcc = 1, Mnc = 2, Locale = 4, Touchscreen = 8, Keyboard = 16, KeyboardHidden = 32, Navigation = 64,
-        Orientation = 128, ScreenLayout = 256, UiMode = 512, ScreenSize = 1024, SmallestScreenSize = 2048,
-        LayoutDirection = 8192, FontScale = 0x40000000
-    }
+    public enum ConfigChanges { KeyboardHidden = 32, Orientation = 128 }
 
-    public enum ScreenOrientation
-    {
-        Unspecified = -1, Landscape = 0, Portrait = 1, User = 2, Behind = 3, Sensor = 4, Nosensor = 5,
-        SensorLandscape = 6, SensorPortrait = 7, ReverseLandscape = 8, ReversePortrait = 9, FullSensor = 10, Locked = 14
-    }
+    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
 }
 
 namespace Android.Content.Res
@@ -351,7 +296,7 @@ namespace Android.Content.Res
         {
             string n = NameOf("Drawable", id);
             if (!File.Exists(Path.Combine(Host.ResourceDir, "drawable", n + ".png"))) throw new NotFoundException("Drawable resource not found: " + n);
-            return new Android.Graphics.Drawables.Drawable(id, n);
+            return new Android.Graphics.Drawables.Drawable(n);
         }
         // colori da values/colors.xml
         public Android.Graphics.Color GetColor(int id)
@@ -380,15 +325,10 @@ namespace Android.Content.Res
 
 namespace AndroidX.Core.Content
 {
-    public class FileProvider : Android.Content.ContentProvider
+    public class FileProvider : Java.Lang.Object
     {
         // content://<authority>/<percorso>, come FileProvider di AndroidX
         public static Android.Net.Uri GetUriForFile(Android.Content.Context context, string authority, Java.IO.File file)
             => Android.Net.Uri.Parse("content://" + authority + "/" + file.AbsolutePath.TrimStart('/'));
     }
-}
-
-namespace Android.Content
-{
-    public abstract class ContentProvider : Java.Lang.Object { }
 }

@@ -16,7 +16,6 @@ namespace Android.App
         Window window;
 
         public Dialog(Context context) { Context = context; }
-        public Dialog(Context context, int themeResId) : this(context) { }
 
         public Context Context { get; }
         /// <summary>L'Activity a cui appartiene (null se creato con un Context che non è un'Activity).</summary>
@@ -29,8 +28,6 @@ namespace Android.App
         public virtual void SetTitle(string title) => Title = title;
         public void SetTitle(int titleId) => SetTitle(Context.Resources.GetString(titleId));
         public void SetCancelable(bool flag) => Cancelable = flag;
-        public void SetContentView(int layoutResID) => Window.SetContentView(layoutResID);
-        public void SetContentView(View view) => Window.SetContentView(view);
         public View FindViewById(int id) { EnsureCreated(); return Window.FindViewById(id); }
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
 
@@ -81,23 +78,19 @@ namespace Android.App
         internal EventHandler<DialogClickEventArgs> ItemsHandler;
 
         public AlertDialog(Context context) : base(context) { }
-        protected AlertDialog(Context context, int themeResId) : base(context, themeResId) { }
 
         public string Message { get; private set; }
         /// <summary>Le voci dell'elenco (SetItems), o null.</summary>
         public IReadOnlyList<string> ItemTexts => Items;
-        public int IconId { get; private set; }
-        public View View { get; private set; }
 
         public void SetMessage(string message) => Message = message;
-        public void SetIcon(int resId) => IconId = resId;
-        public void SetView(View view) { View = view; Window.SetContentView(view); }
+        public void SetIcon(int resId) { }
+        public void SetView(View view) => Window.SetContentView(view);
 
         public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => Buttons[whichButton] = Tuple.Create(text, handler);
         /// <summary>setButton(text, listener) di Android: è il pulsante positivo.</summary>
         public void SetButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton((int)DialogButtonType.Positive, text, handler);
         public void SetButton2(string text, EventHandler<DialogClickEventArgs> handler) => SetButton((int)DialogButtonType.Negative, text, handler);
-        public void SetButton3(string text, EventHandler<DialogClickEventArgs> handler) => SetButton((int)DialogButtonType.Neutral, text, handler);
 
         /// <summary>Il pulsante (come Button) se il dialog è mostrato e il pulsante c'è.</summary>
         public Button GetButton(int whichButton)
@@ -136,7 +129,6 @@ namespace Android.App
         {
             readonly Context context;
             string title, message;
-            int icon;
             View view;
             bool cancelable = true;
             string[] items;
@@ -144,19 +136,17 @@ namespace Android.App
             readonly Dictionary<int, Tuple<string, EventHandler<DialogClickEventArgs>>> buttons = new Dictionary<int, Tuple<string, EventHandler<DialogClickEventArgs>>>();
 
             public Builder(Context context) { this.context = context; }
-            public Builder(Context context, int themeResId) : this(context) { }
 
             string Str(int id) => context.Resources.GetString(id);
             public Builder SetTitle(string t) { title = t; return this; }
             public Builder SetMessage(string m) { message = m; return this; }
-            public Builder SetIcon(int resId) { icon = resId; return this; }
+            public Builder SetIcon(int resId) => this;
             public Builder SetView(View v) { view = v; return this; }
             public Builder SetCancelable(bool c) { cancelable = c; return this; }
             Builder Btn(DialogButtonType t, string text, EventHandler<DialogClickEventArgs> h) { buttons[(int)t] = Tuple.Create(text, h); return this; }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> h) => Btn(DialogButtonType.Positive, text, h);
             public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> h) => Btn(DialogButtonType.Positive, Str(textId), h);
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> h) => Btn(DialogButtonType.Negative, text, h);
-            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> h) => Btn(DialogButtonType.Negative, Str(textId), h);
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> h) => Btn(DialogButtonType.Neutral, text, h);
             public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> h) => Btn(DialogButtonType.Neutral, Str(textId), h);
             public Builder SetItems(string[] its, EventHandler<DialogClickEventArgs> h) { items = its; itemsHandler = h; return this; }
@@ -166,7 +156,6 @@ namespace Android.App
                 var d = new AlertDialog(context);
                 if (title != null) d.SetTitle(title);
                 d.SetMessage(message);
-                d.SetIcon(icon);
                 if (view != null) d.SetView(view);
                 d.SetCancelable(cancelable);
                 foreach (var kv in buttons) d.Buttons[kv.Key] = kv.Value;

@@ -29,16 +29,12 @@ namespace Android.App
         /// <summary>Gli intent per altre app (ACTION_VIEW di un PDF, installazione di un apk, ...).</summary>
         public static List<Intent> ExternalIntents { get; } = new List<Intent>();
 
-        /// <summary>La cartella dei dati (default $HOME): shared_prefs, cache, files, DCIM.</summary>
-        public static string DataDir
-        {
-            get => dataDirValue ?? (Environment.GetEnvironmentVariable("HOME") ?? Environment.GetFolderPath(Environment.SpecialFolder.Personal));
-            set => dataDirValue = value;
-        }
-        /// <summary>La cartella delle risorse (layout/, values/): default &lt;BaseDirectory&gt;/PelvoVo/Resources.</summary>
-        public static string ResourceDir { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PelvoVo", "Resources");
-        /// <summary>La cartella degli asset: default &lt;BaseDirectory&gt;/Assets.</summary>
-        public static string AssetsDir { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets");
+        /// <summary>La cartella dei dati (default $HOME): shared_prefs, cache, DCIM.</summary>
+        public static string DataDir => dataDirValue ?? (Environment.GetEnvironmentVariable("HOME") ?? Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+        /// <summary>La cartella delle risorse (layout/, values/): &lt;BaseDirectory&gt;/PelvoVo/Resources.</summary>
+        public static string ResourceDir { get; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PelvoVo", "Resources");
+        /// <summary>La cartella degli asset: &lt;BaseDirectory&gt;/Assets.</summary>
+        public static string AssetsDir { get; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets");
 
         // ===================== activity =====================
 
@@ -254,8 +250,8 @@ namespace Android.App
             SynchronizationContext.SetSynchronizationContext(looper);
         }
 
-        /// <summary>Esegue il lavoro in coda per il thread dell'interfaccia finché per quietMs non arriva altro.</summary>
-        public static void RunPending(int quietMs = 50) => looper?.Run(quietMs);
+        /// <summary>Esegue il lavoro in coda per il thread dell'interfaccia finché per quietMs non arriva altro; true se ne ha eseguito.</summary>
+        public static bool RunPending(int quietMs = 50) => looper != null && looper.Run(quietMs);
 
         internal static void Post(Action a)
         {
@@ -283,9 +279,11 @@ namespace Android.App
                 }
             }
             public override SynchronizationContext CreateCopy() => this;
-            public void Run(int quietMs)
+            public bool Run(int quietMs)
             {
-                while (queue.TryTake(out var item, quietMs)) item.Item1(item.Item2);
+                bool any = false;
+                for (; queue.TryTake(out var item, quietMs); any = true) item.Item1(item.Item2);
+                return any;
             }
         }
 
@@ -313,7 +311,6 @@ namespace Android.App
                     return resourceType;
                 }
             }
-            set { lock (names) { resourceType = value; names.Clear(); } }
         }
 
         internal static IEnumerable<Type> TypesOf(Assembly a)

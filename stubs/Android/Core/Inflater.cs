@@ -25,21 +25,12 @@ namespace Android.App
         {
             [Android.Resource.Layout.SimpleListItem1] = "<TextView android:id='@android:id/text1' android:layout_width='match_parent' android:layout_height='wrap_content'/>",
             [Android.Resource.Layout.SimpleSpinnerItem] = "<TextView android:id='@android:id/text1' android:layout_width='match_parent' android:layout_height='wrap_content'/>",
-            [Android.Resource.Layout.SimpleSpinnerDropDownItem] = "<TextView android:id='@android:id/text1' android:layout_width='match_parent' android:layout_height='wrap_content'/>",
-            [Android.Resource.Layout.SimpleDropDownItem1Line] = "<TextView android:id='@android:id/text1' android:layout_width='match_parent' android:layout_height='wrap_content'/>",
-            [Android.Resource.Layout.SimpleListItemChecked] = "<CheckBox android:id='@android:id/text1' android:layout_width='match_parent' android:layout_height='wrap_content'/>",
-            [Android.Resource.Layout.SimpleListItemSingleChoice] = "<RadioButton android:id='@android:id/text1' android:layout_width='match_parent' android:layout_height='wrap_content'/>",
-            [Android.Resource.Layout.SimpleListItemMultipleChoice] = "<CheckBox android:id='@android:id/text1' android:layout_width='match_parent' android:layout_height='wrap_content'/>",
-            [Android.Resource.Layout.SimpleListItem2] = "<LinearLayout android:orientation='vertical' android:layout_width='match_parent' android:layout_height='wrap_content'><TextView android:id='@android:id/text1' android:layout_width='match_parent' android:layout_height='wrap_content'/><TextView android:id='@android:id/text2' android:layout_width='match_parent' android:layout_height='wrap_content'/></LinearLayout>",
         };
 
         internal static readonly Dictionary<string, int> FrameworkIds = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase)
         {
-            ["content"] = Android.Resource.Id.Content, ["empty"] = Android.Resource.Id.Empty, ["list"] = Android.Resource.Id.List,
-            ["text1"] = Android.Resource.Id.Text1, ["text2"] = Android.Resource.Id.Text2, ["tabcontent"] = Android.Resource.Id.TabContent,
-            ["tabhost"] = Android.Resource.Id.TabHost, ["tabs"] = Android.Resource.Id.Tabs, ["title"] = Android.Resource.Id.Title,
-            ["icon"] = Android.Resource.Id.Icon, ["message"] = Android.Resource.Id.Message,
-            ["button1"] = Android.Resource.Id.Button1, ["button2"] = Android.Resource.Id.Button2, ["button3"] = Android.Resource.Id.Button3,
+            ["text1"] = Android.Resource.Id.Text1, ["tabcontent"] = Android.Resource.Id.TabContent,
+            ["tabhost"] = Android.Resource.Id.TabHost, ["tabs"] = Android.Resource.Id.Tabs,
         };
 
         static XElement Load(int resource, out string name)
@@ -47,10 +38,7 @@ namespace Android.App
             if (Framework.TryGetValue(resource, out var xml))
             {
                 name = "android:layout/" + resource;
-                return XElement.Parse(xml.Replace("<TextView ", "<TextView xmlns:android='" + AndroidNs + "' ")
-                    .Replace("<CheckBox ", "<CheckBox xmlns:android='" + AndroidNs + "' ")
-                    .Replace("<RadioButton ", "<RadioButton xmlns:android='" + AndroidNs + "' ")
-                    .Replace("<LinearLayout ", "<LinearLayout xmlns:android='" + AndroidNs + "' "), LoadOptions.SetLineInfo);
+                return XElement.Parse(xml.Replace("<TextView ", "<TextView xmlns:android='" + AndroidNs + "' "), LoadOptions.SetLineInfo);
             }
             name = Host.ResourceName("Layout", resource)
                 ?? throw new Resources.NotFoundException("Resource ID #0x" + resource.ToString("x") + " (non è un layout)");
@@ -135,7 +123,7 @@ namespace Android.App
         }
 
         static ViewGroup.LayoutParams Params(ViewGroup parent, XElement el)
-            => parent.GenerateLayoutParams(Dimension(A(el, "layout_width")), Dimension(A(el, "layout_height")), new AttributeSet(el));
+            => parent.GenerateLayoutParams(Dimension(A(el, "layout_width")), Dimension(A(el, "layout_height")));
 
         static string A(XElement el, string name) => (string)el.Attribute(XName.Get(name, AndroidNs));
 
@@ -168,7 +156,7 @@ namespace Android.App
         {
             string tag = el.Name.LocalName == "view" ? (string)el.Attribute("class") : el.Name.LocalName;
             var type = ViewType(tag) ?? throw Error(el, layoutName, "Error inflating class " + tag);
-            var attrs = new AttributeSet(el);
+            var attrs = new AttributeSet();
             View v;
             try
             {
@@ -193,9 +181,6 @@ namespace Android.App
                     case "visibility": v.Visibility = Visibility(val); break;
                     case "enabled": v.Enabled = val != "false"; break;
                     case "clickable": v.Clickable = val == "true"; break;
-                    case "background":
-                        if (val.StartsWith("@drawable/")) v.SetBackgroundResource(Host.ResourceId("Drawable", val.Substring(10)));
-                        break;
                     case "text": if (v is TextView t) t.Text = ResolveText(ctx, val); break;
                     case "hint": if (v is TextView h) h.Hint = ResolveText(ctx, val); break;
                     case "textOn": if (v is ToggleButton on) on.TextOn = ResolveText(ctx, val); break;
@@ -205,7 +190,6 @@ namespace Android.App
                         if (v is ImageView iv && val.StartsWith("@")) iv.SetImageResource(Host.ResourceId(val.StartsWith("@mipmap/") ? "Mipmap" : "Drawable", val.Substring(val.IndexOf('/') + 1)));
                         break;
                     case "orientation": if (v is LinearLayout ll) ll.Orientation = val == "vertical" ? Orientation.Vertical : Orientation.Horizontal; break;
-                    case "numColumns": if (v is GridView g && int.TryParse(val, out var n)) g.NumColumns = n; break;
                 }
             }
         }
@@ -246,16 +230,7 @@ namespace Android.App
             }
         }
 
-        /// <summary>Gli attributi dell'elemento XML, come li vede un costruttore (Context, IAttributeSet).</summary>
-        sealed class AttributeSet : Java.Lang.Object, IAttributeSet
-        {
-            readonly List<XAttribute> attrs;
-            public AttributeSet(XElement el) { attrs = el.Attributes().Where(a => !a.IsNamespaceDeclaration).ToList(); }
-            public int AttributeCount => attrs.Count;
-            public string GetAttributeName(int index) => attrs[index].Name.LocalName;
-            public string GetAttributeValue(int index) => attrs[index].Value;
-            public string GetAttributeValue(string ns, string name)
-                => attrs.FirstOrDefault(a => a.Name.LocalName == name && (ns == null || a.Name.NamespaceName == ns))?.Value;
-        }
+        /// <summary>Gli attributi dell'elemento XML per un costruttore (Context, IAttributeSet): nessuno li legge.</summary>
+        sealed class AttributeSet : Java.Lang.Object, IAttributeSet { }
     }
 }

@@ -47,18 +47,13 @@ namespace Android.Widget
         public void AddTab(TabSpec spec)
         {
             if (TabWidget == null) throw new InvalidOperationException("TabHost.Setup() non chiamato");
-            if (spec.IndicatorView == null && spec.Label == null) throw new ArgumentException("you must specify a way to create the tab indicator.");
-            if (spec.ContentId == 0 && spec.ContentIntent == null) throw new ArgumentException("you must specify a way to create the tab content");
-            var indicator = spec.IndicatorView ?? new TextView(Context) { Text = spec.Label };
+            if (spec.Label == null) throw new ArgumentException("you must specify a way to create the tab indicator.");
+            if (spec.ContentIntent == null) throw new ArgumentException("you must specify a way to create the tab content");
+            var indicator = new TextView(Context) { Text = spec.Label };
             int index = specs.Count;
             indicator.Click += (s, e) => CurrentTab = index;
             TabWidget.AddView(indicator);
             specs.Add(spec);
-            if (spec.ContentId != 0)
-            {
-                var v = TabContentView.FindViewById(spec.ContentId) ?? throw new InvalidOperationException("Could not create tab content because could not find view with id " + spec.ContentId);
-                v.Visibility = ViewStates.Gone;
-            }
             if (current == -1) CurrentTab = 0;
         }
 
@@ -82,18 +77,14 @@ namespace Android.Widget
                 current = value;
                 for (int i = 0; i < TabWidget.ChildCount; i++) TabWidget.GetChildAt(i).Selected = i == current;
                 var spec = specs[current];
-                if (spec.ContentId != 0) CurrentView = TabContentView.FindViewById(spec.ContentId);
-                else
-                {
-                    if (lam == null) throw new InvalidOperationException("Did you forget to call 'public void setup(LocalActivityManager activityGroup)'?");
-                    var decor = lam.StartActivity(spec.Tag, spec.ContentIntent).DecorView;
-                    if (spec.Launched != null && spec.Launched != decor) TabContentView.RemoveView(spec.Launched);
-                    spec.Launched = decor;
-                    if (decor.Parent == null) TabContentView.AddView(decor, new ViewGroup.LayoutParams(-1, -1));
-                    CurrentView = decor;
-                }
+                if (lam == null) throw new InvalidOperationException("Did you forget to call 'public void setup(LocalActivityManager activityGroup)'?");
+                var decor = lam.StartActivity(spec.Tag, spec.ContentIntent).DecorView;
+                if (spec.Launched != null && spec.Launched != decor) TabContentView.RemoveView(spec.Launched);
+                spec.Launched = decor;
+                if (decor.Parent == null) TabContentView.AddView(decor, new ViewGroup.LayoutParams(-1, -1));
+                CurrentView = decor;
                 CurrentView.Visibility = ViewStates.Visible;
-                TabChanged?.Invoke(this, new TabChangeEventArgs(spec.Tag));
+                TabChanged?.Invoke(this, new TabChangeEventArgs());
             }
         }
 
@@ -103,22 +94,13 @@ namespace Android.Widget
             internal TabSpec(TabHost host, string tag) { this.host = host; Tag = tag; }
             public string Tag { get; }
             internal string Label;
-            internal View IndicatorView;
-            internal int ContentId;
             internal Intent ContentIntent;
             internal View Launched;
             public TabSpec SetIndicator(string label) { Label = label; return this; }
-            public TabSpec SetIndicator(string label, Android.Graphics.Drawables.Drawable icon) { Label = label; return this; }
-            public TabSpec SetIndicator(View view) { IndicatorView = view; return this; }
-            public TabSpec SetContent(int viewId) { ContentId = viewId; return this; }
             public TabSpec SetContent(Intent intent) { ContentIntent = intent; return this; }
         }
 
-        public class TabChangeEventArgs : EventArgs
-        {
-            public TabChangeEventArgs(string tabId) { TabId = tabId; }
-            public string TabId { get; }
-        }
+        public class TabChangeEventArgs : EventArgs { }
     }
 }
 
@@ -129,45 +111,16 @@ namespace Android
     {
         public sealed class Id
         {
-            public const int Content = 16908290;   // 0x01020002
-            public const int Empty = 16908292;
-            public const int List = 16908298;
             public const int Text1 = 16908308;     // 0x01020014
-            public const int Text2 = 16908309;
             public const int TabContent = 16908305; // 0x01020011
             public const int TabHost = 16908306;   // 0x01020012
             public const int Tabs = 16908307;      // 0x01020013
-            public const int Title = 16908310;
-            public const int Icon = 16908294;
-            public const int Message = 16908299;
-            public const int Button1 = 16908313;
-            public const int Button2 = 16908314;
-            public const int Button3 = 16908315;
         }
 
         public sealed class Layout
         {
             public const int SimpleListItem1 = 17367043;          // 0x01090003
-            public const int SimpleListItem2 = 17367044;
-            public const int SimpleListItemChecked = 17367045;
             public const int SimpleSpinnerItem = 17367048;        // 0x01090008
-            public const int SimpleSpinnerDropDownItem = 17367049; // 0x01090009
-            public const int SimpleDropDownItem1Line = 17367050;
-            public const int SimpleListItemSingleChoice = 17367055;
-            public const int SimpleListItemMultipleChoice = 17367056;
-        }
-
-        public sealed class String
-        {
-            public const int Ok = 17039370;
-            public const int Cancel = 17039360;
-            public const int Yes = 17039379;
-            public const int No = 17039369;
-        }
-
-        public sealed class Style
-        {
-            public const int ThemeNoTitleBar = 16973830;
         }
     }
 }

@@ -7,20 +7,12 @@ using Android.Util;
 namespace Android.Views
 {
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
-    public enum ImportantForAutofill { Auto = 0, Yes = 1, No = 2, YesExcludeDescendants = 4, NoExcludeDescendants = 8 }
+    public enum ImportantForAutofill { NoExcludeDescendants = 8 }
     public enum Orientation { Horizontal = 0, Vertical = 1 }
-    public enum WindowFeatures { OptionsPanel = 0, NoTitle = 1, Progress = 2, LeftIcon = 3, RightIcon = 4, IndeterminateProgress = 5, ContextMenu = 6, CustomTitle = 7, ActionBar = 8 }
-    public enum KeyEventActions { Down = 0, Up = 1, Multiple = 2 }
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Outside = 4 }
-
-    public enum Keycode
-    {
-        Unknown = 0, Back = 4, Num0 = 7, Num1 = 8, Num2 = 9, Num3 = 10, Num4 = 11, Num5 = 12, Num6 = 13, Num7 = 14, Num8 = 15, Num9 = 16,
-        DpadUp = 19, DpadDown = 20, DpadLeft = 21, DpadRight = 22, DpadCenter = 23,
-        A = 29, B = 30, C = 31, D = 32, E = 33, F = 34, G = 35, H = 36, I = 37, J = 38, K = 39, L = 40, M = 41, N = 42, O = 43,
-        P = 44, Q = 45, R = 46, S = 47, T = 48, U = 49, V = 50, W = 51, X = 52, Y = 53, Z = 54,
-        Comma = 55, Period = 56, Tab = 61, Space = 62, Enter = 66, Del = 67, Minus = 69, Menu = 82, Search = 84, Escape = 111, ForwardDel = 112
-    }
+    public enum WindowFeatures { IndeterminateProgress = 5 }
+    public enum KeyEventActions { Down = 0, Up = 1 }
+    public enum MotionEventActions { Down = 0, Up = 1 }
+    public enum Keycode { Enter = 66 }
 
     public class KeyEvent : Java.Lang.Object
     {
@@ -31,8 +23,7 @@ namespace Android.Views
 
     public class MotionEvent : Java.Lang.Object
     {
-        public MotionEvent(MotionEventActions action) { Action = action; }
-        public MotionEventActions Action { get; }
+        public MotionEvent(MotionEventActions action) { }
     }
 
     public interface IViewParent { }
@@ -41,7 +32,7 @@ namespace Android.Views
     {
         public const int NoId = -1;
         ViewStates visibility;
-        bool enabled = true, focused;
+        bool enabled = true;
         EventHandler click;
 
         public View(Context context) { Context = context; }
@@ -61,7 +52,6 @@ namespace Android.Views
         public bool Clickable { get; set; }
         public virtual bool Selected { get; set; }
         public ImportantForAutofill ImportantForAutofill { get; set; }
-        public bool IsFocused => focused;
         /// <summary>Visibile sullo schermo: essa e tutti i contenitori Visible, e attaccata a una finestra.</summary>
         public bool IsShown
         {
@@ -76,18 +66,11 @@ namespace Android.Views
             }
         }
 
-        // --- aspetto (ricordato, non disegnato) ---
-        public Android.Graphics.Color? BackgroundColor { get; private set; }
-        public int BackgroundResource { get; private set; }
-        public Android.Graphics.Drawables.Drawable Background { get; set; }
-        public void SetBackgroundColor(Android.Graphics.Color color) { BackgroundColor = color; Background = null; BackgroundResource = 0; }
-        public void SetBackgroundResource(int resid) { BackgroundResource = resid; BackgroundColor = null; Background = null; }
-        public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) { Background = d; BackgroundColor = null; BackgroundResource = 0; }
-        public int PaddingLeft { get; private set; }
-        public int PaddingTop { get; private set; }
-        public int PaddingRight { get; private set; }
-        public int PaddingBottom { get; private set; }
-        public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
+        // --- aspetto (non disegnato, e nessuno lo rilegge) ---
+        public void SetBackgroundColor(Android.Graphics.Color color) { }
+        public void SetBackgroundResource(int resid) { }
+        public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) { }
+        public void SetPadding(int left, int top, int right, int bottom) { }
 
         ViewGroup.LayoutParams layoutParams;
         public virtual ViewGroup.LayoutParams LayoutParameters { get => layoutParams; set { layoutParams = value; } }
@@ -101,19 +84,7 @@ namespace Android.Views
         /// <summary>Il token della finestra: null se la view non è in una finestra (come Android).</summary>
         public Android.OS.IBinder WindowToken => RootView is DecorView d ? d.Token : null;
 
-        public bool RequestFocus()
-        {
-            if (Visibility != ViewStates.Visible) return false;
-            ClearFocusIn(RootView);
-            focused = true;
-            if (RootView is DecorView d) d.Window.CurrentFocus = this;
-            return true;
-        }
-        static void ClearFocusIn(View v)
-        {
-            v.focused = false;
-            if (v is ViewGroup g) foreach (var c in g.Children) ClearFocusIn(c);
-        }
+        public bool RequestFocus() => Visibility == ViewStates.Visible;
 
         // --- ricerca ---
         internal virtual View FindViewTraversal(int id) => id == Id ? this : null;
@@ -137,7 +108,7 @@ namespace Android.Views
         public virtual bool DispatchTouchEvent(MotionEvent e)
         {
             if (Touch == null) return false;
-            var args = new TouchEventArgs(true, e);
+            var args = new TouchEventArgs(true);
             Touch(this, args);
             return args.Handled;
         }
@@ -153,9 +124,8 @@ namespace Android.Views
 
         public class TouchEventArgs : EventArgs
         {
-            public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
+            public TouchEventArgs(bool handled) { Handled = handled; }
             public bool Handled { get; set; }
-            public MotionEvent Event { get; }
         }
 
         public class KeyEventArgs : EventArgs
@@ -177,12 +147,8 @@ namespace Android.Views
 
         public virtual int ChildCount => Children.Count;
         public virtual View GetChildAt(int index) => index >= 0 && index < Children.Count ? Children[index] : null;
-        public int IndexOfChild(View child) => Children.IndexOf(child);
-
         public void AddView(View child) => AddView(child, -1, null);
-        public void AddView(View child, int index) => AddView(child, index, null);
         public void AddView(View child, LayoutParams @params) => AddView(child, -1, @params);
-        public void AddView(View child, int width, int height) => AddView(child, -1, new LayoutParams(width, height));
         public virtual void AddView(View child, int index, LayoutParams @params)
         {
             if (child.Parent != null)
@@ -214,26 +180,14 @@ namespace Android.Views
 
         protected virtual LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
         /// <summary>I LayoutParams per un figlio letto dall'XML, del tipo di questo contenitore.</summary>
-        internal virtual LayoutParams GenerateLayoutParams(int width, int height, IAttributeSet attrs) => new MarginLayoutParams(width, height);
+        internal virtual LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
 
         public class LayoutParams : Java.Lang.Object
         {
-            public const int MatchParent = -1, FillParent = -1, WrapContent = -2;
+            public const int MatchParent = -1, WrapContent = -2;
             public LayoutParams(int width, int height) { Width = width; Height = height; }
-            public LayoutParams(LayoutParams source) { Width = source.Width; Height = source.Height; }
             public int Width { get; set; }
             public int Height { get; set; }
-        }
-
-        public class MarginLayoutParams : LayoutParams
-        {
-            public MarginLayoutParams(int width, int height) : base(width, height) { }
-            public MarginLayoutParams(LayoutParams source) : base(source) { }
-            public int LeftMargin { get; set; }
-            public int TopMargin { get; set; }
-            public int RightMargin { get; set; }
-            public int BottomMargin { get; set; }
-            public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
         }
     }
 
@@ -252,7 +206,6 @@ namespace Android.Views
         internal bool HasContent;
         public Context Context { get; }
         public View DecorView => Decor;
-        internal View CurrentFocus;
 
         public void SetContentView(int layoutResId)
         {
@@ -295,7 +248,7 @@ namespace Android.Views
 
 namespace Android.Views.InputMethods
 {
-    [Flags] public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
+    [Flags] public enum HideSoftInputFlags { }
 
     public class InputMethodManager : Java.Lang.Object
     {

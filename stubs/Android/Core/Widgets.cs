@@ -21,21 +21,17 @@ namespace Android.Widget
             get => text;
             set
             {
-                string old = text, now = value ?? "";
-                BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, old.Length, now.Length));
-                text = now;
+                text = value ?? "";
                 OnTextSet();
-                TextChanged?.Invoke(this, new TextChangedEventArgs(now, 0, old.Length, now.Length));
+                TextChanged?.Invoke(this, new TextChangedEventArgs());
             }
         }
         internal virtual void OnTextSet() { }
         public int Length() => text.Length;
         public string Hint { get; set; }
         public event EventHandler<TextChangedEventArgs> TextChanged;
-        public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
 
-        public Android.Graphics.Color? TextColor { get; private set; }
-        public void SetTextColor(Android.Graphics.Color color) => TextColor = color;
+        public void SetTextColor(Android.Graphics.Color color) { }
         public float TextSize { get; set; } = 14f;
         public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
         public override string ToString() => GetType().Name + "{" + text + "}";
@@ -82,7 +78,7 @@ namespace Android.Widget
                 if (isChecked == value) return;
                 isChecked = value;
                 OnCheckedSet();
-                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+                CheckedChange?.Invoke(this, new CheckedChangeEventArgs());
             }
         }
         internal virtual void OnCheckedSet() { }
@@ -96,11 +92,7 @@ namespace Android.Widget
             return base.PerformClick();
         }
 
-        public class CheckedChangeEventArgs : EventArgs
-        {
-            public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
-            public bool IsChecked { get; }
-        }
+        public class CheckedChangeEventArgs : EventArgs { }
     }
 
     public class CheckBox : CompoundButton
@@ -128,7 +120,6 @@ namespace Android.Widget
         public RadioButton(Context c, IAttributeSet a) : base(c, a) { }
         public RadioButton(Context c, IAttributeSet a, int defStyle) : base(c, a, defStyle) { }
         public override void Toggle() { if (!Checked) Checked = true; } // un radio non si spegne col click
-        internal override void OnCheckedSet() { if (Checked && ParentGroup is RadioGroup g) g.ChildChecked(this); }
     }
 
     public class ImageView : View
@@ -137,11 +128,9 @@ namespace Android.Widget
         public ImageView(Context c, IAttributeSet a) : base(c, a) { }
         public ImageView(Context c, IAttributeSet a, int defStyle) : base(c, a, defStyle) { }
         public int ImageResource { get; private set; }
-        public Android.Graphics.Bitmap ImageBitmap { get; private set; }
-        public Android.Graphics.Drawables.Drawable Drawable { get; private set; }
-        public void SetImageResource(int resId) { ImageResource = resId; ImageBitmap = null; Drawable = null; }
-        public void SetImageBitmap(Android.Graphics.Bitmap bm) { ImageBitmap = bm; ImageResource = 0; Drawable = null; }
-        public void SetImageDrawable(Android.Graphics.Drawables.Drawable d) { Drawable = d; ImageResource = 0; ImageBitmap = null; }
+        public void SetImageResource(int resId) => ImageResource = resId;
+        public void SetImageBitmap(Android.Graphics.Bitmap bm) => ImageResource = 0;
+        public void SetImageDrawable(Android.Graphics.Drawables.Drawable d) => ImageResource = 0;
     }
 
     public class ImageButton : ImageView
@@ -149,19 +138,6 @@ namespace Android.Widget
         public ImageButton(Context c) : base(c) { Clickable = true; }
         public ImageButton(Context c, IAttributeSet a) : base(c, a) { Clickable = true; }
         public ImageButton(Context c, IAttributeSet a, int defStyle) : base(c, a, defStyle) { Clickable = true; }
-    }
-
-    public class ProgressBar : View
-    {
-        public ProgressBar(Context c) : base(c) { }
-        public ProgressBar(Context c, IAttributeSet a) : base(c, a) { }
-        public ProgressBar(Context c, IAttributeSet a, int defStyle) : base(c, a, defStyle) { }
-    }
-
-    public class Space : View
-    {
-        public Space(Context c) : base(c) { }
-        public Space(Context c, IAttributeSet a) : base(c, a) { }
     }
 
     // --- contenitori ---
@@ -180,48 +156,14 @@ namespace Android.Widget
         public LinearLayout(Context c, IAttributeSet a) : base(c, a) { }
         public LinearLayout(Context c, IAttributeSet a, int defStyle) : base(c, a, defStyle) { }
         public Orientation Orientation { get; set; }
-        internal override ViewGroup.LayoutParams GenerateLayoutParams(int w, int h, IAttributeSet attrs)
-        {
-            var p = new LayoutParams(w, h);
-            string weight = attrs?.GetAttributeValue(Android.App.Inflater.AndroidNs, "layout_weight");
-            if (weight != null) p.Weight = float.Parse(weight, System.Globalization.CultureInfo.InvariantCulture);
-            return p;
-        }
+        internal override ViewGroup.LayoutParams GenerateLayoutParams(int w, int h) => new LayoutParams(w, h);
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams()
             => Orientation == Orientation.Horizontal ? new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent) : new LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
 
-        public new class LayoutParams : MarginLayoutParams
+        public new class LayoutParams : ViewGroup.LayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
-            public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source) { }
             public float Weight { get; set; }
-        }
-    }
-
-    public class RadioGroup : LinearLayout
-    {
-        public RadioGroup(Context c) : base(c) { Orientation = Orientation.Vertical; }
-        public RadioGroup(Context c, IAttributeSet a) : base(c, a) { Orientation = Orientation.Vertical; }
-        public int CheckedRadioButtonId { get; private set; } = NoId;
-        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-        public void Check(int id) { if (FindViewById(id) is RadioButton r) r.Checked = true; }
-        public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
-        {
-            base.AddView(child, index, @params);
-            if (child is RadioButton r && r.Checked) ChildChecked(r);
-        }
-        public void ClearCheck() { foreach (var c in Children) if (c is RadioButton r) r.Checked = false; CheckedRadioButtonId = NoId; }
-        internal void ChildChecked(RadioButton b)
-        {
-            foreach (var c in Children) if (c != b && c is RadioButton r) r.Checked = false;
-            CheckedRadioButtonId = b.Id;
-            CheckedChange?.Invoke(this, new CheckedChangeEventArgs(b.Id));
-        }
-        public class CheckedChangeEventArgs : EventArgs
-        {
-            public CheckedChangeEventArgs(int checkedId) { CheckedId = checkedId; }
-            public int CheckedId { get; }
         }
     }
 
@@ -238,36 +180,15 @@ namespace Android.Widget
         public ScrollView(Context c, IAttributeSet a) : base(c, a) { }
     }
 
-    public class HorizontalScrollView : FrameLayout
-    {
-        public HorizontalScrollView(Context c) : base(c) { }
-        public HorizontalScrollView(Context c, IAttributeSet a) : base(c, a) { }
-    }
-
-    public class TableLayout : LinearLayout
-    {
-        public TableLayout(Context c) : base(c) { Orientation = Orientation.Vertical; }
-        public TableLayout(Context c, IAttributeSet a) : base(c, a) { Orientation = Orientation.Vertical; }
-    }
-
-    public class TableRow : LinearLayout
-    {
-        public TableRow(Context c) : base(c) { }
-        public TableRow(Context c, IAttributeSet a) : base(c, a) { }
-    }
-
     // --- Toast ---
 
     public enum ToastLength { Short = 0, Long = 1 }
 
     public class Toast : Java.Lang.Object
     {
-        Toast(Context context, string text, ToastLength duration) { Context = context; Text = text; Duration = duration; }
-        public Context Context { get; }
+        Toast(string text) { Text = text; }
         public string Text { get; private set; }
-        public ToastLength Duration { get; set; }
-        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(context, text, duration);
-        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context, context.Resources.GetString(resId), duration);
+        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
         /// <summary>Stampa "TOAST: testo" e lo registra in Host.Toasts.</summary>
         public void Show() => Android.App.Host.AddToast(Text);
     }

@@ -8,9 +8,7 @@ namespace Clans.Fab
         public FloatingActionButton(Context context) : base(context) { }
         public FloatingActionButton(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
 
-        public int ColorNormalResId { get; private set; }
-        public Android.Graphics.Color ColorNormal { get; private set; }
-        // come setColorNormalResId di Clans: il colore si legge dalle risorse
-        public void SetColorNormalResId(int colorResId) { ColorNormal = Context.Resources.GetColor(colorResId); ColorNormalResId = colorResId; }
+        // come setColorNormalResId di Clans: il colore si legge dalle risorse (NotFoundException se manca)
+        public void SetColorNormalResId(int colorResId) => Context.Resources.GetColor(colorResId);
     }
 }

@@ -11,20 +11,9 @@ namespace Android.Graphics
         readonly int _argb;
 
         public Color(int argb) { _argb = argb; }
-        public Color(int r, int g, int b) : this(255 << 24 | (r & 255) << 16 | (g & 255) << 8 | (b & 255)) { }
         public Color(int r, int g, int b, int a) : this((a & 255) << 24 | (r & 255) << 16 | (g & 255) << 8 | (b & 255)) { }
-        public Color(byte r, byte g, byte b) : this((int)r, g, b) { }
-        public Color(byte r, byte g, byte b, byte a) : this((int)r, g, b, a) { }
-
-        public byte A => (byte)(_argb >> 24);
-        public byte R => (byte)(_argb >> 16);
-        public byte G => (byte)(_argb >> 8);
-        public byte B => (byte)_argb;
-        public int ToArgb() => _argb;
 
         public static Color Argb(int alpha, int red, int green, int blue) => new Color(red, green, blue, alpha);
-        public static Color Rgb(int red, int green, int blue) => new Color(red, green, blue);
-        public static int GetAlphaComponent(int color) => (color >> 24) & 255;
         public static int GetRedComponent(int color) => (color >> 16) & 255;
         public static int GetGreenComponent(int color) => (color >> 8) & 255;
         public static int GetBlueComponent(int color) => color & 255;
@@ -56,9 +45,6 @@ namespace Android.Graphics
         public static Color WhiteSmoke => Known(0xFFF5F5F5);
         public static Color Yellow => Known(0xFFFFFF00);
 
-        public static implicit operator int(Color c) => c._argb;
-        public static bool operator ==(Color a, Color b) => a._argb == b._argb;
-        public static bool operator !=(Color a, Color b) => a._argb != b._argb;
         public override bool Equals(object obj) => obj is Color c && c._argb == _argb;
         public override int GetHashCode() => _argb;
         public override string ToString() => "#" + ((uint)_argb).ToString("X8");
@@ -73,7 +59,6 @@ namespace Android.Graphics
         public int Width => Image.Width;
         public int Height => Image.Height;
         public int GetPixel(int x, int y) => Image.GetPixel(x, y).ToArgb();
-        public void SetPixel(int x, int y, int color) => Image.SetPixel(x, y, SD.Color.FromArgb(color));
 
         public static Bitmap CreateBitmap(int width, int height, Config config)
             => new Bitmap(new SD.Bitmap(width, height, SD.Imaging.PixelFormat.Format32bppArgb));
@@ -132,63 +117,31 @@ namespace Android.Graphics
         }
     }
 
-    public class Rect : Java.Lang.Object
-    {
-        public int Left, Top, Right, Bottom;
-        public Rect() { }
-        public Rect(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-    }
+    public class Rect : Java.Lang.Object { }
 
     public class RectF : Java.Lang.Object
     {
-        public float Left, Top, Right, Bottom;
-        public RectF() { }
-        public RectF(float left, float top, float right, float bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-        public float Width() => Right - Left;
-        public float Height() => Bottom - Top;
+        public RectF(float left, float top, float right, float bottom) { }
     }
 
     public class Paint : Java.Lang.Object
     {
         public Color Color { get; set; } = Color.Black;
-        Style _style = Style.Fill;
-        public void SetStyle(Style style) { _style = style; }
-        public Style GetStyle() => _style;
+        public void SetStyle(Style style) { }
 
         public sealed class Style : Java.Lang.Object
         {
-            readonly string _name;
-            Style(string name) { _name = name; }
-            public static Style Fill { get; } = new Style("FILL");
-            public static Style Stroke { get; } = new Style("STROKE");
-            public static Style FillAndStroke { get; } = new Style("FILL_AND_STROKE");
-            public override string ToString() => _name;
+            Style() { }
+            public static Style Fill { get; } = new Style();
         }
     }
 
-    // Senza bitmap (come Android) misura 0x0 e non disegna; con una bitmap ci disegna sopra.
+    // Lo stand-in non disegna: nessuno crea un Canvas con una bitmap; senza, misura 0x0 come su Android.
     public class Canvas : Java.Lang.Object
     {
-        readonly Bitmap _bitmap;
-        public Canvas() { }
-        public Canvas(Bitmap bitmap) { _bitmap = bitmap; }
-
-        public int Width => _bitmap?.Width ?? 0;
-        public int Height => _bitmap?.Height ?? 0;
-
-        public void DrawRect(RectF rect, Paint paint)
-        {
-            if (_bitmap?.Image == null) return;
-            using (var g = SD.Graphics.FromImage(_bitmap.Image))
-            {
-                var r = SD.RectangleF.FromLTRB(rect.Left, rect.Top, rect.Right, rect.Bottom);
-                var c = SD.Color.FromArgb(paint.Color.ToArgb());
-                if (paint.GetStyle() == Paint.Style.Stroke)
-                    using (var pen = new SD.Pen(c)) g.DrawRectangle(pen, r.X, r.Y, r.Width, r.Height);
-                else
-                    using (var brush = new SD.SolidBrush(c)) g.FillRectangle(brush, r);
-            }
-        }
+        public int Width => 0;
+        public int Height => 0;
+        public void DrawRect(RectF rect, Paint paint) { }
     }
 }
 
@@ -197,17 +150,10 @@ namespace Android.Graphics.Drawables
     public class Drawable : Java.Lang.Object
     {
         public Drawable() { }
-        // Per l'host: il drawable di una risorsa (Resources.GetDrawable), col suo id e nome
-        internal Drawable(int resourceId, string name) { ResourceId = resourceId; Name = name; }
-        internal int ResourceId { get; }
+        // Per l'host: il drawable di una risorsa (Resources.GetDrawable), col suo nome
+        internal Drawable(string name) { Name = name; }
         internal string Name { get; }
         public override string ToString() => Name ?? base.ToString();
-    }
-
-    public class BitmapDrawable : Drawable
-    {
-        public BitmapDrawable(Android.Graphics.Bitmap bitmap) { Bitmap = bitmap; }
-        public Android.Graphics.Bitmap Bitmap { get; }
     }
 
     // Bersaglio di `using static`: nessun membro pubblico annidato né statico

@@ -13,11 +13,8 @@ namespace Java.IO
 
         public string Path { get; }
         public string AbsolutePath => System.IO.Path.GetFullPath(Path);
-        public string Name => System.IO.Path.GetFileName(Path.TrimEnd('/'));
         public bool IsDirectory => Directory.Exists(Path);
         public bool IsFile => System.IO.File.Exists(Path);
-        public bool Exists() => IsFile || IsDirectory;
-        public long Length() => IsFile ? new FileInfo(Path).Length : 0;
 
         // Come Java: una cartella si cancella solo se vuota; false invece di eccezioni
         public bool Delete()
@@ -32,16 +29,7 @@ namespace Java.IO
             return false;
         }
 
-        public bool Mkdirs()
-        {
-            if (Exists()) return false;
-            try { Directory.CreateDirectory(Path); return true; }
-            catch (IOException) { return false; }
-            catch (UnauthorizedAccessException) { return false; }
-        }
-
         public string[] List() => IsDirectory ? Directory.EnumerateFileSystemEntries(Path).Select(System.IO.Path.GetFileName).ToArray() : null;
-        public File[] ListFiles() => IsDirectory ? Directory.EnumerateFileSystemEntries(Path).Select(p => new File(p)).ToArray() : null;
 
         public override string ToString() => Path;
     }

@@ -32,7 +32,7 @@ namespace Android.Net
         public override int GetHashCode() => _uri.GetHashCode();
     }
 
-    public enum ConnectivityType { Mobile = 0, Wifi = 1, Bluetooth = 7, Ethernet = 9 }
+    public enum ConnectivityType { Mobile = 0, Wifi = 1 }
 
     public class NetworkInfo : Java.Lang.Object
     {
@@ -53,8 +53,6 @@ namespace Android.Net
             new NetworkInfo(ConnectivityType.Wifi, Mode == "wifi"),
             new NetworkInfo(ConnectivityType.Mobile, Mode == "mobile"),
         };
-
-        public NetworkInfo ActiveNetworkInfo => Array.Find(GetAllNetworkInfo(), n => n.IsConnected);
     }
 }
 
@@ -62,10 +60,8 @@ namespace Android.Locations
 {
     public class Location : Java.Lang.Object
     {
-        public Location(string provider) { Provider = provider; }
-        public string Provider { get; }
-        public double Latitude { get; set; }
-        public double Longitude { get; set; }
+        public double Latitude { get; }
+        public double Longitude { get; }
     }
 
     public class LocationManager : Java.Lang.Object { }

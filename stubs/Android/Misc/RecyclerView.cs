@@ -9,15 +9,12 @@ namespace AndroidX.RecyclerView.Widget
     public class RecyclerView : ViewGroup
     {
         Adapter _adapter;
-        LayoutManager _layout;
 
         public RecyclerView(Context context) : base(context) { }
         public RecyclerView(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
 
         public virtual void SetAdapter(Adapter adapter) { _adapter = adapter; }
-        public virtual Adapter GetAdapter() => _adapter;
-        public virtual void SetLayoutManager(LayoutManager layout) { _layout = layout; }
-        public virtual LayoutManager GetLayoutManager() => _layout;
+        public virtual void SetLayoutManager(LayoutManager layout) { }
 
         // Le righe come le mostra Android: un holder per posizione, creato e legato dall'adapter
         public IEnumerable<View> BuildRows()
@@ -69,13 +66,8 @@ namespace AndroidX.RecyclerView.Widget
 
     public class LinearLayoutManager : RecyclerView.LayoutManager
     {
-        public const int Horizontal = 0;
         public const int Vertical = 1;
 
-        public LinearLayoutManager(Context context) : this(context, Vertical, false) { }
-        public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { Orientation = orientation; ReverseLayout = reverseLayout; }
-
-        public int Orientation { get; }
-        public bool ReverseLayout { get; }
+        public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { }
     }
 }
