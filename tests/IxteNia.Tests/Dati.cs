@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Android.App;
+using Android.Widget;
 using Mono.Data.Sqlite;
 
 namespace IxteNia.Tests
@@ -52,6 +53,23 @@ namespace IxteNia.Tests
         // un file della sede (es. SIAPARAMETRI) ricevuto: importato come fa la trasmissione, Importa_File col nome del file
         public static void Ricevi(string file, params string[] righe) =>
             MyDatabase.Importa_File(new StreamReader(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(string.Join("\r\n", righe) + "\r\n"))), file);
+
+        // un ordine registrato dalle schermate: cliente 000001 (lettera B), 4 del primo articolo, riepilogo, registra; poi il menu
+        public static void Ordine()
+        {
+            Premi("btnInserimento");
+            ((AdapterView)Host.FindView("listaalfabetico")).PerformItemClick(1);
+            ((AdapterView)Host.FindView("listaclienti")).PerformItemClick(0);
+            Premi("btnOrdine_TestataOrdine");
+            ((AdapterView)Host.FindView("listaArticoli")).PerformItemClick(0);
+            Premi("btnnum_4");
+            Premi("btnok");
+            Premi("btnRiepilogo");
+            Premi("btnRegistra_Ordine");
+            Host.Back();
+        }
+
+        static void Premi(string id) => Host.FindView(id).PerformClick();
 
         public static void Esegui(string sql)
         {

@@ -75,7 +75,7 @@ namespace IxteNia.Tests
                 Dati.Nuova();
                 var menu = (MainMenu)Host.Start(typeof(MainMenu));
                 Imposta(ftp.Host, ServerFtp.Password);
-                Ordine();
+                Dati.Ordine();
                 // la sede prepara sede029.000: lo zip con SIACLI.029 con un cliente in più e SIAPARAMETRI.029 con la tentata vendita
                 string riga = File.ReadLines(Path.Combine(Environment.CurrentDirectory, "Assets", "SIACLI.029")).First();
                 using (var z = ZipFile.Open(Path.Combine(ftp.Cartella, "tx", "sede029.000"), ZipArchiveMode.Create))
@@ -109,7 +109,7 @@ namespace IxteNia.Tests
                 Dati.Nuova();
                 var menu = (MainMenu)Host.Start(typeof(MainMenu));
                 Imposta(ftp.Host, "sbagliata");
-                Ordine();
+                Dati.Ordine();
 
                 Trasmetti(menu);
 
@@ -119,21 +119,6 @@ namespace IxteNia.Tests
                 Assert.Empty(Directory.GetFiles(Path.Combine(ftp.Cartella, "rx")));
                 Assert.Single(Directory.GetFiles(Path.Combine(Dati.Home, "tx"), "age029.*"));   // resta per la prossima trasmissione
             }
-        }
-
-        // un ordine registrato dalle schermate: cliente 000001 (lettera B), 4 del primo articolo, riepilogo, registra; poi il menu
-        static void Ordine()
-        {
-            Tocca("btnInserimento");
-            ((AdapterView)Host.FindView("listaalfabetico")).PerformItemClick(1);
-            ((AdapterView)Host.FindView("listaclienti")).PerformItemClick(0);
-            Tocca("btnOrdine_TestataOrdine");
-            ((AdapterView)Host.FindView("listaArticoli")).PerformItemClick(0);
-            Tocca("btnnum_4");
-            Tocca("btnok");
-            Tocca("btnRiepilogo");
-            Tocca("btnRegistra_Ordine");
-            Host.Back();
         }
 
         // Trasmetti e attende la fine (il pulsante di chiusura compare con Stop_Imp)

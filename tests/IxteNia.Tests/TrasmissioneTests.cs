@@ -23,10 +23,10 @@ namespace IxteNia.Tests
                 var menu = Menu(server.Url + "ClientService.asmx", "UPDATE PARTITE SET Incasso1 = 50, TotaleIncasso = 50, Tipoincasso1 = 'C', Scadenzaincasso1 = '2026-12-10', DataIncasso1 = '2026-12-10 10:00' WHERE NumeroDoc = 'FT 2026/015'");
                 Fine(menu);
 
-                Assert.Equal(7, (int)server.Leggi("SIA_Testata_Ordini").Rows[0]["NumeroOrdine"]);
-                Assert.Equal("ACQ001", server.Leggi("SIA_Righe_Ordini").Rows[0]["Codice_Articolo_Ordine"]);
+                Assert.Equal(1, (int)server.Leggi("SIA_Testata_Ordini").Rows[0]["NumeroOrdine"]);
+                Assert.Equal("ACQ002", server.Leggi("SIA_Righe_Ordini").Rows[0]["Codice_Articolo_Ordine"]);
                 Assert.Equal(50.0, server.Leggi("SIA_IncassiAgenti").Rows[0]["Incassato"]);
-                Assert.Equal("0|X", Dati.Valore("SELECT (SELECT count(*) FROM Testata_Ordine) || '|' || BankTransID FROM Testata_Ordine_Sto WHERE NumeroOrdine = 7"));
+                Assert.Equal("0|X", Dati.Valore("SELECT (SELECT count(*) FROM Testata_Ordine) || '|' || BankTransID FROM Testata_Ordine_Sto WHERE NumeroOrdine = 1"));
                 Assert.Equal("35.4", Dati.Valore("SELECT Importo FROM PARTITE WHERE NumeroDoc = 'FT 2026/015' AND Incasso1 = 0"));
                 // dal server: il prezzo cambiato e il cliente nuovo
                 Assert.Equal("1.65", Dati.Valore("SELECT Prezzo FROM LISTINO WHERE Codice = '1' AND Codicearticolo = 'ACQ001'"));
@@ -54,8 +54,8 @@ namespace IxteNia.Tests
                 {
                     Cl_Applicazione.Trasmetti_PDF = false;
                 }
-                Assert.Equal("7", server.Leggi("WEB_ORDINI").Rows[0]["NumeroOrdine"]);
-                Assert.Equal("0|1", Dati.Valore("SELECT (SELECT count(*) FROM Testata_Ordine) || '|' || count(*) FROM Testata_Ordine_Sto WHERE NumeroOrdine = 7"));
+                Assert.Equal("1", server.Leggi("WEB_ORDINI").Rows[0]["NumeroOrdine"]);
+                Assert.Equal("0|1", Dati.Valore("SELECT (SELECT count(*) FROM Testata_Ordine) || '|' || count(*) FROM Testata_Ordine_Sto WHERE NumeroOrdine = 1"));
             }
         }
 
@@ -67,7 +67,7 @@ namespace IxteNia.Tests
             var menu = Menu(url + "ClientService.asmx", "");
             Fine(menu);
             Assert.StartsWith("Errore...", menu.FindViewById<EditText>(Resource.Id.edtLog_Trasmissione).Text);
-            Assert.Equal("1", Dati.Valore("SELECT count(*) FROM Testata_Ordine WHERE NumeroOrdine = 7"));
+            Assert.Equal("1", Dati.Valore("SELECT count(*) FROM Testata_Ordine WHERE NumeroOrdine = 1"));
         }
 
         static ServerAziendale Avvia()
@@ -76,15 +76,13 @@ namespace IxteNia.Tests
             return new ServerAziendale(Path.Combine(Dati.Home, "server"));
         }
 
-        // primo avvio, poi indirizzo del servizio web e un ordine registrato (SQL), poi il menu riaperto
+        // primo avvio, l'indirizzo del servizio web dal file dei parametri della sede, un ordine registrato dalle schermate, poi il menu riaperto
         static MainMenu Menu(string indirizzo, string sql)
         {
             Host.Start(typeof(MainMenu));
-            Dati.Esegui("UPDATE PARAMETRI SET INDIRIZZO_WEB_SERVER = '" + indirizzo + "';" +
-                "INSERT INTO Testata_Ordine (NumeroOrdine, Data_Ordine, Data_Consegna, Data_Registrazione, Codice_Terminale, Codice_Agente, Codice_Cliente, Nome_Cliente1, Stato, TipoDocumento, TOTALE) " +
-                "VALUES (7, '2026-12-10 00:00:00', '2026-12-11 00:00:00', '2026-12-10 10:00:00', '029', '029', '000001', 'BAR CENTRALE SNC', 'S', 'O', 18);" +
-                "INSERT INTO Righe_Ordini (NumeroOrdine, NumeroRiga, Codice_Articolo_ordine, Descrizione_Articolo_ordine, Quantita_ordine, QxC_ordine, UV_ordine, Prezzo_Unitario_ordine, Totale_Riga, IVA) " +
-                "VALUES (7, 1, 'ACQ001', 'ACQUA NATURALE 1,5 L', 12, 6, 'U', 1.5, 18, 22);" + sql);
+            Dati.Ricevi("SIAPARAMETRI", "UPDATE TERMINAL SET INDIRIZZO_WEB_SERVER = '" + indirizzo + "'");
+            Dati.Ordine();
+            if (sql != "") Dati.Esegui(sql);
             Dati.Chiudi();
             var menu = (MainMenu)Host.Start(typeof(MainMenu));
             menu.FindViewById<Button>(Resource.Id.btnTrasmetti).PerformClick();
