@@ -750,6 +750,7 @@ namespace IxteNia.GestioneApplicazione
 
             ClienteFatturazione = "";
             Nome_Fat = "";
+            NomeFatturazione = "";
             Nome2_Fat = "";
             ABI_Fat = "";
             CAB_Fat = "";

@@ -24,7 +24,7 @@ namespace IxteNia.Tests
             // app appena installata: nessuna ricerca clienti ricordata da un test precedente
             GestioneApplicazione.Cl_Applicazione.Tipo_Ricerca_Cliente = 0;
             GestioneApplicazione.Cl_Applicazione._stringa_ricerca = "";
-            GestioneApplicazione.Cl_Cliente.NomeFatturazione = ""; // né la fatturazione di un ordine modificato prima
+            GestioneApplicazione.Cl_Ordine.item_articolo = null; // né l'ultimo articolo aperto (il generatore di documenti lo riusa)
         }
 
         // come alla chiusura dell'app: nessuna activity, connessione chiusa

@@ -151,11 +151,11 @@ INSERT INTO SIAFTCAR (TERMINALE,ANNO,NUMEROORDINE,DATAORDINE,NUMEROFATTURA,DATAF
             Assert.Equal("20 C 30 A 123456", Dati.Valore("SELECT printf('%g %s %g %s %s', Incasso1, Tipoincasso1, Incasso2, Tipoincasso2, Nassegno2) FROM PARTITE WHERE NumeroDoc = 'F102'"));
         }
 
-        // documenti dello storico (trasmessi): ART1 nel listino 1, il lotto L1 nel furgone
+        // documenti dello storico (trasmessi): ART1 nel listino 1 (confezione da 6, QxcC 1 come dal servizio web), il lotto L1 nel furgone
         static void Storico(string sql)
         {
             Dati.Ricevi("SIAPARAMETRI", "UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'");
-            Dati.Esegui(@"DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1);
+            Dati.Esegui(@"DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QConf,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1,1);
 DELETE FROM LISTINO; INSERT INTO LISTINO (Codice,Codicearticolo,Prezzo) VALUES ('1','ART1',1.5);
 INSERT INTO GIACENZETENTATA (CODICEPRODOTTO,LOTTO,SCADENZA,CarQtaUV1,VendutoQTAUV1) VALUES ('ART1','L1','2027-06-30',10,4);" + sql);
             Dati.Chiudi();
@@ -166,7 +166,7 @@ INSERT INTO GIACENZETENTATA (CODICEPRODOTTO,LOTTO,SCADENZA,CarQtaUV1,VendutoQTAU
         public void La_nota_di_credito_dalla_fattura_dello_storico_col_reintegro_rimette_la_merce_nel_furgone()
         {
             Storico(@"INSERT INTO Testata_Ordine_Sto (NumeroOrdine,Data_Ordine,Data_Consegna,Codice_Cliente,TipoDocumento,NumeroDocumento) VALUES (40,'2026-01-10','2026-01-10','C1','F','7');
-INSERT INTO Righe_Ordini_Sto (NumeroOrdine,NumeroRiga,Codice_Articolo_ordine,Quantita_ordine,Prezzo_Unitario_ordine,IVA) VALUES (40,1,'ART1',4,1.5,22);
+INSERT INTO Righe_Ordini_Sto (NumeroOrdine,NumeroRiga,Codice_Articolo_ordine,Quantita_ordine,UV_ordine,Prezzo_Unitario_ordine,IVA) VALUES (40,1,'ART1',4,'U',0.25,22);
 INSERT INTO Righe_Ordini_LOTTI_Sto (NumeroOrdine,NumeroRiga,Codice_Articolo_ordine,LOTTO,Scadenza,Quantita) VALUES (40,1,'ART1','L1','2027-06-30',4);");
             Tocca("btnConsultazione");
             Tocca("btnStorico");
@@ -174,7 +174,8 @@ INSERT INTO Righe_Ordini_LOTTI_Sto (NumeroOrdine,NumeroRiga,Codice_Articolo_ordi
             ((AlertDialog)Host.TopDialog).PressItem(0);
             ((AlertDialog)Host.TopDialog).PressButton((int)DialogButtonType.Positive);
             Tocca("btnConfermaDocumento");
-            Assert.Equal("N 1", Dati.Valore("SELECT TipoDocumento || ' ' || NumeroDocumento FROM Testata_Ordine"));
+            // il totale della fattura: 4 x 0,25 al pezzo più iva 22%
+            Assert.Equal("N 1 1.22", Dati.Valore("SELECT TipoDocumento || ' ' || NumeroDocumento || ' ' || TOTALE FROM Testata_Ordine"));
             Assert.Equal("14 4", Dati.Valore("SELECT printf('%g %g', CarQtaUV1, VendutoQTAUV1) FROM GIACENZETENTATA"));
         }
 

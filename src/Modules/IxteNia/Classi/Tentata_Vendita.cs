@@ -2194,7 +2194,7 @@ namespace IxteNia
                     Cl_Ordine.item_articolo.qtaminima_canvass = 0;
                     Cl_Ordine.item_articolo.Nota = snumerodoc;
                     Cl_Ordine.item_articolo.CodSconto2 = snumeroOrd;
-                    Cl_Ordine.item_articolo.PrezzoApplicato = Convert.ToDouble(rr["PREZZO_UNITARIO_ORDINE"].ToString());
+                    Cl_Ordine.item_articolo.PrezzoApplicato = Prezzo_Confezione(rr);
                     Cl_Ordine.item_articolo.ScontoP1Applicato = Convert.ToDouble(rr["ScontoP1_Ordine"].ToString());
                     Cl_Ordine.item_articolo.ScontoP2Applicato = Convert.ToDouble(rr["ScontoP2_Ordine"].ToString());
                     Cl_Ordine.item_articolo.ScontoP3Applicato = Convert.ToDouble(rr["ScontoP3_Ordine"].ToString());
@@ -2328,7 +2328,7 @@ namespace IxteNia
                         }
                         gia = gia - Cl_Applicazione.Obj_vendita.mylist_lotti.Last().Venduto;
                     }
-                    Cl_Ordine.item_articolo.PrezzoApplicato = Convert.ToDouble(rr["PREZZO_UNITARIO_ORDINE"].ToString());
+                    Cl_Ordine.item_articolo.PrezzoApplicato = Prezzo_Confezione(rr);
                     Cl_Ordine.item_articolo.ScontoP1Applicato = Convert.ToDouble(rr["ScontoP1_Ordine"].ToString());
                     Cl_Ordine.item_articolo.ScontoP2Applicato = Convert.ToDouble(rr["ScontoP2_Ordine"].ToString());
                     Cl_Ordine.item_articolo.ScontoP3Applicato = Convert.ToDouble(rr["ScontoP3_Ordine"].ToString());
@@ -2379,6 +2379,14 @@ namespace IxteNia
             ctx.StartActivity(ActivityRiepilogo);
         }
 
+        // prezzo della riga registrata (per unità ordinata, UV_ORDINE) riportato alla confezione, come al recupero dell'ordine;
+        // Registra_Riga_DB lo porta poi all'unità del documento generato
+        static double Prezzo_Confezione(SqliteDataReader rr)
+        {
+            return Cl_Ordine.CalcolaPrezzo_UV_AlQXP(rr["PREZZO_UNITARIO_ORDINE"].ToString(), rr["UV_ORDINE"].ToString(),
+                rr["qConf"] != DBNull.Value ? Convert.ToInt16(rr["qConf"].ToString()) : 1, 1, rr["QxcC"] != DBNull.Value ? Convert.ToInt16(rr["QxcC"].ToString()) : 1);
+        }
+
         public void Set_Item_Articolo_NC(DefinizioneTipi.TableArticoli item_articolo, SqliteDataReader rr)
         {
             item_articolo.Codice = rr["CODICE_ARTICOLO_ORDINE"].ToString();
@@ -2407,7 +2415,7 @@ namespace IxteNia
             item_articolo.UVOrdinata = "C";
             item_articolo.APrezzoSpeciale = false;
             item_articolo.InOfferta = 0;
-            item_articolo.PrezzoApplicato = Convert.ToDouble(rr["PREZZO_UNITARIO_ORDINE"].ToString());
+            item_articolo.PrezzoApplicato = Prezzo_Confezione(rr);
             item_articolo.ScontoP1Applicato = Convert.ToDouble(rr["ScontoP1_Ordine"].ToString());
             item_articolo.ScontoP2Applicato = Convert.ToDouble(rr["ScontoP2_Ordine"].ToString());
             item_articolo.ScontoP3Applicato = Convert.ToDouble(rr["ScontoP3_Ordine"].ToString());

@@ -266,7 +266,7 @@ namespace IxteNia.DefinizioneTipi
                 }
             }
             if (convertView.FindViewById<TextView>(Resource.Id.txt_importolordo) != null)
-                convertView.FindViewById<TextView>(Resource.Id.txt_importolordo).Text = string.Format("{0:f" + 2 + "}", items[position].Riga_Articolo.QtaOrdinata * (ivatotale + (ivatotale * items[position].Riga_Articolo.IVA) / 100));
+                convertView.FindViewById<TextView>(Resource.Id.txt_importolordo).Text = string.Format("{0:f" + 2 + "}", (ivatotale + (ivatotale * items[position].Riga_Articolo.IVA) / 100));
             item = null;
             return convertView;
         }
