@@ -59,7 +59,7 @@ namespace IxteNia.GestioneApplicazione
 
             item_articolo.PrezzoApplicato = (rr["PREZZO"] == DBNull.Value) ? 0 : Convert.ToDouble(rr["PREZZO"].ToString());
             item_articolo.ScontoP1Applicato = 0;
-            item_articolo.ScontoP1Applicato = 0;
+            item_articolo.ScontoP5Applicato = 0;
             item_articolo.ScontoP2Applicato = 0;
             item_articolo.ScontoP3Applicato = 0;
             item_articolo.ScontoP4Applicato = 0;

@@ -168,6 +168,8 @@ INSERT INTO GIACENZETENTATA (CODICEPRODOTTO,LOTTO,SCADENZA,CarQtaUV1,VendutoQTAU
             Storico(@"INSERT INTO Testata_Ordine_Sto (NumeroOrdine,Data_Ordine,Data_Consegna,Codice_Cliente,TipoDocumento,NumeroDocumento) VALUES (40,'2026-01-10','2026-01-10','C1','F','7');
 INSERT INTO Righe_Ordini_Sto (NumeroOrdine,NumeroRiga,Codice_Articolo_ordine,Quantita_ordine,UV_ordine,Prezzo_Unitario_ordine,IVA) VALUES (40,1,'ART1',4,'U',0.25,22);
 INSERT INTO Righe_Ordini_LOTTI_Sto (NumeroOrdine,NumeroRiga,Codice_Articolo_ordine,LOTTO,Scadenza,Quantita) VALUES (40,1,'ART1','L1','2027-06-30',4);");
+            // lo sconto canvass dell'ultima riga d'ordine resta sull'articolo che il generatore riusa
+            Cl_Ordine.item_articolo = new DefinizioneTipi.TableArticoli { ScontoP5Applicato = 10 };
             Tocca("btnConsultazione");
             Tocca("btnStorico");
             Tocca("listaOrdini/0/DL_TO_Documenti");
@@ -177,6 +179,23 @@ INSERT INTO Righe_Ordini_LOTTI_Sto (NumeroOrdine,NumeroRiga,Codice_Articolo_ordi
             // il totale della fattura: 4 x 0,25 al pezzo più iva 22%
             Assert.Equal("N 1 1.22", Dati.Valore("SELECT TipoDocumento || ' ' || NumeroDocumento || ' ' || TOTALE FROM Testata_Ordine"));
             Assert.Equal("14 4", Dati.Valore("SELECT printf('%g %g', CarQtaUV1, VendutoQTAUV1) FROM GIACENZETENTATA"));
+        }
+
+        [Fact]
+        public void I_lotti_della_riga_di_vendita_registrata_si_riaprono_dal_riepilogo()
+        {
+            Storico("");
+            Tocca("btninizio_giro");
+            Tocca("btnInserimento");
+            ((AdapterView)Host.FindView("listaclienti")).PerformItemClick(0);
+            Tocca("btnDocumenti_TestataOrdine");
+            Tocca("btn_FAT");
+            ((AdapterView)Host.FindView("listaArticoli")).PerformItemClick(0);
+            Scrivi("edtquantitavenduta", "3");
+            Tocca("btnok");
+            Tocca("btnRiepilogo");
+            Tocca("listaRiepilogo/0/btnLotti");
+            Assert.Equal("L1 3 6", Testo("lottilist/0/Lotto") + " " + Testo("lottilist/0/QTA") + " " + Testo("lottilist/0/giacenza"));
         }
 
         [Fact]

@@ -993,7 +993,7 @@ namespace IxteNia
             item_articolo.InOfferta = 0;
             item_articolo.PrezzoApplicato = rr["Prezzolis"] == DBNull.Value ? 0 : System.Convert.ToDouble(rr["Prezzolis"].ToString());
             item_articolo.ScontoP1Applicato = 0;
-            item_articolo.ScontoP1Applicato = 0;
+            item_articolo.ScontoP5Applicato = 0;
             item_articolo.ScontoP2Applicato = 0;
             item_articolo.ScontoP3Applicato = 0;
             item_articolo.ScontoP4Applicato = 0;
@@ -2420,6 +2420,7 @@ namespace IxteNia
             item_articolo.ScontoP2Applicato = Convert.ToDouble(rr["ScontoP2_Ordine"].ToString());
             item_articolo.ScontoP3Applicato = Convert.ToDouble(rr["ScontoP3_Ordine"].ToString());
             item_articolo.ScontoP4Applicato = Convert.ToDouble(rr["ScontoP4_Ordine"].ToString());
+            item_articolo.ScontoP5Applicato = Convert.ToDouble(rr["ScontoP5_Ordine"].ToString());
             item_articolo.PrezzoRiferimento = IxteNia.GestioneApplicazione.Cl_Ordine.item_articolo.PrezzoApplicato;
             item_articolo.ScontoP1Riferimento = IxteNia.GestioneApplicazione.Cl_Ordine.item_articolo.ScontoP1Applicato;
             item_articolo.ScontoP2Riferimento = IxteNia.GestioneApplicazione.Cl_Ordine.item_articolo.ScontoP2Applicato;
