@@ -124,7 +124,7 @@ namespace IxteNia
                   nextScreen.PutExtra("QtaSost", (FindViewById<EditText>(Resource.Id.edtquantitaomaggio).Text));
               }
 
-							nextScreen.PutExtra("QtaTot", (Convert.ToDouble(myQtaTot.Text) + Convert.ToDouble(mySost.Text)).ToString());
+							nextScreen.PutExtra("QtaTot", (Convert.ToDouble(string.IsNullOrWhiteSpace(myQtaTot.Text) ? "0" : myQtaTot.Text) + Convert.ToDouble(string.IsNullOrWhiteSpace(mySost.Text) ? "0" : mySost.Text)).ToString());
 							StartActivityForResult(nextScreen, 1);		                  
 		                  
 						}
@@ -142,13 +142,13 @@ namespace IxteNia
 							|| (Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == Tipo_Doc.NC) || (Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == Tipo_Doc.RESOCLI)
 							|| (Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == Tipo_Doc.RESOMAG) || (Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == Tipo_Doc.CAR))
 							{
-							  Cl_Applicazione.Obj_vendita.Setting_Lotti(Convert.ToDouble(myQtaTot.Text) + Convert.ToDouble(mySost.Text), "");
+							  Cl_Applicazione.Obj_vendita.Setting_Lotti(Convert.ToDouble(string.IsNullOrWhiteSpace(myQtaTot.Text) ? "0" : myQtaTot.Text) + Convert.ToDouble(string.IsNullOrWhiteSpace(mySost.Text) ? "0" : mySost.Text), "");
 							}
 						  }
 
               if (!Cl_Applicazione.Gestione_Sostituzione)
               {
-                nextScreen.PutExtra("QtaTot", (Convert.ToDouble(myQtaTot.Text) + Convert.ToDouble(mySost.Text)).ToString());
+                nextScreen.PutExtra("QtaTot", (Convert.ToDouble(string.IsNullOrWhiteSpace(myQtaTot.Text) ? "0" : myQtaTot.Text) + Convert.ToDouble(string.IsNullOrWhiteSpace(mySost.Text) ? "0" : mySost.Text)).ToString());
 
               }
               else
