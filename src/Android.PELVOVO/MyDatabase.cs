@@ -43,9 +43,9 @@ namespace IxteNia
                                         + " B.CODICE as codicelistinospec, B.CODICEARTICOLO as articolospeciale, B.PREZZO as PREZZOSPECIALE_RICERCA, B.SCONTOP1 as SCONTOP1SPECIALE_RICERCA, B.SCONTOP2 as SCONTOP2SPECIALE_RICERCA, B.SCONTOP3 as SCONTOP3SPECIALE_RICERCA, B.SCONTOP4 as SCONTOP4SPECIALE_RICERCA,  "
                                         + " B.OMAGGIQ AS OmaggiQSPECIALE_RICERCA , B.OMAGGIV AS OmaggiVSPECIALE_RICERCA,"
                                         + " C.CODICE as CODICE_LIS_RIF, C.CODICEARTICOLO AS CODICEARTICOLO_LIS_RIF, C.PREZZO as PREZZORIFERIMENTO_RICERCA, C.SCONTOP1 as SCONTOP1RIFERIMENTO_RICERCA, C.SCONTOP2 as SCONTOP2RIFERIMENTO_RICERCA, C.SCONTOP3 as SCONTOP3RIFERIMENTO_RICERCA, C.SCONTOP4 as SCONTOP4RIFERIMENTO_RICERCA,  "
-                                        + " B.OMAGGIQ AS OmaggiQRIFERIMENTO_RICERCA , B.OMAGGIV AS OmaggiVRIFERIMENTO_RICERCA,"
+                                        + " C.OMAGGIQ AS OmaggiQRIFERIMENTO_RICERCA , C.OMAGGIV AS OmaggiVRIFERIMENTO_RICERCA,"
                                         + " BA.CODICE as CODICE_LIS_RIF_BA, BA.CODICEARTICOLO AS CODICEARTICOLO_LIS_RIF_BA, BA.PREZZO as PREZZORIFERIMENTO_BA, BA.SCONTOP1 as SCONTOP1RIFERIMENTO_BA, BA.SCONTOP2 as SCONTOP2RIFERIMENTO_BA, BA.SCONTOP3 as SCONTOP3RIFERIMENTO_BA, BA.SCONTOP4 as SCONTOP4RIFERIMENTO_BA,  "
-                                        + " BA.OMAGGIQ AS OMAGGIQRIFERIMENTO_BA , B.OMAGGIV AS OMAGGIVRIFERIMENTO_BA,"
+                                        + " BA.OMAGGIQ AS OMAGGIQRIFERIMENTO_BA , BA.OMAGGIV AS OMAGGIVRIFERIMENTO_BA,"
 
                                         + "TEMP_Righe_Ordini.Codice_Articolo_ordine,"
                                         + "TEMP_Righe_Ordini.Quantita_ordine, "
@@ -175,9 +175,9 @@ namespace IxteNia
                                         + " B.CODICE as codicelistinospec, B.CODICEARTICOLO as articolospeciale, B.PREZZO as PREZZOSPECIALE_RICERCA, B.SCONTOP1 as SCONTOP1SPECIALE_RICERCA, B.SCONTOP2 as SCONTOP2SPECIALE_RICERCA, B.SCONTOP3 as SCONTOP3SPECIALE_RICERCA, B.SCONTOP4 as SCONTOP4SPECIALE_RICERCA,  "
                                         + " B.OMAGGIQ AS OmaggiQSPECIALE_RICERCA , B.OMAGGIV AS OmaggiVSPECIALE_RICERCA,"
                                         + " C.CODICE as CODICE_LIS_RIF, C.CODICEARTICOLO AS CODICEARTICOLO_LIS_RIF, C.PREZZO as PREZZORIFERIMENTO_RICERCA, C.SCONTOP1 as SCONTOP1RIFERIMENTO_RICERCA, C.SCONTOP2 as SCONTOP2RIFERIMENTO_RICERCA, C.SCONTOP3 as SCONTOP3RIFERIMENTO_RICERCA, C.SCONTOP4 as SCONTOP4RIFERIMENTO_RICERCA,  "
-                                        + " B.OMAGGIQ AS OmaggiQRIFERIMENTO_RICERCA , B.OMAGGIV AS OmaggiVRIFERIMENTO_RICERCA,"
+                                        + " C.OMAGGIQ AS OmaggiQRIFERIMENTO_RICERCA , C.OMAGGIV AS OmaggiVRIFERIMENTO_RICERCA,"
                                         + " BA.CODICE as CODICE_LIS_RIF_BA, BA.CODICEARTICOLO AS CODICEARTICOLO_LIS_RIF_BA, BA.PREZZO as PREZZORIFERIMENTO_BA, BA.SCONTOP1 as SCONTOP1RIFERIMENTO_BA, BA.SCONTOP2 as SCONTOP2RIFERIMENTO_BA, BA.SCONTOP3 as SCONTOP3RIFERIMENTO_BA, BA.SCONTOP4 as SCONTOP4RIFERIMENTO_BA,  "
-                                        + " BA.OMAGGIQ AS OMAGGIQRIFERIMENTO_BA , B.OMAGGIV AS OMAGGIVRIFERIMENTO_BA,"
+                                        + " BA.OMAGGIQ AS OMAGGIQRIFERIMENTO_BA , BA.OMAGGIV AS OMAGGIVRIFERIMENTO_BA,"
 
                                         + "TEMP_Righe_Ordini.Codice_Articolo_ordine,"
                                         + "TEMP_Righe_Ordini.Quantita_ordine, "
@@ -232,7 +232,7 @@ namespace IxteNia
                                         + " left outer join SCONTI HBA1 on ( GRUPPO_5= ? AND ARTICOLO_5= ? AND TIPO_5='4') "
                                         + " left outer join SCONTI HBA2 on ( GRUPPO_6= ? AND ARTICOLO_6= ? AND TIPO_6='4')"
 
-                                        + " where ( FLAG='O') AND (date(Dal_tes) <= '" + SetDateSQL(System.DateTime.Today) + "') AND (date(Al_tes) >= '" + SetDateSQL(System.DateTime.Today.AddDays(1)) + "') AND ("
+                                        + " where ( FLAG='O') AND (date(Dal_tes) <= '" + SetDateSQL(System.DateTime.Today) + "') AND (date(Al_tes) >= '" + SetDateSQL(System.DateTime.Today) + "') AND ("
                                         + "   Filiale_tes= ?"
                                         + "  OR Filiale_tes ='')AND ( Agente_tes = ? OR Agente_tes ='')"
                                          + " ORDER BY  IDCanvassArticolo ,ProgCanvassArticolo, Grupposconto,  Articolo ";
