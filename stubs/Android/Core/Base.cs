@@ -11,6 +11,9 @@ namespace Java.Lang
         public Object() { }
         public virtual void Dispose() { Dispose(true); }
         protected virtual void Dispose(bool disposing) { }
+        // come Xamarin: un int si passa dove serve un Java.Lang.Object (es. View.Tag) e se ne riprende con un cast
+        public static implicit operator Object(int value) => new Android.Runtime.JavaObject(value);
+        public static explicit operator int(Object value) => (int)((Android.Runtime.JavaObject)value).Instance;
     }
 }
 

@@ -42,6 +42,7 @@ namespace Android.Views
 
         public Context Context { get; }
         public virtual int Id { get; set; } = NoId;
+        public Java.Lang.Object Tag { get; set; }
         public IViewParent Parent { get; internal set; }
         internal ViewGroup ParentGroup => Parent as ViewGroup;
         public View RootView { get { View v = this; while (v.ParentGroup != null) v = v.ParentGroup; return v; } }

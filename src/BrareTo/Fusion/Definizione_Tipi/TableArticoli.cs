@@ -46,7 +46,7 @@ namespace IxteNia.DefinizioneTipi
                         }
 
                         Cl_Applicazione.NColonna = 0;
-                        Cl_Applicazione.NRiga = position;
+                        Cl_Applicazione.NRiga = (int)convertView.Tag;
 
                         Cl_Ordine.Imposta_Item_RigaORdine_Catalogo(convertView, 0);
 
@@ -88,7 +88,7 @@ namespace IxteNia.DefinizioneTipi
                         }
 
                         Cl_Applicazione.NColonna = 1;
-                        Cl_Applicazione.NRiga = position;
+                        Cl_Applicazione.NRiga = (int)convertView.Tag;
 
                         Cl_Ordine.Imposta_Item_RigaORdine_Catalogo(convertView, 1);
 
@@ -129,7 +129,7 @@ namespace IxteNia.DefinizioneTipi
                         }
 
                         Cl_Applicazione.NColonna = 2;
-                        Cl_Applicazione.NRiga = position;
+                        Cl_Applicazione.NRiga = (int)convertView.Tag;
 
                         Cl_Ordine.Imposta_Item_RigaORdine_Catalogo(convertView, 2);
 
@@ -166,6 +166,8 @@ namespace IxteNia.DefinizioneTipi
 
 
             }
+
+            convertView.Tag = position;
 
             if (Cl_Ordine.lista_ricerca_articoli != null)
             {
