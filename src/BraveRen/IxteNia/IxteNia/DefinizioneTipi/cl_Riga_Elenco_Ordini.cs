@@ -24,6 +24,7 @@ namespace IxteNia.DefinizioneTipi
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
+            bool nuovo = convertView == null;
             if (convertView == null)
             {
                 if (Cl_Applicazione.Layout_Vertical)
@@ -80,8 +81,9 @@ namespace IxteNia.DefinizioneTipi
             if (t.NumeroDocumento == "") convertView.FindViewById<TextView>(Resource.Id.DL_TO_Tipo_Documento).Text = convertView.FindViewById<TextView>(Resource.Id.DL_TO_Tipo_Documento).Text + t.NumeroOrdine;
             ImageView chiudi = convertView.FindViewById<ImageView>(Resource.Id.DL_TO_Segnalibro_Ordini_chiudi);
 
-            chiudi.Click += (b, c) => {
-                TableItem_TesOrdine Tit = GetItem(position);
+            chiudi.Tag = position;
+            if (nuovo) chiudi.Click += (b, c) => {
+                TableItem_TesOrdine Tit = GetItem((int)chiudi.Tag);
                 if (Tit != null)
                 {
                     Cl_Applicazione.Call_Stat(600, Convert.ToDateTime(Tit.DataOrdine), Tit.NumeroOrdine, storico, System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "logo.png"), context,"");
@@ -131,8 +133,9 @@ namespace IxteNia.DefinizioneTipi
                 if (t.TipoDocumento == "P" && t.Bloccato == "X" || (Cl_Applicazione.Watt_Desktop && t.Provvisorio == "X")) msg.Visibility = ViewStates.Visible;
             }
             Button menu = convertView.FindViewById<Button>(Resource.Id.DL_TO_Documenti);
-            menu.Click += (b, c) => {
-                TableItem_TesOrdine Tit = GetItem(position);
+            menu.Tag = position;
+            if (nuovo) menu.Click += (b, c) => {
+                TableItem_TesOrdine Tit = GetItem((int)menu.Tag);
                 if (Tit != null) parent_Act.Setting_Menu_Documenti(Tit.NumeroOrdine, Tit.TipoDocumento, convertView, Tit.Caricato, convertView.FindViewById<TextView>(Resource.Id.DL_TO_provvisorio).Text == "X");
             };
 
