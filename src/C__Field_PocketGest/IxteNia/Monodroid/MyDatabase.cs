@@ -132,6 +132,9 @@ namespace IxteNia
 
                 while (reader.Read())
                 {
+                    incassoCalcolo1 = 0;
+                    incassoCalcolo2 = 0;
+                    incassoCalcolo3 = 0;
                     try
                     {
                         importopartita = Convert.ToDouble(Math.Round(Convert.ToDecimal(reader["Importo"].ToString()), 2));
@@ -200,10 +203,14 @@ namespace IxteNia
                             {
                                 if (Cl_Applicazione.Giorni_Tolleranza_Fido > 0)
                                 {
-                                    if (Convert.ToDateTime(reader["DataScadenza"].ToString()).AddDays(Cl_Cliente.fidogiorni + Cl_Applicazione.Giorni_Tolleranza_Fido) < DateTime.Today)
+                                    try
                                     {
-                                        Cl_Ordine.fuorifido_tolleranza = true;
+                                        if (Convert.ToDateTime(reader["DataScadenza"].ToString()).AddDays(Cl_Cliente.fidogiorni + Cl_Applicazione.Giorni_Tolleranza_Fido) < DateTime.Today)
+                                        {
+                                            Cl_Ordine.fuorifido_tolleranza = true;
+                                        }
                                     }
+                                    catch { }
                                 }
                             }
                             if (importopartita - incassoCalcolo1 - incassoCalcolo2 - incassoCalcolo3 > 0)
