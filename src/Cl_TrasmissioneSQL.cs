@@ -269,7 +269,7 @@ namespace IxteNia
                 numeroddt = (myreadterm["Numero_DDT"] != DBNull.Value) ? Convert.ToInt32(myreadterm["Numero_DDT"].ToString()) : 0;
                 numerofat = (myreadterm["Numero_FAT"] != DBNull.Value) ? Convert.ToInt32(myreadterm["Numero_FAT"].ToString()) : 0;
                 numeroreso = (myreadterm["Numero_Reso_Mag"] != DBNull.Value) ? Convert.ToInt32(myreadterm["Numero_Reso_Mag"].ToString()) : 0;
-                numeroresocliente = (myreadterm["Numero_Reso_Mag"] != DBNull.Value) ? Convert.ToInt32(myreadterm["Numero_Reso_Mag"].ToString()) : 0;
+                numeroresocliente = (myreadterm["Numero_Reso_Cliente"] != DBNull.Value) ? Convert.ToInt32(myreadterm["Numero_Reso_Cliente"].ToString()) : 0;
                 numeronc = (myreadterm["NumeroNC"] != DBNull.Value) ? Convert.ToInt32(myreadterm["NumeroNC"].ToString()) : 0;
                 numerocar = (myreadterm["Numero_CAR"] != DBNull.Value) ? Convert.ToInt32(myreadterm["Numero_CAR"].ToString()) : 0;
                 numeroxe = (myreadterm["Numero_XE"] != DBNull.Value) ? Convert.ToInt32(myreadterm["Numero_XE"].ToString()) : 0;
