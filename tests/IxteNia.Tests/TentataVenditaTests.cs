@@ -262,5 +262,15 @@ INSERT INTO SIA_RigheORDINI_CONTA (ANNO,NumeroDocumento,Data_Documento,NumeroRig
             Assert.Equal("100,00", ((TextView)Host.FindView("listView_Statistiche/1/G13")).Text);
             Assert.Equal("TOTALE", ((TextView)Host.FindView("listView_Statistiche/3/DescrizioneGruppo")).Text);
         }
+
+        [Fact]
+        public void Il_cliente_con_le_sole_vendite_dell_anno_prima_resta_nelle_statistiche()
+        {
+            Dati.Esegui($"INSERT INTO STATISTICHE (Tiporecord,Cliente,Anno,Gruppo,Articolo,Mese,Quantita,Valore) VALUES ('1','C1','{DateTime.Today.Year - 1}','','','3',8,100);");
+            Tocca("btnStatistiche");
+            Tocca("btnqualesta");
+            Assert.Equal("BAR SPORT", ((TextView)Host.FindView("listView_Statistiche/0/DescrizioneGruppo")).Text);
+            Assert.Equal("100,00", ((TextView)Host.FindView("listView_Statistiche/1/G13")).Text);
+        }
     }
 }

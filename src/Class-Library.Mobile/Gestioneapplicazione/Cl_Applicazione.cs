@@ -1151,7 +1151,8 @@ namespace IxteNia.GestioneApplicazione
                         var xx = ex.Message;
                     }
 
-                    if (Venduto_m[0] != 0 || Venduto_m[1] != 0 || Venduto_m[2] != 0 || Venduto_m[3] != 0 || Venduto_m[4] != 0 || Venduto_m[5] != 0 || Venduto_m[6] != 0 || Venduto_m[7] != 0 || Venduto_m[8] != 0 || Venduto_m[9] != 0 || Venduto_m[10] != 0 || Venduto_m[11] != 0)
+                    if (Venduto_m[0] != 0 || Venduto_m[1] != 0 || Venduto_m[2] != 0 || Venduto_m[3] != 0 || Venduto_m[4] != 0 || Venduto_m[5] != 0 || Venduto_m[6] != 0 || Venduto_m[7] != 0 || Venduto_m[8] != 0 || Venduto_m[9] != 0 || Venduto_m[10] != 0 || Venduto_m[11] != 0
+                        || Venduto_m_prec[0] != 0 || Venduto_m_prec[1] != 0 || Venduto_m_prec[2] != 0 || Venduto_m_prec[3] != 0 || Venduto_m_prec[4] != 0 || Venduto_m_prec[5] != 0 || Venduto_m_prec[6] != 0 || Venduto_m_prec[7] != 0 || Venduto_m_prec[8] != 0 || Venduto_m_prec[9] != 0 || Venduto_m_prec[10] != 0 || Venduto_m_prec[11] != 0)
                     {
                         var rwstat = new DefinizioneTipi.Statistiche();
                         rwstat.Tipo_record = QUAL_RECORD;
@@ -1208,7 +1209,14 @@ namespace IxteNia.GestioneApplicazione
                         rwstat.Visible = "S";
                         rwstat.Intestazione = "S";
                         rwstat.NomeAgente = Nomeagente;
-                        rwstat.NomeCliente = DataReaders["RagioneSociale1"] == DBNull.Value ? "" : DataReaders["RagioneSociale1"].ToString();
+                        try
+                        {
+                            rwstat.NomeCliente = DataReaders["RagioneSociale1"] == DBNull.Value ? "" : DataReaders["RagioneSociale1"].ToString();
+                        }
+                        catch
+                        {
+                            rwstat.NomeCliente = "";
+                        }
                         rwstat.DescrizioneGruppo = nomecli;
                         rwstat.SubTotale = "";
                         rwstat.Tipo_Valore = quale_val.ToString();
@@ -1268,7 +1276,14 @@ namespace IxteNia.GestioneApplicazione
                         rwstat_prec.Visible = "S";
                         rwstat_prec.Intestazione = "";
                         rwstat_prec.NomeAgente = Nomeagente;
-                        rwstat_prec.NomeCliente = DataReaders["RagioneSociale1"] == DBNull.Value ? "" : DataReaders["RagioneSociale1"].ToString();
+                        try
+                        {
+                            rwstat_prec.NomeCliente = DataReaders["RagioneSociale1"] == DBNull.Value ? "" : DataReaders["RagioneSociale1"].ToString();
+                        }
+                        catch
+                        {
+                            rwstat_prec.NomeCliente = "";
+                        }
                         rwstat_prec.DescrizioneGruppo = "";
                         rwstat_prec.SubTotale = "";
                         rwstat_prec.Tipo_Valore = quale_val.ToString();
@@ -1345,7 +1360,14 @@ namespace IxteNia.GestioneApplicazione
                         rwstat_diff.Visible = "S";
                         rwstat_diff.Intestazione = "";
                         rwstat_diff.NomeAgente = Nomeagente;
-                        rwstat_diff.NomeCliente = DataReaders["RagioneSociale1"] == DBNull.Value ? "" : DataReaders["RagioneSociale1"].ToString();
+                        try
+                        {
+                            rwstat_diff.NomeCliente = DataReaders["RagioneSociale1"] == DBNull.Value ? "" : DataReaders["RagioneSociale1"].ToString();
+                        }
+                        catch
+                        {
+                            rwstat_diff.NomeCliente = "";
+                        }
                         rwstat_diff.DescrizioneGruppo = "";
                         rwstat_diff.Tipo_Valore = quale_val.ToString();
                         rwstat_diff.SubTotale = "D";
