@@ -82,7 +82,7 @@ namespace IxteNia
                 offset += 15;
                 if (myCliente != null)
                 {
-                    partiva = myCliente.Partiva != "" ? myCliente.Partiva : myCliente.CodiceFiscale;
+                    partiva = myClienteFatt.Partiva != "" ? myClienteFatt.Partiva : myClienteFatt.CodiceFiscale;
 
                     myFile.WriteLine("TEXT 5 0 5 " + offset.ToString() + " Destinatario: " + myCliente.Codice);
                     offset += 26;
@@ -149,6 +149,7 @@ namespace IxteNia
 
                 /* Box Dettaglio Riga */
                 offset = 40;
+                this.offset = offset;
                 myFile.WriteLine("! 40 200 200 680 1");
                 if (tipodocumento == "F" || (tipodocumento == "V" && (valorizza == "S" || valorizza == "P")))
                 {

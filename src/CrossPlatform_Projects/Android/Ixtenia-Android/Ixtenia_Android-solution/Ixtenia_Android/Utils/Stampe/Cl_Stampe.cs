@@ -197,6 +197,7 @@ namespace IxteNia
 				myFile.WriteLine ("PRINT");
 			
 				offset = 40;
+				this.offset = offset;
 
 				myFile.WriteLine ("! 40 200 200 680 1");
 				myFile.WriteLine ("BOX 0 0 22 " + (675).ToString () + " 2");
