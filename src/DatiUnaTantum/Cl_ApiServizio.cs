@@ -108,28 +108,32 @@ namespace ApiServizio
             string req = "";
             return req;
         }
+        private static string EscParam(string valore)
+        {
+            return valore == null ? "" : Uri.EscapeDataString(valore);
+        }
         private string PreparaLink_API4(string CODICE, string TPORD,string NUMORD, string DTORD,string IDTERM)
         {
-            return GetBaseLink() + "&CMD=API4&CODICE=" + CODICE+"&TPORD="+TPORD+ "&NUMORD=" + NUMORD + "&DTORD=" + DTORD+ "&IDTERM=" + IDTERM;
+            return GetBaseLink() + "&CMD=API4&CODICE=" + EscParam(CODICE)+"&TPORD="+EscParam(TPORD)+ "&NUMORD=" + EscParam(NUMORD) + "&DTORD=" + EscParam(DTORD)+ "&IDTERM=" + EscParam(IDTERM);
         }
         
         private string PreparaLink_API8A(string shttp, string sUser, string spassword, string scodicepv)
         {
-            return shttp + "?CMD=API8&IDUSR=" + sUser + "&PWD=" + spassword + "&KEse=" + scodicepv + "&FORMAT=JSON";
+            return shttp + "?CMD=API8&IDUSR=" + EscParam(sUser) + "&PWD=" + EscParam(spassword) + "&KEse=" + EscParam(scodicepv) + "&FORMAT=JSON";
         }
         private string PreparaLink_API7A(string sfittizioCli, string sfittizioPV, string smastroCli, string smastroPV, string shttp, string sUser, string spassword, string CG)
         {
-            return shttp + "?CMD=API7A&IDUSR=" + sUser + "&PWD=" + spassword + "&NewCli="+sfittizioCli+"&NewEse="+sfittizioPV+"&KCli="+smastroCli+"&KEse="+smastroPV+"&CG="+CG+"&FORMAT=JSON";
+            return shttp + "?CMD=API7A&IDUSR=" + EscParam(sUser) + "&PWD=" + EscParam(spassword) + "&NewCli="+EscParam(sfittizioCli)+"&NewEse="+EscParam(sfittizioPV)+"&KCli="+EscParam(smastroCli)+"&KEse="+EscParam(smastroPV)+"&CG="+EscParam(CG)+"&FORMAT=JSON";
 
         }
         private string PreparaLink_API7B( string shttp, string sUser, string spassword,string sdata)
         {
-            return shttp + "?CMD=API7B&IDUSR=" + sUser + "&PWD=" + spassword + "&Cliente=" + sdata +  "&FORMAT=JSON";
+            return shttp + "?CMD=API7B&IDUSR=" + EscParam(sUser) + "&PWD=" + EscParam(spassword) + "&Cliente=" + EscParam(sdata) +  "&FORMAT=JSON";
 
         }
         private string PreparaLink_API7C(string shttp, string sUser, string spassword, string sdata)
         {
-            return shttp + "?CMD=API7C&IDUSR=" + sUser + "&PWD=" + spassword + "&Esercizio=" + sdata + "&FORMAT=JSON";
+            return shttp + "?CMD=API7C&IDUSR=" + EscParam(sUser) + "&PWD=" + EscParam(spassword) + "&Esercizio=" + EscParam(sdata) + "&FORMAT=JSON";
 
         }
         private DataTable InvokeWebService_Listino(string requeststring_par)
@@ -772,7 +776,7 @@ namespace ApiServizio
         {
 
             var json = Newtonsoft.Json.JsonConvert.SerializeObject(param);
-            Byte[] byteArray = Encoding.ASCII.GetBytes(json);
+            Byte[] byteArray = Encoding.UTF8.GetBytes(json);
 
             Uri url = new Uri(Cl_Applicazione.WEB_APIDISPO + "/api/siadisp/listproord");
 
@@ -855,7 +859,7 @@ namespace ApiServizio
         {
 
             var json = Newtonsoft.Json.JsonConvert.SerializeObject(param);
-            Byte[] byteArray = Encoding.ASCII.GetBytes(json);
+            Byte[] byteArray = Encoding.UTF8.GetBytes(json);
 
 
             Uri url = new Uri(Cl_Applicazione.s_webservice + "/orders/listwebordg7");
@@ -937,7 +941,7 @@ namespace ApiServizio
         public List<WebIncassiG7tResponse> InvokeWebService_ListIncassiG7(List<WebIncassiG7> param)
         {
             var json = Newtonsoft.Json.JsonConvert.SerializeObject(param);
-            Byte[] byteArray = Encoding.ASCII.GetBytes(json);
+            Byte[] byteArray = Encoding.UTF8.GetBytes(json);
 
 
             Uri url = new Uri(Cl_Applicazione.s_webservice + "/orders/listwebincg7");
