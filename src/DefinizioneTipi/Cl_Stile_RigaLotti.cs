@@ -71,6 +71,9 @@ namespace IxteNia.DefinizioneTipi
                     if (convertView.FindViewById<EditText>(Resource.Id.QTA) == null || convertView.FindViewById<EditText>(Resource.Id.giacenza) == null ||
                         string.IsNullOrEmpty(convertView.FindViewById<EditText>(Resource.Id.QTA).Text) || string.IsNullOrEmpty(convertView.FindViewById<EditText>(Resource.Id.giacenza).Text))
                         return;
+                    double qtaVal, giacenzaVal;
+                    if (!double.TryParse(convertView.FindViewById<EditText>(Resource.Id.QTA).Text, out qtaVal) || !double.TryParse(convertView.FindViewById<EditText>(Resource.Id.giacenza).Text, out giacenzaVal))
+                        return;
                     if (Cl_Applicazione.Attivacontacarico && Cl_Applicazione.Obj_vendita.DocumentoGenerato && Convert.ToDouble(convertView.FindViewById<EditText>(Resource.Id.QTA).Text) > Convert.ToDouble(convertView.FindViewById<EditText>(Resource.Id.giacenza).Text) && Convert.ToDouble(convertView.FindViewById<EditText>(Resource.Id.giacenza).Text) > 0)
                     { 
                         convertView.FindViewById<EditText>(Resource.Id.QTA).Text = convertView.FindViewById<EditText>(Resource.Id.giacenza).Text;
@@ -106,6 +109,8 @@ namespace IxteNia.DefinizioneTipi
                 };
                 ImageButton btn_less = convertView.FindViewById<ImageButton>(Resource.Id.button_minus);
 			    btn_less.Click += delegate {
+                    if (convertView.FindViewById<EditText>(Resource.Id.QTA) == null || string.IsNullOrEmpty(convertView.FindViewById<EditText>(Resource.Id.QTA).Text))
+                        return;
                     convertView.FindViewById<EditText>(Resource.Id.QTA).Text = (Convert.ToDouble(convertView.FindViewById<EditText>(Resource.Id.QTA).Text) - 1).ToString();
                     if (Convert.ToDouble(convertView.FindViewById<EditText>(Resource.Id.QTA).Text) < 0)
                         convertView.FindViewById<EditText>(Resource.Id.QTA).Text ="0";
@@ -136,7 +141,7 @@ namespace IxteNia.DefinizioneTipi
                                 {
                                     data_lotto = DateTime.Today;
                                 }
-                                Position = position;
+                                Position = (int)convertView.Tag;
                                 View_Attiva = convertView;
                                 Android.App.DatePickerDialog picker3;
                                 picker3 = new Android.App.DatePickerDialog(context, OnDateSet, data_lotto.Year, data_lotto.Month - 1, data_lotto.Day);
@@ -149,7 +154,7 @@ namespace IxteNia.DefinizioneTipi
 
                         };
                             convertView.FindViewById<EditText>(Resource.Id.Lotto).TextChanged += delegate (object sender, Android.Text.TextChangedEventArgs e) {
-                            Lotti y = this.GetItem(position);
+                            Lotti y = this.GetItem((int)convertView.Tag);
                             if (y != null)
                             {
                                 y.Lotto = convertView.FindViewById<EditText>(Resource.Id.Lotto).Text;
@@ -166,6 +171,7 @@ namespace IxteNia.DefinizioneTipi
                 ss = "{0:f2}";
             }
             Position = position;
+            convertView.Tag = position;
             if (Cl_Applicazione.TALBELIO && rr.Scadenza == DateTime.MinValue)
             {
                 rr.Scadenza = new DateTime(DateTime.Today.Year, 12, 31);
