@@ -96,7 +96,7 @@ namespace IxteNia
                         myFile.WriteLine("TEXT 0 3 10 " + offset.ToString() + "                           Tot. Iva : " + String.Format("{0:f2}", totiva).PadLeft(8, ' ') + Convert.ToChar(13));
                     }
                     offset += 22;
-                    if (qualestampa == 1012 || ((qualestampa == CONSTANT_StampaDDTigea & valorizzato == true || qualestampa == CONSTANT_StampaFatturaigea) & valorizzato == true) || qualestampa == 1011 || qualestampa == 1016 || qualestampa == 600 || qualestampa == 1017)
+                    if (qualestampa == 1012 || qualestampa == 1015 || ((qualestampa == CONSTANT_StampaDDTigea & valorizzato == true || qualestampa == CONSTANT_StampaFatturaigea) & valorizzato == true) || qualestampa == 1011 || qualestampa == 1016 || qualestampa == 600 || qualestampa == 1017)
                     {
                         if (list_imponibili.Count > 2)
                         {
