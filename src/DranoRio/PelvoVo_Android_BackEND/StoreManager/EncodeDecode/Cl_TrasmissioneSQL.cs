@@ -128,7 +128,7 @@ namespace IxteNia
                         body.QtaVenduta2 = 0;
                     }
                     body.ScontoP2 = dtrow["PE2129"] == System.DBNull.Value ? 0 : Convert.ToDouble(dtrow["PE2129"].ToString().Trim());
-                    body.ScontoP22 = dtrow["PE2129"] == System.DBNull.Value ? 0 : Convert.ToDouble(dtrow["PE2129"].ToString().Trim());
+                    body.ScontoP22 = dtrow["PE2229"] == System.DBNull.Value ? 0 : Convert.ToDouble(dtrow["PE2229"].ToString().Trim());
                 }
             }
 
