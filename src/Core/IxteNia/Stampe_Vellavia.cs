@@ -207,7 +207,7 @@ namespace IxteNia
                 myFile.WriteLine("TEXT 5 0 25 " + offset.ToString().Trim() + " " + IntestazioneFiliale1);
 
                 offset += 20;
-                myFile.WriteLine("TEXT 5 0 25 " + offset.ToString().Trim() + IntestazioneFiliale2);
+                myFile.WriteLine("TEXT 5 0 25 " + offset.ToString().Trim() + " " + IntestazioneFiliale2);
                 offset += 30;
                 myFile.WriteLine("BOX 0 " + offset.ToString().Trim() + " 750 " + Convert.ToString(offset + 70) + " 2");
                 offset += 2;

@@ -120,7 +120,7 @@ namespace IxteNia
                 offset = offset + 22;
                 myFile.WriteLine("TEXT 5 0 25 " + offset.ToString().Trim() + " " + IntestazioneFiliale1);
                 offset = offset + 22;
-                myFile.WriteLine("TEXT 5 0 25 " + offset.ToString().Trim() + IntestazioneFiliale2);
+                myFile.WriteLine("TEXT 5 0 25 " + offset.ToString().Trim() + " " + IntestazioneFiliale2);
                 offset = offset + 26;
                 offset = offset + 26;
             }

@@ -2168,7 +2168,7 @@ namespace IxteNia
 					myFile.WriteLine ("TEXT 5 0 25 " + offset.ToString ().Trim () + " " + IntestazioneFiliale1);
 
 					offset = offset + 22;
-					myFile.WriteLine ("TEXT 5 0 25 " + offset.ToString ().Trim () + IntestazioneFiliale2);
+					myFile.WriteLine ("TEXT 5 0 25 " + offset.ToString ().Trim () + " " + IntestazioneFiliale2);
 				} catch {
 				}
 				offset = offset + 30;
