@@ -172,7 +172,7 @@ namespace IxteNia.GestioneApplicazione
                             myCollection_Righe_Ordine[position_riga].Riga_Articolo.ScontoP2Applicato = item_articolo.ScontoP2Applicato;
                             myCollection_Righe_Ordine[position_riga].Riga_Articolo.ScontoP3Applicato = item_articolo.ScontoP3Applicato;
                             myCollection_Righe_Ordine[position_riga].Riga_Articolo.ScontoP4Applicato = item_articolo.ScontoP4Applicato;
-                            myCollection_Righe_Ordine[position_riga].Riga_Articolo.ScontoP5Applicato = 0;
+                            myCollection_Righe_Ordine[position_riga].Riga_Articolo.ScontoP5Applicato = item_articolo.ScontoP5Applicato;
                             myCollection_Righe_Ordine[position_riga].Riga_Articolo.Nota = item_articolo.Nota;
                             myCollection_Righe_Ordine[position_riga].Riga_Articolo.UVOrdinata = item_articolo.UVOrdinata;
                             myCollection_Righe_Ordine[position_riga].Riga_Articolo.tipo_fat = item_articolo.tipo_fat;
