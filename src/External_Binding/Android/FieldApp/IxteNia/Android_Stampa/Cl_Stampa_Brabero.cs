@@ -233,7 +233,7 @@ namespace IxteNia
                             reseRiv = " a agente ";
                         }
 
-                        listadescrizioni = ("Reso Mag. " + f_numerazione(dt_testata["NUMERODOCUMENTO"].ToString()) + " del " + Convert.ToDateTime(dt_testata["DATA_ORDINE"].ToString()).ToString("dd/MM/yyyy ") + DateTime.Now.ToString("HH:mm") + " " + reseRiv + dt_testata["DESCRIZIONEPRENOTAZIONE"].ToString() + (dt_testata["reso_rivendibile"].ToString() == "N" ? "  Rivendibile" : "  Non rivendibile"));
+                        listadescrizioni = ("Reso Mag. " + f_numerazione(dt_testata["NUMERODOCUMENTO"].ToString()) + " del " + Convert.ToDateTime(dt_testata["DATA_ORDINE"].ToString()).ToString("dd/MM/yyyy ") + DateTime.Now.ToString("HH:mm") + " " + reseRiv + dt_testata["DESCRIZIONEPRENOTAZIONE"].ToString() + (dt_testata["reso_rivendibile"].ToString() == "N" ? "  Non rivendibile" : "  Rivendibile"));
 
                     }
                     else if (quale_stampa == 1004)
