@@ -31,6 +31,11 @@ namespace Android.Runtime
         internal static Java.Lang.Object Wrap(object o) => o == null ? null : o as Java.Lang.Object ?? new JavaObject(o);
     }
 
+    public static class JavaObjectExtensions
+    {
+        public static T JavaCast<T>(this Java.Lang.Object instance) where T : class => (T)(object)instance;
+    }
+
     public static class ResourceIdManager
     {
         // Su Android aggiorna gli id delle librerie; qui gli id sono già costanti.

@@ -244,6 +244,8 @@ namespace Android.Content.PM
 
 namespace Android.Content.Res
 {
+    public class ColorStateList : Java.Lang.Object { }
+
     /// <summary>Le risorse dell'app: nomi dalla classe Resource, testi da values/*.xml.</summary>
     public class Resources : Java.Lang.Object
     {

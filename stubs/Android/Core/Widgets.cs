@@ -32,6 +32,8 @@ namespace Android.Widget
         public event EventHandler<TextChangedEventArgs> TextChanged;
 
         public void SetTextColor(Android.Graphics.Color color) { }
+        public Android.Content.Res.ColorStateList TextColors { get; private set; } = new Android.Content.Res.ColorStateList();
+        public void SetTextColor(Android.Content.Res.ColorStateList colors) { TextColors = colors; }
         public float TextSize { get; set; } = 14f;
         public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
         public override string ToString() => GetType().Name + "{" + text + "}";

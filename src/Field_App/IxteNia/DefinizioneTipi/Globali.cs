@@ -289,7 +289,7 @@ namespace IxteNia.DefinizioneTipi
                 convertView.FindViewById<ImageView>(Resource.Id.iconr).Click += delegate (object b, EventArgs c) {
                     Intent _newActivity = new Intent(context, typeof(Questionari));
                     GestioneApplicazione.Cl_Applicazione.view_cliente = convertView;
-                    GestioneApplicazione.Cl_Applicazione._Index_cli_selected = position;
+                    GestioneApplicazione.Cl_Applicazione._Index_cli_selected = (int)convertView.FindViewById<ImageView>(Resource.Id.iconr).Tag;
 
                     GestioneApplicazione.Cl_Cliente.coord_x = 0;
                     GestioneApplicazione.Cl_Cliente.coord_y = 0;
@@ -317,9 +317,11 @@ namespace IxteNia.DefinizioneTipi
                     Intent i = new Intent(Intent.ActionView, Android.Net.Uri.Parse(GestioneApplicazione.Cl_Applicazione._googleMaps + indirizzo));
                     context.StartActivity(i);
                 };
+                convertView.FindViewById<TextView>(Resource.Id.nconsegne).Tag = convertView.FindViewById<TextView>(Resource.Id.nconsegne).TextColors;
             }
 
             var p = base.GetItem(position);
+            convertView.FindViewById<ImageView>(Resource.Id.iconr).Tag = position;
 
             RelativeLayout r1 = convertView.FindViewById<RelativeLayout>(Resource.Id.leftd);
             RelativeLayout r2 = convertView.FindViewById<RelativeLayout>(Resource.Id.rightd);
@@ -411,6 +413,7 @@ namespace IxteNia.DefinizioneTipi
                 convertView.FindViewById<TextView>(Resource.Id.nconsegne).Visibility = ViewStates.Visible;
                 convertView.FindViewById<TextView>(Resource.Id.nconsegne).Text = "DDT da consegnare: " + p.NDOC.ToString();
 
+                convertView.FindViewById<TextView>(Resource.Id.nconsegne).SetTextColor(convertView.FindViewById<TextView>(Resource.Id.nconsegne).Tag.JavaCast<ColorStateList>());
                 if (p.NDOC == p.NDOCDONE)
                 {
                     convertView.FindViewById<TextView>(Resource.Id.nconsegne).SetTextColor(Color.DarkGreen);
