@@ -49,6 +49,9 @@ namespace ConvertFirma
                 return null;
             }
 
+            if (bitMap == null)
+                return null;
+
             outBmp = Bitmap.CreateScaledBitmap(bitMap, scaledWidth, scaledHeight, true);
             bitMap.Dispose();
 
@@ -273,12 +276,9 @@ namespace ConvertFirma
                         }
                         else
                         {
-                            if (n == 0) WriteSingleValue(last);
-                            else
-                            {
-                                WriteLoopValue(last, n);
-                                n = 0;
-                            }
+                            n--;
+                            if (n != 0) WriteLoopValue(last, n);
+                            n = 1;
                             last = v;
                         }
                         v = 0;
