@@ -76,7 +76,7 @@ namespace IxteNia
 
             if (myEdit != null)
             {
-                int stop = (myEdit.Length() - myEdit.SelectionEnd) - 1;
+                int stop = myEdit.Length() - myEdit.SelectionEnd;
                 if (stop < 0) stop = 0;
 
                 int RangeIn = myEdit.SelectionStart;
