@@ -305,9 +305,9 @@ namespace IxteNia.GestioneApplicazione
 
             if ((idxgiro > 0) && (idxgiro != idx))
             {
-                DataConsegna = System.DateTime.Today.AddDays(Cl_Applicazione.GiorniConsegna);
+                DataConsegna = System.DateTime.Today.AddDays(Cl_Applicazione.GiorniConsegna - 1);
 
-                for (var j = 1; j < 7; j++)
+                for (var j = 0; j < 7; j++)
                 {
                     DataConsegna = DataConsegna.AddDays(1);
 
