@@ -110,7 +110,7 @@ namespace IxteNia.GestioneApplicazione
             item_articolo.CodiceMacro = (rr["MACROREPARTO"] == DBNull.Value) ? "" : rr["MACROREPARTO"].ToString();
             item_articolo.FlagPeso = "";
             item_articolo.Pesopezzo = 0;
-            item_articolo.QtaOmaggio = (rr["CARQTAUV1"] == DBNull.Value) ? 0 : Convert.ToDouble(rr["CARQTAUV1"].ToString());
+            item_articolo.QtaOmaggio = (!Xe || rr["CARQTAUV1"] == DBNull.Value) ? 0 : Convert.ToDouble(rr["CARQTAUV1"].ToString());
 
         }
         public static int f_quanti_ordBloccati()
