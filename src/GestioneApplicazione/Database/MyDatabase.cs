@@ -260,8 +260,8 @@ namespace IxteNia
                             GestioneApplicazione.Cl_Cliente.DesGiornoChiusura_Fat = F_DesPag(GestioneApplicazione.Cl_Cliente.Giornichiusura_Fat, "GIO", ref scVet);
                             GestioneApplicazione.Cl_Cliente.Stato_Fat = myreader["stato"].ToString();
                             GestioneApplicazione.Cl_Cliente.PersonaFisica_Fat = myreader["FlagFisica"] == DBNull.Value ? "" : myreader["FlagFisica"].ToString();
-                            GestioneApplicazione.Cl_Cliente.coord_x_Fat = myreader["coord_x"] == DBNull.Value ? 0.0 : Convert.ToDouble(myreader["coord_x"].ToString());
-                            GestioneApplicazione.Cl_Cliente.coord_y_Fat = myreader["coord_y"] == DBNull.Value ? 0.0 : Convert.ToDouble(myreader["coord_y"].ToString());
+                            GestioneApplicazione.Cl_Cliente.coord_x_Fat = myreader["Coord_GPS_X"] == DBNull.Value ? 0.0 : Convert.ToDouble(myreader["Coord_GPS_X"].ToString());
+                            GestioneApplicazione.Cl_Cliente.coord_y_Fat = myreader["Coord_GPS_Y"] == DBNull.Value ? 0.0 : Convert.ToDouble(myreader["Coord_GPS_Y"].ToString());
                             GestioneApplicazione.Cl_Ordine.NOME_FATTURAZIONE = GestioneApplicazione.Cl_Cliente.Nome_Fat;
                             GestioneApplicazione.Cl_Ordine.NOME_FATTURAZIONE2 = GestioneApplicazione.Cl_Cliente.Nome2_Fat;
                             GestioneApplicazione.Cl_Ordine.INDIRIZZO_FATTURAZIONE = GestioneApplicazione.Cl_Cliente.IndirizzoFatturazione;
