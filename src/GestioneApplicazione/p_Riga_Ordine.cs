@@ -322,8 +322,8 @@ namespace IxteNia
                         ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnCart)).Checked = true;
 
                          if (Cl_Applicazione.Layout_Vertical)
-                            {  ((TextView)FindViewById<ToggleButton>(Resource.Id.btnCart)).SetTextColor(Android.Graphics.Color.CadetBlue);
-                               ((TextView)FindViewById<ToggleButton>(Resource.Id.btnPZ)).SetTextColor(Android.Graphics.Color.White);
+                            {  ((TextView)FindViewById<ToggleButton>(Resource.Id.btnCart)).SetTextColor(Android.Graphics.Color.White);
+                               ((TextView)FindViewById<ToggleButton>(Resource.Id.btnPZ)).SetTextColor(Android.Graphics.Color.CadetBlue);
                             }
 
                         }
@@ -332,8 +332,8 @@ namespace IxteNia
                         ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnCart)).Checked = false;
                         ((ToggleButton)FindViewById<ToggleButton>(Resource.Id.btnPZ)).Checked = true;
                         if (Cl_Applicazione.Layout_Vertical)
-                            {  ((TextView)FindViewById<ToggleButton>(Resource.Id.btnCart)).SetTextColor(Android.Graphics.Color.White);
-                               ((TextView)FindViewById<ToggleButton>(Resource.Id.btnPZ)).SetTextColor(Android.Graphics.Color.CadetBlue ); 
+                            {  ((TextView)FindViewById<ToggleButton>(Resource.Id.btnCart)).SetTextColor(Android.Graphics.Color.CadetBlue);
+                               ((TextView)FindViewById<ToggleButton>(Resource.Id.btnPZ)).SetTextColor(Android.Graphics.Color.White); 
                             }
                         }
 
