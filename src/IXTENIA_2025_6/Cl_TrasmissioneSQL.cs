@@ -344,7 +344,7 @@ namespace IxteNia
                         filtro = " OR Testata_Ordine.Tipodocumento='C'";
                     }
                     MyDatabase.mycommand.CommandText = "Select Testata_Ordine.*, AnagraficaClienti.Codice, AnagraficaClienti.Tipodocumento, AnagraficaClienti.TipoAnagrafica " +
-                    ",AnagraficaClienti.CodiceFatt ,AnagraficaClienti.scontocassa, AnagraficaClienti.AGENTE AS AGENTE_ORDINE  ,AnagraficaClienti.Codicezonacons from Testata_Ordine left outer join AnagraficaClienti on " +
+                    ",AnagraficaClienti.CodiceFatt ,AnagraficaClienti.scontocassa, AnagraficaClienti.CodiceListino as LisCli, AnagraficaClienti.AGENTE AS AGENTE_ORDINE  ,AnagraficaClienti.Codicezonacons from Testata_Ordine left outer join AnagraficaClienti on " +
                     "( Testata_Ordine.Codice_Cliente = AnagraficaClienti.Codice) where  ( TipoDocumento='P'   OR  TipoDocumento='O'  " + filtro + ")  and  Bloccato <>'X'   "
                    + filtro_annullato + sfiltrag + " order by numeroordine";
 
@@ -992,11 +992,37 @@ namespace IxteNia
                                         Thread thr = new Thread(P_AcquisisciDataSet);
                                         thr.Start();
                                     }
+                                    else
+                                    {
+                                        if (!singolo_Ordine)
+                                        {
+                                            (frmmenu as MainMenu).Apdate_Dati("Impossibile ricevere dati...\n", true);
+                                        }
+                                        if (wl != null)
+                                        {
+                                            wl.Release();
+                                        }
+                                        if (!singolo_Ordine)
+                                        {
+                                            (frmmenu as MainMenu).Stop_Imp();
+                                        }
+                                    }
 
                                 }
-                                catch
+                                catch (Exception ex)
                                 {
-
+                                    if (!singolo_Ordine)
+                                    {
+                                        (frmmenu as MainMenu).Apdate_Dati("Errore..." + ex.Message + "\n", true);
+                                    }
+                                    if (wl != null)
+                                    {
+                                        wl.Release();
+                                    }
+                                    if (!singolo_Ordine)
+                                    {
+                                        (frmmenu as MainMenu).Stop_Imp();
+                                    }
                                 }
                             }
                             else
