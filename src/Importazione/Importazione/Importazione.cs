@@ -68,7 +68,7 @@ namespace IxteNia
 
 
 
-            Assets.Close();
+
 
 
 
