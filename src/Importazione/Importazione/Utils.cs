@@ -70,7 +70,7 @@ namespace IxteNia
         }
         public static Intent CreatePdfIntent(int id)
         {
-                String fileName = System.IO.Path.Combine("Paths.Docs", String.Format("{0}_rpt.pdf", id));
+                String fileName = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), String.Format("{0}_rpt.pdf", id));
             return CreatePdfIntent(fileName);
         }
         public static string GetMapUrl(string addr, string cap, string city)
