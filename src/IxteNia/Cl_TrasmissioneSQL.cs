@@ -70,7 +70,11 @@ namespace IxteNia
                     }
                 catch (Exception)
                     {
-
+                    remoteStream.Close();
+                    localStream.Close();
+                    responseStream.Close();
+                    File.Delete(thepath);
+                    throw;
                     }
                 remoteStream.Close();
                 localStream.Close();
