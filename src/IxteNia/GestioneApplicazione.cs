@@ -826,9 +826,9 @@ namespace IxteNia.GestioneApplicazione
                     {
                         try
                         {
-                            mycommand.CommandText = "ALTER TABLE Testata_Ordine Add coord_x numeric(19,8)bit default 0";
+                            mycommand.CommandText = "ALTER TABLE Testata_Ordine Add coord_x numeric(19,8) default 0";
                             mycommand.ExecuteNonQuery();
-                            mycommand.CommandText = "ALTER TABLE Testata_Ordine Add coord_y numeric(19,8)bit default 0";
+                            mycommand.CommandText = "ALTER TABLE Testata_Ordine Add coord_y numeric(19,8) default 0";
                             mycommand.ExecuteNonQuery();
 
                             mycommand.CommandText = "UPDATE Testata_Ordine SET coord_x=0";
@@ -836,9 +836,9 @@ namespace IxteNia.GestioneApplicazione
                             mycommand.CommandText = "UPDATE Testata_Ordine SET coord_y=0";
                             mycommand.ExecuteNonQuery();
 
-                            mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add coord_x numeric(19,8)bit default 0";
+                            mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add coord_x numeric(19,8) default 0";
                             mycommand.ExecuteNonQuery();
-                            mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add coord_y numeric(19,8)bit default 0";
+                            mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add coord_y numeric(19,8) default 0";
                             mycommand.ExecuteNonQuery();
 
                             mycommand.CommandText = "UPDATE TEMP_Testata_Ordine SET coord_x=0";
@@ -847,9 +847,9 @@ namespace IxteNia.GestioneApplicazione
                             mycommand.ExecuteNonQuery();
 
 
-                            mycommand.CommandText = "ALTER TABLE Testata_Ordine_Sto Add coord_x numeric(19,8)bit default 0";
+                            mycommand.CommandText = "ALTER TABLE Testata_Ordine_Sto Add coord_x numeric(19,8) default 0";
                             mycommand.ExecuteNonQuery();
-                            mycommand.CommandText = "ALTER TABLE Testata_Ordine_Sto Add coord_y numeric(19,8)bit default 0";
+                            mycommand.CommandText = "ALTER TABLE Testata_Ordine_Sto Add coord_y numeric(19,8) default 0";
                             mycommand.ExecuteNonQuery();
 
                             mycommand.CommandText = "UPDATE Testata_Ordine_Sto SET coord_x=0";
@@ -1008,7 +1008,7 @@ namespace IxteNia.GestioneApplicazione
                             mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add  Iva1 numeric (5,2) default 0 ";
                             mycommand.ExecuteNonQuery();
 
-                            mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add  Imponibile2 numeric (9,4) deafult '' ";
+                            mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add  Imponibile2 numeric (9,4) default 0 ";
                             mycommand.ExecuteNonQuery();
                             mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add  Perciva2 numeric (5,2) default 0 ";
                             mycommand.ExecuteNonQuery();
@@ -1035,6 +1035,8 @@ namespace IxteNia.GestioneApplicazione
                             mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add  Iva5 numeric (5,2) default 0 ";
                             mycommand.ExecuteNonQuery();
 
+                            try
+                            {
                             mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add  NumeroDocumento nvarchar (100) default 0 ";
                             mycommand.ExecuteNonQuery();
                             mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add  Incassato numeric (9,4) default '' ";
@@ -1073,6 +1075,10 @@ namespace IxteNia.GestioneApplicazione
                             mycommand.ExecuteNonQuery();
                             mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add  Iva5 numeric (5,2) default 0 ";
                             mycommand.ExecuteNonQuery();
+
+                            }
+                            // colonne gia esistenti
+                            catch { }
 
                             // se tabella storico
                             mycommand.CommandText = "ALTER TABLE Testata_Ordine_Sto Add  NumeroDocumento nvarchar (100) default '' ";
@@ -1782,7 +1788,7 @@ namespace IxteNia.GestioneApplicazione
 
                             mycommand.CommandText = "ALTER TABLE Testata_Ordine_Sto Add Reso_Rivendibile varchar(1) default 'S'";
                             mycommand.ExecuteNonQuery();
-                            mycommand.CommandText = "ALTER TABLE Testata_Ordine_Sto Add_Sto FilePDF varchar(1000) default ''";
+                            mycommand.CommandText = "ALTER TABLE Testata_Ordine_Sto Add FilePDF varchar(1000) default ''";
                             mycommand.ExecuteNonQuery();
 
                             mycommand.CommandText = "ALTER TABLE TEMP_Testata_Ordine Add Reso_Rivendibile varchar(1) default 'S'";
@@ -1876,7 +1882,7 @@ namespace IxteNia.GestioneApplicazione
                             mycommand.CommandText = " ALTER TABLE Articoli Add SCONTOMAX numeric(11,4) default 0";
                             mycommand.ExecuteNonQuery();
                             mycommand.CommandText = " ALTER TABLE Testata_Ordine_Sto  Add FilePDF varchar(1000) default ''";
-                            mycommand.ExecuteNonQuery();
+                            try { mycommand.ExecuteNonQuery(); } catch { }
                             mycommand.CommandText = " ALTER TABLE righe_ordini  Add giacenza numeric(11,4)";
                             mycommand.ExecuteNonQuery();
                             mycommand.CommandText = "UPDATE PARAMETRI SET VERSIONEDB='67'";
