@@ -56,12 +56,12 @@ namespace IxteNia.GestioneApplicazione
                     Totale = Totimp + TotIva;
                     if (myCollection_Righe_Ordine[i].Riga_Articolo.tipo_fat == "F")
                     {
-                        TotFat = TotFat + myCollection_Righe_Ordine[i].Imponibile + myCollection_Righe_Ordine[i].Imponibile * myCollection_Righe_Ordine[i].Riga_Articolo.IVA / 100;
+                        TotFat = TotFat + myCollection_Righe_Ordine[i].Imponibile + myCollection_Righe_Ordine[i].Imponibile * (Cl_Cliente.Regimefiscale == "01" ? myCollection_Righe_Ordine[i].Riga_Articolo.IVA : 0) / 100;
                     }
                     else
                     {
                         TotCorr = TotCorr +
-                                  myCollection_Righe_Ordine[i].Imponibile + myCollection_Righe_Ordine[i].Imponibile * myCollection_Righe_Ordine[i].Riga_Articolo.IVA / 100;
+                                  myCollection_Righe_Ordine[i].Imponibile + myCollection_Righe_Ordine[i].Imponibile * (Cl_Cliente.Regimefiscale == "01" ? myCollection_Righe_Ordine[i].Riga_Articolo.IVA : 0) / 100;
                     }
                     if (myCollection_Righe_Ordine[i].Riga_Articolo.UVOrdinata == "U")
                     {
@@ -94,6 +94,7 @@ namespace IxteNia.GestioneApplicazione
             if (!(Cl_Cliente.Regimefiscale == "01"))
             {
                 TotIva = 0;
+                Totale = Totimp;
             }
             Totale_imponibile = Convert.ToDouble(Decimal.Round(Convert.ToDecimal(Totimp), 2, MidpointRounding.AwayFromZero));
             Totale_iva = Convert.ToDouble(Decimal.Round(Convert.ToDecimal(TotIva), 2, MidpointRounding.AwayFromZero));
@@ -416,7 +417,7 @@ namespace IxteNia.GestioneApplicazione
         {
             consfat = 0;
             consoma = 0;
-            double prnetto = Cl_Ordine.item_articolo.PrezzoApplicato;
+            double prnetto = item_articolo.PrezzoApplicato;
 
             if (Cl_Applicazione.Tiposco1 == "P")
             {
@@ -424,7 +425,7 @@ namespace IxteNia.GestioneApplicazione
             }
             else
             {
-                prnetto = prnetto - (Cl_Ordine.item_articolo.ScontoP1Applicato);
+                prnetto = prnetto - (item_articolo.ScontoP1Applicato);
             }
 
             if (Cl_Applicazione.Tiposco2 == "P")
@@ -433,7 +434,7 @@ namespace IxteNia.GestioneApplicazione
             }
             else
             {
-                prnetto = prnetto - (Cl_Ordine.item_articolo.ScontoP2Applicato);
+                prnetto = prnetto - (item_articolo.ScontoP2Applicato);
             }
             if (Cl_Applicazione.Tiposco3 == "P")
             {
@@ -462,7 +463,7 @@ namespace IxteNia.GestioneApplicazione
 
             consoma = consoma + item_articolo.Accisa + item_articolo.Conai + item_articolo.Contrassegno;
 
-            if (Cl_Ordine.item_articolo.UVOrdinata == "U")
+            if (item_articolo.UVOrdinata == "U")
             {
                 consfat = consfat * item_articolo.QxcM;
                 consoma = consoma * item_articolo.QxcM;
