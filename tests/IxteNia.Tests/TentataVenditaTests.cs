@@ -109,6 +109,9 @@ INSERT INTO SIAFTCAR (TERMINALE,ANNO,NUMEROORDINE,DATAORDINE,NUMEROFATTURA,DATAF
             Tocca("txt_mon50");
             Tocca("button1");
             Assert.Equal("10,00", Testo("txt_ResiduoConta"));
+            Tocca("button00");
+            Assert.Equal("60,00", Testo("txt_ResiduoConta"));
+            Tocca("button1");
             Tocca("fabmonexit");
             Assert.Equal("Il residuo deve essere a zero", ((AlertDialog)Host.TopDialog).Message);
             Assert.Equal("0", Dati.Valore("SELECT count(*) FROM TOTMONETE"));

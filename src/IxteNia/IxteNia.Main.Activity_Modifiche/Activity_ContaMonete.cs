@@ -142,6 +142,7 @@ namespace IxteNia
                 {
                         edt.Text = "0";
                 }
+                Calcola_Totali();
                 return;
             };
         }
@@ -226,7 +227,7 @@ namespace IxteNia
                      (myreader5["incasso3"] == System.DBNull.Value ? 0 : Convert.ToDouble(myreader5["incasso3"]));
             }
             myreader5.Close();
-            MyDatabase.mycommand.CommandText = "select sum(Incasso1+Incasso2+Incasso3) as tot from partitesto where date(dataincasso1) > '" + DataIncasso1.ToString("yyyy-MM-dd HH:mm") + "'";
+            MyDatabase.mycommand.CommandText = "select sum(Incasso1+Incasso2+Incasso3) as tot from partitesto where datetime(dataincasso1) > '" + DataIncasso1.ToString("yyyy-MM-dd HH:mm:ss") + "'";
             myreader5 = MyDatabase.mycommand.ExecuteReader();
             if (myreader5.Read())
             {
