@@ -80,6 +80,7 @@ namespace IxteNia
 
                 if (raggiunto == false)
                 {
+                    RemoveDialog(500);
                     ShowDialog(500);
                     imgok.Visibility = ViewStates.Visible;
                     if (Convert.ToBoolean(raggiunto) == true)
@@ -378,7 +379,7 @@ namespace IxteNia
             int position;
             if (this.edtquantita != null)
             {
-                selectionCursor = this.edtquantita.Length() - this.edtquantita.SelectionEnd - 1;
+                selectionCursor = this.edtquantita.Length() - this.edtquantita.SelectionEnd;
                 if (selectionCursor < 0)
                     selectionCursor = 0;
                 position = this.edtquantita.SelectionStart;
@@ -558,7 +559,7 @@ namespace IxteNia
         {
 
             GestioneApplicazione.Cl_Ordine.Azzera_Canvass();
-            if (GestioneApplicazione.Cl_Ordine.MyView_Canvass != null)
+            if (GestioneApplicazione.Cl_Ordine.myView_Testata_Canvass != null)
             {
                 var img_cross_up = GestioneApplicazione.Cl_Ordine.myView_Testata_Canvass.FindViewById<ImageView>(Resource.Id.CANVASSM_Ok);
                 img_cross_up.Visibility = ViewStates.Invisible;

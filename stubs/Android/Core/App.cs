@@ -96,6 +96,11 @@ namespace Android.App
             d.Show();
         }
         protected virtual Dialog OnCreateDialog(int id) => null;
+        // come Android: il dialog dell'id si dimentica e al prossimo ShowDialog si ricrea
+        public void RemoveDialog(int id)
+        {
+            if (managedDialogs.TryGetValue(id, out var d)) { d.Dismiss(); managedDialogs.Remove(id); }
+        }
 
         // --- ciclo di vita (le sovrascritture devono chiamare la base, come su Android) ---
         protected virtual void OnCreate(Bundle savedInstanceState) { superCalled = true; }
