@@ -61,11 +61,11 @@ namespace IxteNia
                                     mycommand2.Parameters.Clear();
                                     if (Cl_Applicazione.PosizioneScontoQta == 4)
                                     {
-                                        mycommand2.CommandText = "UPDATE TEMP_RIGHE_ORDINI set scontop4_ordine=0 where Codice_articolo_ordine= @codicearticolo AND IDCANVASS=@idcanvass AND PROGRESSIVO =@progressivo";
+                                        mycommand2.CommandText = "UPDATE TEMP_RIGHE_ORDINI set scontop4_ordine=0 where Codice_articolo_ordine= @codicearticolo AND IDCANVASS=@idcanvass AND PROGCanvass =@progressivo";
                                     }
                                     else
                                     {
-                                        mycommand2.CommandText = "UPDATE TEMP_RIGHE_ORDINI set scontop5_ordine=0 where Codice_articolo_ordine= @codicearticolo AND IDCANVASS=@idcanvass AND PROGRESSIVO =@progressivo";
+                                        mycommand2.CommandText = "UPDATE TEMP_RIGHE_ORDINI set scontop5_ordine=0 where Codice_articolo_ordine= @codicearticolo AND IDCANVASS=@idcanvass AND PROGCanvass =@progressivo";
                                     }
                                     mycommand2.Parameters.AddWithValue("@codicearticolo", myreader["Codice_articolo_Ordine"].ToString());
                                     mycommand2.Parameters.AddWithValue("@idcanvass", myreader["IDCANVASS"].ToString());
