@@ -486,17 +486,17 @@ namespace IxteNia
                 myrec.ScontoP54 = myrec_ricerca.ScontoP54;
                 myrec.Omaggi4 = myrec_ricerca.Omaggi4;
                 myrec.UvOma4 = myrec_ricerca.UvOma4 == null ? "" : myrec_ricerca.UvOma4;
-                if (Cl_Ordine.myList_Prodotti_OmaCanvass.Count > 0 && Cl_Ordine.myList_Prodotti_OmaCanvass.Where(ee => ((ee.Codice == myrec.Codice) &&
-                     (ee.Canale_tes == Cl_Cliente.CodiceCanale)) || ((ee.Canale_tes == "") && (ee.Cliente_tes == Cl_Cliente.Codice))
-                  || ((ee.Cliente_tes == "") && (ee.Listino_tes == Cl_Cliente.Listino_Speciale) || (ee.Listino_tes == Cl_Cliente.Listino_Riferimento) || ee.Listino_tes == "")).Count() > 0)
+                if (Cl_Ordine.myList_Prodotti_OmaCanvass.Count > 0 && Cl_Ordine.myList_Prodotti_OmaCanvass.Where(ee => (ee.Codice == myrec.Codice) &&
+                     ((ee.Canale_tes == Cl_Cliente.CodiceCanale) || ((ee.Canale_tes == "") && (ee.Cliente_tes == Cl_Cliente.Codice))
+                  || ((ee.Cliente_tes == "") && (ee.Listino_tes == Cl_Cliente.Listino_Speciale) || (ee.Listino_tes == Cl_Cliente.Listino_Riferimento) || ee.Listino_tes == ""))).Count() > 0)
                 {
-                    if (Cl_Ordine.myList_Prodotti_OmaCanvass.Where(ee => ((ee.Codice == myrec.Codice) &&
-                        (ee.Canale_tes == Cl_Cliente.CodiceCanale)) || ((ee.Canale_tes == "") && (ee.Cliente_tes == Cl_Cliente.Codice))
-                     || ((ee.Cliente_tes == "") && (ee.Listino_tes == Cl_Cliente.Listino_Speciale) || (ee.Listino_tes == Cl_Cliente.Listino_Riferimento) || ee.Listino_tes == "")).First() != null)
+                    if (Cl_Ordine.myList_Prodotti_OmaCanvass.Where(ee => (ee.Codice == myrec.Codice) &&
+                        ((ee.Canale_tes == Cl_Cliente.CodiceCanale) || ((ee.Canale_tes == "") && (ee.Cliente_tes == Cl_Cliente.Codice))
+                     || ((ee.Cliente_tes == "") && (ee.Listino_tes == Cl_Cliente.Listino_Speciale) || (ee.Listino_tes == Cl_Cliente.Listino_Riferimento) || ee.Listino_tes == ""))).First() != null)
                     {
-                        myrec.soglia_oma = Cl_Ordine.myList_Prodotti_OmaCanvass.Where(ee => ((ee.Codice == myrec.Codice) &&
-                        (ee.Canale_tes == Cl_Cliente.CodiceCanale)) || ((ee.Canale_tes == "") && (ee.Cliente_tes == Cl_Cliente.Codice))
-                     || ((ee.Cliente_tes == "") && (ee.Listino_tes == Cl_Cliente.Listino_Speciale) || (ee.Listino_tes == Cl_Cliente.Listino_Riferimento) || ee.Listino_tes == "")).First().soglia_oma;
+                        myrec.soglia_oma = Cl_Ordine.myList_Prodotti_OmaCanvass.Where(ee => (ee.Codice == myrec.Codice) &&
+                        ((ee.Canale_tes == Cl_Cliente.CodiceCanale) || ((ee.Canale_tes == "") && (ee.Cliente_tes == Cl_Cliente.Codice))
+                     || ((ee.Cliente_tes == "") && (ee.Listino_tes == Cl_Cliente.Listino_Speciale) || (ee.Listino_tes == Cl_Cliente.Listino_Riferimento) || ee.Listino_tes == ""))).First().soglia_oma;
                     }
                 }
 
@@ -536,7 +536,7 @@ namespace IxteNia
                             {
                                 if (myrec_ricerca.GRUPPO_1 != null)
                                 {
-                                    if (myrec.AListinoSpeciale == 1)
+                                    if (myrec.AListinoSpeciale != 0)
                                     {
                                         myrec.ScontoP1Speciale = myrec_ricerca.SCONTOP1_1;
                                         myrec.ScontoP2Speciale = 0;
@@ -568,7 +568,7 @@ namespace IxteNia
                                 else
                                     if (myrec_ricerca.GRUPPO_2 != null)
                                 {
-                                    if (myrec.AListinoSpeciale == 1)
+                                    if (myrec.AListinoSpeciale != 0)
                                     {
                                         myrec.ScontoP1Speciale = myrec_ricerca.SCONTOP1_2;
                                         myrec.ScontoP2Speciale = 0;
@@ -595,7 +595,7 @@ namespace IxteNia
                                 }
                                 else if (myrec_ricerca.GRUPPO_3 != null)
                                 {
-                                    if (myrec.AListinoSpeciale == 1)
+                                    if (myrec.AListinoSpeciale != 0)
                                     {
                                         myrec.ScontoP1Speciale = myrec_ricerca.SCONTOP1_3;
                                         myrec.ScontoP2Speciale = 0;
@@ -622,7 +622,7 @@ namespace IxteNia
                                 }
                                 else if (myrec_ricerca.GRUPPO_4 != null)
                                 {
-                                    if (myrec.AListinoSpeciale == 1)
+                                    if (myrec.AListinoSpeciale != 0)
                                     {
                                         myrec.ScontoP1Speciale = myrec_ricerca.SCONTOP1_4;
                                         myrec.ScontoP2Speciale = 0;
@@ -649,7 +649,7 @@ namespace IxteNia
                                 }
                                 else if (myrec_ricerca.GRUPPO_5 != null)
                                 {
-                                    if (myrec.AListinoSpeciale == 1)
+                                    if (myrec.AListinoSpeciale != 0)
                                     {
                                         myrec.ScontoP1Speciale = myrec_ricerca.SCONTOP1_5;
                                         myrec.ScontoP2Speciale = 0;
@@ -676,7 +676,7 @@ namespace IxteNia
                                 }
                                 else if (myrec_ricerca.GRUPPO_6 != null)
                                 {
-                                    if (myrec.AListinoSpeciale == 1)
+                                    if (myrec.AListinoSpeciale == 0)
                                     {
                                         myrec.ScontoP1Riferimento = myrec_ricerca.SCONTOP1_6;
                                         myrec.ScontoP2Riferimento = 0;
@@ -785,6 +785,7 @@ namespace IxteNia
                 if (myreadertmp.Read())
                 {
                     myrec.IDCanvassArticolo = myreadertmp["CODICEPROMO"] == DBNull.Value ? "" : myreadertmp["CODICEPROMO"].ToString();
+                    trovato = true;
                     if (myreadertmp["TRATTAMENTO"] != DBNull.Value)
                     {
                         if (myreadertmp["TRATTAMENTO"].ToString() != "")
@@ -823,7 +824,6 @@ namespace IxteNia
                                                 myrec.ScontoP2Speciale = Convert.ToDouble(myreadertmp["PERCSCONTO2"].ToString());
                                                 myrec.ScontoP3Speciale = Convert.ToDouble(myreadertmp["PERCSCONTO3"].ToString());
                                             }
-                                            myrec.ScontoP2Riferimento = 0;
                                         }
                                         else if (myreadertmp["TRATTAMENTO"].ToString() == "AGGIUNGI")
                                         {
@@ -1013,9 +1013,18 @@ namespace IxteNia
                                                     }
                                                 if (myreadertmp["TRATTAMENTO"].ToString() == "SOSTITUISCI")
                                                 {
-                                                    myrec.ScontoP1Riferimento = 0;
-                                                    myrec.ScontoP2Riferimento = 0;
-                                                    myrec.ScontoP3Riferimento = 0;
+                                                    if (myrec.PrezzoRiferimento != 0)
+                                                    {
+                                                        myrec.ScontoP1Riferimento = 0;
+                                                        myrec.ScontoP2Riferimento = 0;
+                                                        myrec.ScontoP3Riferimento = 0;
+                                                    }
+                                                    else if (myrec.PrezzoSpeciale != 0)
+                                                    {
+                                                        myrec.ScontoP1Speciale = 0;
+                                                        myrec.ScontoP2Speciale = 0;
+                                                        myrec.ScontoP3Speciale = 0;
+                                                    }
                                                 }
                                             }
                                         }
