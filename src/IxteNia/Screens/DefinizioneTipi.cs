@@ -427,7 +427,7 @@ namespace IxteNia.DefinizioneTipi
 
                 if (convertView.FindViewById<TextView>(Resource.Id.TipoPartitaTx).Text == "3")
                 {
-                    if (Convert.ToDateTime(convertView.FindViewById<TextView>(Resource.Id.DataScadeunzaTx).Text) < DateTime.Today.AddDays(-Cl_Cliente.fidogiorni))
+                    if (DateTime.ParseExact(convertView.FindViewById<TextView>(Resource.Id.DataScadeunzaTx).Text, "dd/MM/yy", System.Globalization.CultureInfo.CurrentCulture) < DateTime.Today.AddDays(-Cl_Cliente.fidogiorni))
                     {
                         colore = Android.Graphics.Color.Red;
                     }
