@@ -620,7 +620,7 @@ namespace IxteNia
                             r_count += 1;
                         }
 
-                        mycommand.ExecuteNonQuery();
+                        sqlite_datareader2.Close();
                     }
                     catch (Exception e)
                     {
@@ -730,6 +730,8 @@ namespace IxteNia
             catch (Exception e)
             {
                 string v = e.Message;
+                mycommand.Parameters.Clear();
+                return;
             }
 
             try
@@ -743,7 +745,7 @@ namespace IxteNia
             }
             try
             {
-                mycommand.CommandText = "insert into Righe_Ordini_Sto select * from  Righe_Ordini where NumeroOrdine =@NumeroOrdine";
+                mycommand.CommandText = "insert into Righe_Ordini_Sto select * from  Righe_Ordini where NumeroOrdine =@NumeroOrdine OR NumeroOrdine not in (select NumeroOrdine from Testata_Ordine)";
                 mycommand.ExecuteNonQuery();
             }
             catch (Exception e)
