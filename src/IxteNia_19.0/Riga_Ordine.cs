@@ -126,27 +126,27 @@ namespace IxteNia
             {
                 Cl_Ordine.item_articolo.ScontoP1Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto1_venduto).Text);
             }
-            catch { };
+            catch { Cl_Ordine.item_articolo.ScontoP1Applicato = 0; };
             try
             {
                 Cl_Ordine.item_articolo.ScontoP2Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text);
             }
-            catch { };
+            catch { Cl_Ordine.item_articolo.ScontoP2Applicato = 0; };
             try
             {
                 Cl_Ordine.item_articolo.ScontoP3Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text);
             }
-            catch { };
+            catch { Cl_Ordine.item_articolo.ScontoP3Applicato = 0; };
             try
             {
                 Cl_Ordine.item_articolo.ScontoP4Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text);
             }
-            catch { };
+            catch { Cl_Ordine.item_articolo.ScontoP4Applicato = 0; };
             try
             {
                 Cl_Ordine.item_articolo.ScontoP5Applicato = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontomerce_venduto).Text);
             }
-            catch { };
+            catch { Cl_Ordine.item_articolo.ScontoP5Applicato = 0; };
             // OmaggioBorsellino
             try
             {
@@ -156,13 +156,13 @@ namespace IxteNia
                     Cl_Ordine.item_articolo.Omaggiborsellino = 0;
                 }
             }
-            catch { };
+            catch { Cl_Ordine.item_articolo.Omaggiborsellino = 0; };
 
             try
             {
                 Cl_Ordine.item_articolo.Scontoborsellino = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtscontoBorsellino_applicato).Text);
             }
-            catch { };
+            catch { Cl_Ordine.item_articolo.Scontoborsellino = 0; };
 
             //----------------------------sconto massimo enterprise------------------------------------
             if (Cl_Applicazione.Briravan && scontomax_enterprise > 0 && (Cl_Ordine.item_articolo.ScontoP1Applicato + Cl_Ordine.item_articolo.ScontoP2Applicato > scontomax_enterprise)

@@ -74,6 +74,19 @@ INSERT INTO CANVASSD (ID,PROGRESSIVO,riga,Flag,Articolo,qtaminima,sconto,Prezzo2
         }
 
         [Fact]
+        public void Gli_sconti_cancellati_dalla_riga_non_restano_nell_ordine()
+        {
+            Apri_Articolo("ACQ001");
+            ((EditText)Host.FindView("edtsconto1_venduto")).Text = "";
+            ((EditText)Host.FindView("edtsconto4_venduto")).Text = "";
+            Tocca("btnnum_1");
+            Tocca("btnnum_2");
+            Tocca("btnok");
+
+            Assert.Equal("0.0|3.6", Dati.Valore("SELECT scontoP1_ordine || '|' || Totale_Riga FROM TEMP_Righe_Ordini"));
+        }
+
+        [Fact]
         public void Il_canvass_si_registra_solo_a_quantita_minima_raggiunta()
         {
             Tocca("btnCanvass");
