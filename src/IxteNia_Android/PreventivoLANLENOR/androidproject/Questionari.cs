@@ -344,7 +344,7 @@ namespace IxteNia
             if (edtquantita != null)
             {
                 int lunghezza, pos;
-                lunghezza = edtquantita.Length() - edtquantita.SelectionEnd - 1;
+                lunghezza = edtquantita.Length() - edtquantita.SelectionEnd;
                 if (lunghezza < 0)
                 {
                     lunghezza = 0;
@@ -638,7 +638,7 @@ namespace IxteNia
 
                     sdesc = ite.Descrizione;
                    }
-            if (lista_risposte_multiple.Count() > 0)
+            if (lista_risposte_multiple.Where(ee => ee.Codice_Domanda == scodice_domanda && ee.Codice_Questionario == scodice_questionario).Count() > 0)
             {
                 if (Lista_Righe_Questionari.Where(ee => ee.CODICE_DOMANDA == scodice_domanda && ee.CODICE_QUESTIONARIO == scodice_questionario).Count() > 0)
                 {
