@@ -219,7 +219,7 @@ namespace IxteNia
                                 }
                                 notaordine = false;
                             }
-                            else if (notaordine && GestioneApplicazione.Cl_Applicazione.Trasmetti_PDF)
+                            if (GestioneApplicazione.Cl_Applicazione.Trasmetti_PDF && ordineprec != mydata["numeroordine"].ToString().Trim())
                             {
                                 WebOrdiniG7 x = new WebOrdiniG7();
                                 x.ListRows = new List<string>();
@@ -399,6 +399,7 @@ namespace IxteNia
                         catch (Exception e)
                         {
                             string x = e.Message;
+                            throw;
                         }
                         if ((GestioneApplicazione.Cl_Applicazione.VELLAVIA || GestioneApplicazione.Cl_Applicazione.Societa.ToUpper().IndexOf("SELTARIA") >= 0
                             || GestioneApplicazione.Cl_Applicazione.BRIVAVO || GestioneApplicazione.Cl_Applicazione.Societa.ToUpper().IndexOf("VERDI PAOLO") >= 0
@@ -426,6 +427,7 @@ namespace IxteNia
                         catch (Exception e)
                         {
                             string x = e.Message;
+                            throw;
                         }
                         mycommand.CommandText = "delete from  Righe_Ordini where NumeroOrdine not in (select NumeroOrdine from Testata_Ordine) ";
                         mycommand.ExecuteNonQuery();
@@ -484,6 +486,10 @@ namespace IxteNia
                        myFileResoMagazzino.Dispose();
                        myFileResoMagazzino = null;
                    }
+               }
+               if (myFileapi != null)
+               {
+                   myFileapi.Close();
                }
                if (myFilemsg != null)
                {
