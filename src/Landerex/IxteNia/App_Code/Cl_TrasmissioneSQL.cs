@@ -223,7 +223,7 @@ namespace IxteNia
                     i = MyDatabase.mycommand.ExecuteNonQuery();
                     using (var db = new SQLiteConnection(database_file, false))
                     {
-                        db.CreateTable<GIRICONSEGNA>();
+                        db.CreateTable<TABELLE>();
                         i = db.InsertAll(listaTabSQL);
                         db.Close(); db.Dispose();
                         listaTabSQL.Clear();
@@ -436,7 +436,7 @@ namespace IxteNia
                     i = MyDatabase.mycommand.ExecuteNonQuery();
                     using (var db = new SQLiteConnection(database_file, false))
                     {
-                        db.CreateTable<SIACLIF>();
+                        db.CreateTable<SIA_ARTICOLICF>();
                         i = db.InsertAll(listaArticolicfSQL);
                         db.Close(); db.Dispose();
                         listaArticolicfSQL.Clear();
@@ -944,7 +944,7 @@ namespace IxteNia
                     i = MyDatabase.mycommand.ExecuteNonQuery();
                     using (var db = new SQLiteConnection(database_file, false))
                     {
-                        db.CreateTable<Righe_Documenti>();
+                        db.CreateTable<STORICO>();
                         i = db.InsertAll(listaStoriSQL);
                         db.Close(); db.Dispose();
                         listaStoriSQL.Clear();
