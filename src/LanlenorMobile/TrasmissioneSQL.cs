@@ -216,8 +216,8 @@ namespace IxteNia
 
             string sCodCatPromoSpecifica = "";
             CANVASSD my_rec = new CANVASSD();
-            my_rec.ID = dtrow["ID"] == DBNull.Value ? "" : dtrow["ID"].ToString();
-            my_rec.PROGRESSIVO = dtrow["PROGRESSIVO"] == DBNull.Value ? "" : dtrow["PROGRESSIVO"].ToString();
+            my_rec.ID = dtrow["ID"] == DBNull.Value ? "" : dtrow["ID"].ToString().Trim();
+            my_rec.PROGRESSIVO = dtrow["PROGRESSIVO"] == DBNull.Value ? "" : dtrow["PROGRESSIVO"].ToString().Trim();
             my_rec.riga = dtrow["RIGA"] == DBNull.Value ? 1 : Convert.ToInt32(dtrow["RIGA"].ToString());
             my_rec.Grupposconto = dtrow["Grupposconto"] == DBNull.Value ? "" : dtrow["Grupposconto"].ToString().Trim();
             my_rec.Flag = stipo;
