@@ -47,6 +47,7 @@ namespace IxteNia.GestioneApplicazione
                 catch { }
 
                 item_articolo.QtaOmaggio = 0;
+                item_articolo.QtaOrdinata = 0;
                 try
                 {
                     item_articolo.QtaOrdinata = Convert.ToDouble(item_view.FindViewById<Android.Widget.TextView>(Resource.Id.txtqta1).Text);
@@ -362,6 +363,7 @@ namespace IxteNia.GestioneApplicazione
                 catch { }
 
                 item_articolo.QtaOmaggio = 0;
+                item_articolo.QtaOrdinata = 0;
                 try
                 {
                     item_articolo.QtaOrdinata = Convert.ToDouble(item_view.FindViewById<Android.Widget.TextView>(Resource.Id.txtqta2).Text);
@@ -676,6 +678,7 @@ namespace IxteNia.GestioneApplicazione
                 catch { }
 
                 item_articolo.QtaOmaggio = 0;
+                item_articolo.QtaOrdinata = 0;
                 try
                 {
                     item_articolo.QtaOrdinata = Convert.ToDouble(item_view.FindViewById<Android.Widget.TextView>(Resource.Id.txtqta3).Text);

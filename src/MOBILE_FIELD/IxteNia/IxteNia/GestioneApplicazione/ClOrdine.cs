@@ -77,6 +77,7 @@ namespace IxteNia.GestioneApplicazione
             {
             }
             item_articolo.QtaOmaggio = 0;
+            item_articolo.QtaOrdinata = 0;
             try
             {
                 item_articolo.QtaOrdinata = Convert.ToDouble(item_view.FindViewById<TextView>(Resource.Id.qta_venduta).Text);
@@ -125,6 +126,7 @@ namespace IxteNia.GestioneApplicazione
             }
 
 
+            item_articolo.PrezzoApplicato = 0;
             try
             {
                 item_articolo.PrezzoApplicato = Convert.ToDouble(item_view.FindViewById<TextView>(Resource.Id.prezzo_applicato).Text);
@@ -133,6 +135,7 @@ namespace IxteNia.GestioneApplicazione
             {
             }
 
+            item_articolo.ScontoP1Applicato = 0;
             try
             {
                 item_articolo.ScontoP1Applicato = Convert.ToDouble(item_view.FindViewById<TextView>(Resource.Id.sconto_1).Text);
@@ -140,6 +143,7 @@ namespace IxteNia.GestioneApplicazione
             catch
             {
             }
+            item_articolo.ScontoP2Applicato = 0;
             try
             {
                 item_articolo.ScontoP2Applicato = Convert.ToDouble(item_view.FindViewById<TextView>(Resource.Id.sconto_2).Text);
@@ -147,6 +151,7 @@ namespace IxteNia.GestioneApplicazione
             catch
             {
             }
+            item_articolo.ScontoP3Applicato = 0;
             try
             {
                 item_articolo.ScontoP3Applicato = Convert.ToDouble(item_view.FindViewById<TextView>(Resource.Id.sconto_3).Text);
@@ -154,6 +159,7 @@ namespace IxteNia.GestioneApplicazione
             catch
             {
             }
+            item_articolo.ScontoP4Applicato = 0;
             try
             {
                 item_articolo.ScontoP4Applicato = Convert.ToDouble(item_view.FindViewById<TextView>(Resource.Id.sconto_4).Text);
@@ -161,6 +167,7 @@ namespace IxteNia.GestioneApplicazione
             catch
             {
             }
+            item_articolo.ScontoP5Applicato = 0;
             try
             {
                 item_articolo.ScontoP5Applicato = Convert.ToDouble(item_view.FindViewById<TextView>(Resource.Id.sconto_5).Text);
@@ -492,14 +499,25 @@ namespace IxteNia.GestioneApplicazione
                     item_articolo.qxc_alg = Convert.ToDouble(item_view.FindViewById<TextView>(Resource.Id.qxc_algida).Text);
                 }
 
-                item_articolo.Pesopezzo = Convert.ToDouble(item_view.FindViewById<TextView>(Resource.Id.peso).Text);
+                try
+                {
+                    item_articolo.Pesopezzo = Convert.ToDouble(item_view.FindViewById<TextView>(Resource.Id.peso).Text);
+                }
+                catch
+                {
+                }
 
                 if (Cl_Applicazione.Briravan)
                 {
                     item_articolo.GiacMag = Convert.ToDouble(item_view.FindViewById<TextView>(Resource.Id.giacmag).Text);
                 }
 
-
+            }
+            catch
+            {
+            }
+            try
+            {
                 item_articolo.Sottolinea = item_view.FindViewById<TextView>(Resource.Id.sottolinea).Text == null ? "" : item_view.FindViewById<TextView>(Resource.Id.sottolinea).Text;
 
                 item_articolo.qtaminima_canvass = item_view.FindViewById<TextView>(Resource.Id.qtaMINIMA_canv_FIELD).Text == null ? 1 : item_view.FindViewById<TextView>(Resource.Id.qtaMINIMA_canv_FIELD).Text == "" ? 1 : Convert.ToInt32(item_view.FindViewById<TextView>(Resource.Id.qtaMINIMA_canv_FIELD).Text);
