@@ -50,7 +50,7 @@ namespace IxteNia.GestioneApplicazione
                     s.Append("INSERT INTO RISPOSTE_QUESTIONARI (CLIENTE,DATA_REGISTRAZIONE,CODICEQUESTIONARIO,CODICERISPOSTADOMANDA, POSIZIONE,CODICETABELLARISPOSTE,TIPO,RISPOSTA_STRINGA,RISPOSTA_BOOLEAN, RISPOSTA_NUMERICA,PESO_RISPOSTA,PESO_DOMANDA,NEXTACTION,CONFERMATA ,HARISPOSTO,CODICEQUESTIONARIO_OLD,PUNTEGGIO_TESTATA,Nomecli,coord_x,coord_y) VALUES (");
                     s.Append("@cliente");
                     DateTime d_data_registrazione = DateTime.Now;
-                    sseconda_data = d_data_registrazione.ToString("yyyy-MM-dd hh:mm:ss");
+                    sseconda_data = d_data_registrazione.ToString("yyyy-MM-dd HH:mm:ss");
 
                     s.Append(",'" + sseconda_data + "'");
                     s.Append(",@codicequestionario");
@@ -313,10 +313,10 @@ namespace IxteNia.GestioneApplicazione
                     {
                         presente = true;
 
-                        sseconda_data = Convert.ToDateTime(dr2["DATA_REGISTRAZIONE"].ToString()).ToString("yyyy-MM-dd hh:mm:ss");   ;
+                        sseconda_data = Convert.ToDateTime(dr2["DATA_REGISTRAZIONE"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");   ;
 
 
-                        if (dr2["CONFERMATA"].ToString().ToUpper() == "TRUE")
+                        if (dr2["CONFERMATA"].ToString().ToUpper() == "TRUE" || dr2["CONFERMATA"].ToString().ToUpper() == "S")
                         {
                             itq.Confermata = "S";
                         }
@@ -414,7 +414,7 @@ namespace IxteNia.GestioneApplicazione
                         if (dr2.Read())
                         {
                             presente = true;
-                            if (dr2["CONFERMATA"].ToString().ToUpper() == "TRUE")
+                            if (dr2["CONFERMATA"].ToString().ToUpper() == "TRUE" || dr2["CONFERMATA"].ToString().ToUpper() == "S")
                             {
                                 itq.Confermata = "S";
                             }
