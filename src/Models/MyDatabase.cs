@@ -326,7 +326,7 @@ namespace IxteNia
 			if (Crea_Database ()) {
 				SqliteConnection con = GetConnection (); 
 				if (con != null) {
-					mycommand.CommandText = "select AnagraficaClienti.* , SIACLIF.Codce, SIACLIF.Nome as Nome_Fatturazione from AnagraficaClienti left outer join SIACLIF on (AnagraficaClienti.CodiceFatt=SIACLIF.Codice)"+
+					mycommand.CommandText = "select AnagraficaClienti.* , SIACLIF.Codice, SIACLIF.Nome as Nome_Fatturazione from AnagraficaClienti left outer join SIACLIF on (AnagraficaClienti.CodiceFatt=SIACLIF.Codice)"+
 					"order by RagioneSociale1 ASC"; 
 					mycommand.CommandType = CommandType.Text; 
 					SqliteDataReader reader = mycommand.ExecuteReader (); 
@@ -337,7 +337,7 @@ namespace IxteNia
 						item.RagioneSociale1 = reader ["RagioneSociale1"].ToString (); 
 						item.RagioneSociale2 = reader ["RagioneSociale2"].ToString (); 
 						item.AltriDatiClienti = reader["Indirizzo"].ToString ().Trim()+" "+reader ["citta"].ToString ().Trim() +" "+ reader ["Provincia"].ToString ();
-						try { sca= Convert.ToDouble(reader["Scaduto"].ToString());  } catch {}
+						sca=0; try { sca= Convert.ToDouble(reader["Scaduto"].ToString());  } catch {}
 						item.Icon_scaduto_Res = Resource.Drawable.radio_off;
 						item.Icon_fuorifido_Res = Resource.Drawable.radio_off;
 						if (reader["flagscaduto"].ToString ()== "S" || sca!= 0 || reader["flagscaduto"].ToString ()== "F") 
