@@ -294,7 +294,7 @@ namespace IxteNia
             {
                 try
                 {
-                    my_rec.qtaminima = Convert.ToDouble(ss.Substring(38, 5));
+                    my_rec.qtaminima = Convert.ToDouble(ss.Substring(iinizio, 5));
                 }
                 catch { }
             }
@@ -302,7 +302,7 @@ namespace IxteNia
             // ID + progressivo + posizione 45
             try
             {
-                my_rec.sconto = Convert.ToDouble(ss.Substring(43, 5)) / 100;
+                my_rec.sconto = Convert.ToDouble(ss.Substring(iinizio, 5)) / 100;
             }
             catch
             {
@@ -336,13 +336,13 @@ namespace IxteNia
             catch {; }
             iinizio = iinizio + 5;
             // ID + progressivo + posizione 79
-            my_rec.FlagTiposco = ss.Substring(78, 1);
+            my_rec.FlagTiposco = ss.Substring(iinizio, 1);
             my_rec.Ok = "";
             if (GestioneApplicazione.Cl_Applicazione.Gestione4decimali == true)
             {
                 try
                 {
-                    my_rec.Prezzo2 = Convert.ToDouble(ss.Substring(79, 14).Trim()) / 10000;
+                    my_rec.Prezzo2 = Convert.ToDouble(ss.Substring(iinizio + 1, 14).Trim()) / 10000;
                 }
                 catch { }
             }
@@ -357,7 +357,7 @@ namespace IxteNia
             my_rec.Flag8 = "";
             //ricerche di decodifica
             my_rec.Descrizionegruppo = "";
-            my_rec.Sottolinea = "";
+            my_rec.Sottolinea = my_rec.Sottolinea ?? "";
             my_rec.qtaord = 0;
             my_rec.qtaordkg = 0;
             if (my_rec.Articolo == "")
