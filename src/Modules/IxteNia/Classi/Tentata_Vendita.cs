@@ -151,7 +151,7 @@ namespace IxteNia
                     mylist_lotti.Where(ee => ee.CodiceProdotto == prodotto && ee.Lotto == slotto).First().Venduto = mylist_lotti.Where(ee => ee.CodiceProdotto == prodotto && ee.Lotto == slotto).First().Venduto + qta;
                     if (Cl_Applicazione.Obj_vendita.MyDoc.Tpdoc == Tipo_Doc.CAR)
                     {
-                        mylist_lotti.Where(ee => ee.CodiceProdotto == prodotto && ee.Lotto == slotto).First().Giacenza = mylist_lotti.Where(ee => ee.CodiceProdotto == prodotto && ee.Lotto == slotto).First().Venduto + qta;
+                        mylist_lotti.Where(ee => ee.CodiceProdotto == prodotto && ee.Lotto == slotto).First().Giacenza = mylist_lotti.Where(ee => ee.CodiceProdotto == prodotto && ee.Lotto == slotto).First().Venduto;
                     }
                 }
             }
@@ -873,7 +873,7 @@ namespace IxteNia
                         int ires = MyDatabase.mycommand.ExecuteNonQuery();
                         if (ires == 0)
                         {
-                            f_Insert_lotto_qta(item2.Riga_Articolo.Codice, "", item2.Riga_Articolo.QtaOrdinata, DateTime.MinValue.ToString("yyyy-MM-dd"));
+                            f_Insert_lotto_qta(item2.Riga_Articolo.Codice, "", item2.Riga_Articolo.UVOrdinata == "C" ? (item2.Riga_Articolo.QtaOrdinata + item2.Riga_Articolo.QtaOmaggio) * item2.Riga_Articolo.QxcC : item2.Riga_Articolo.UVOrdinata == "K" ? (item2.Riga_Articolo.QtaOrdinata + item2.Riga_Articolo.QtaOmaggio) * item2.Riga_Articolo.QxcK : item2.Riga_Articolo.QtaOrdinata + item2.Riga_Articolo.QtaOmaggio, DateTime.MinValue.ToString("yyyy-MM-dd"));
                         }
                     }
                 }
@@ -1368,7 +1368,7 @@ namespace IxteNia
                     string sfile2 = Cl_Applicazione.Call_Stat_Tentata(sdataord, Numero_Ordine, System.IO.Path.Combine(Cl_Applicazione.spath_application, "logo.png"), sDescrizioneDoc);
                     if (File.Exists(sfile2))
                     {
-                        MyDatabase.mycommand_inc.CommandText = "update Testata_Ordine set Filepdf='" + sfile2 + "' where numeroordine=" + Cl_Ordine.Numero_Ordine.ToString();
+                        MyDatabase.mycommand_inc.CommandText = "update Testata_Ordine set Filepdf='" + sfile2 + "' where numeroordine=" + Numero_Ordine;
                         MyDatabase.mycommand_inc.ExecuteNonQuery();
                     }
                 }
@@ -1684,7 +1684,7 @@ namespace IxteNia
                     "STATO,DATA_INIZIO,DATA_FINE) " +
                     "VALUES(" + Cl_Applicazione.Codice_terminale + " ,'" + Cl_Applicazione.Codice_terminale + "' ,'" + Cl_Applicazione.Codice_terminale + "','" + Cl_Applicazione.Codice_terminale + "', " +
                     "'" + Cl_Applicazione.Codice_terminale + "','" + Cl_Applicazione.Codice_terminale + "' , '" + Cl_Applicazione.Codice_terminale + "' , '" + Cl_Applicazione.Codice_terminale + "', " +
-                    "'" + Cl_Applicazione.Codice_terminale + "',0 , '0', '0','0','0','0','0','0','0' , " +
+                    "0 , '0', '0','0','0','0','0','0' , " +
                     "'" + DateTime.MinValue.ToString("dd/MM/yyyy HH:mm") + "' , " +
                     "'" + DateTime.MinValue.ToString("dd/MM/yyyy HH:mm") + "')";
 
