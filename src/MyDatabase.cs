@@ -18,7 +18,7 @@ namespace IxteNia
            && ee.NumeroDoc == my_rec.NumeroDoc && ee.Importo == my_rec.Importo && my_rec.DataScadRed > lastaccess).First() != null)
             {
                 foreach (PARTITESTO my_rec_Sto in lsPartiteSto.Where(ee => ee.Cliente == my_rec.Cliente && ee.DataScadenza == my_rec.DataScadenza
-            && ee.NumeroDoc == my_rec.NumeroDoc && ee.Importo == my_rec.Importo && my_rec.DataScadRed > lastaccess))
+            && ee.NumeroDoc == my_rec.NumeroDoc && ee.Importo == my_rec.Importo && my_rec.DataScadRed > lastaccess).ToList())
                 {
                     my_rec.Importo = my_rec.Importo - my_rec_Sto.Incasso1;
                     my_rec.Importo = my_rec.Importo - my_rec_Sto.Incasso2;
@@ -50,7 +50,7 @@ namespace IxteNia
                                             && ee.Importo == my_rec.Importo
                                             && ee.DataScadenza == my_rec.DataScadenza
                                             && ee.NumeroDoc == my_rec.NumeroDoc
-                                            && ee.DataIncasso1.AddDays(GestioneApplicazione.Cl_Applicazione.GiorniAperturaPartita) >= DateTime.Today))
+                                            && ee.DataIncasso1.AddDays(GestioneApplicazione.Cl_Applicazione.GiorniAperturaPartita) >= DateTime.Today).ToList())
                 {
 
                     my_rec.Importo = my_rec.Importo - my_rec_Sto.Incasso1;
