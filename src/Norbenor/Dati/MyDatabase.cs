@@ -458,13 +458,15 @@ namespace IxteNia
                 mycommand2.CommandText = " SELECT * from  PARTITE where CLIENTE = @cliente AND Nassegno1 = @numero";
                 try
                 {
-                    SqliteDataReader myReader2 = mycommand2.ExecuteReader();
-                    while (myReader2.Read())
+                    using (SqliteDataReader myReader2 = mycommand2.ExecuteReader())
                     {
-                        dvalore = Convert.ToDouble(myReader2["INCASSO1"].ToString());
-                        dtotale += dvalore;
+                        while (myReader2.Read())
+                        {
+                            dvalore = Convert.ToDouble(myReader2["INCASSO1"].ToString());
+                            dtotale += dvalore;
+                        }
+                        myReader2.Close();
                     }
-                    myReader2.Close();
                 }
                 catch { }
 
@@ -472,13 +474,15 @@ namespace IxteNia
                 mycommand2.CommandText = " SELECT * from  PARTITE where CLIENTE = @cliente AND Nassegno2 = @numero";
                 try
                 {
-                    SqliteDataReader myReader2 = mycommand2.ExecuteReader();
-                    while (myReader2.Read())
+                    using (SqliteDataReader myReader2 = mycommand2.ExecuteReader())
                     {
-                        dvalore = Convert.ToDouble(myReader2["INCASSO2"].ToString());
-                        dtotale += dvalore;
+                        while (myReader2.Read())
+                        {
+                            dvalore = Convert.ToDouble(myReader2["INCASSO2"].ToString());
+                            dtotale += dvalore;
+                        }
+                        myReader2.Close();
                     }
-                    myReader2.Close();
                 }
                 catch { }
 
@@ -486,13 +490,15 @@ namespace IxteNia
                 mycommand2.CommandText = " SELECT * from  PARTITE where CLIENTE = @cliente AND Nassegno3 = @numero";
                 try
                 {
-                    SqliteDataReader myReader2 = mycommand2.ExecuteReader();
-                    while (myReader2.Read())
+                    using (SqliteDataReader myReader2 = mycommand2.ExecuteReader())
                     {
-                        dvalore = Convert.ToDouble(myReader2["INCASSO3"].ToString());
-                        dtotale += dvalore;
+                        while (myReader2.Read())
+                        {
+                            dvalore = Convert.ToDouble(myReader2["INCASSO3"].ToString());
+                            dtotale += dvalore;
+                        }
+                        myReader2.Close();
                     }
-                    myReader2.Close();
                 }
                 catch { }
 
@@ -522,9 +528,10 @@ namespace IxteNia
 
             mycommand.CommandText = "select * from PARTITE Where  " +
                                     "BANCA2 like '%S%'  AND tipo='0'  ";
+            SqliteDataReader myReader = null;
             try
             {
-                SqliteDataReader myReader = mycommand.ExecuteReader();
+                myReader = mycommand.ExecuteReader();
 
                 writer = new StreamWriter(Path.Combine(spath_estrazione, "partite."
                     + Cl_Applicazione.Codice_terminale), true, Encoding.ASCII);
@@ -581,6 +588,15 @@ namespace IxteNia
             catch (Exception er)
             {
                 string dummy = er.Message;
+                if (myReader != null)
+                {
+                    myReader.Close();
+                }
+                if (writer != null)
+                {
+                    writer.Close();
+                }
+                throw;
             }
 
             mycommand.CommandText = "UPDATE PARTITE set BANCA2=''";
@@ -628,13 +644,14 @@ namespace IxteNia
                 s2 = "0";
             }
 
+            SqliteDataReader myReader1 = null;
             if (bok)
             {
                 try
                 {
 
                     mycommand.CommandText = "select * from GIACENZETENTATA   ";
-                    SqliteDataReader myReader1 = mycommand.ExecuteReader();
+                    myReader1 = mycommand.ExecuteReader();
 
                     writer = new StreamWriter(Path.Combine(spath_estrazione, "siagiaci."
                         + Cl_Applicazione.Codice_terminale), true, Encoding.ASCII);
@@ -666,6 +683,15 @@ namespace IxteNia
                 catch (Exception er)
                 {
                     string dummy = er.Message;
+                    if (myReader1 != null)
+                    {
+                        myReader1.Close();
+                    }
+                    if (writer != null)
+                    {
+                        writer.Close();
+                    }
+                    throw;
                 }
             }
 
@@ -707,6 +733,7 @@ namespace IxteNia
                 s2 = "0";
             }
 
+            SqliteDataReader myReader1 = null;
             if (bok)
             {
                 try
@@ -717,7 +744,7 @@ namespace IxteNia
                                             " and (B.TipoDocumento='C'   or B.TipoDocumento='I' or B.TipoDocumento='T'  )   order by numeroordine,flagprovvigione1_ordine,NumeroRiga";
 
 
-                    SqliteDataReader myReader1 = mycommand.ExecuteReader();
+                    myReader1 = mycommand.ExecuteReader();
 
                     writer = new StreamWriter(Path.Combine(spath_estrazione, "siacar."
                         + Cl_Applicazione.Codice_terminale), true, Encoding.ASCII);
@@ -788,7 +815,18 @@ namespace IxteNia
 
                     myReader1.Close();
                 }
-                catch { }
+                catch
+                {
+                    if (myReader1 != null)
+                    {
+                        myReader1.Close();
+                    }
+                    if (writer != null)
+                    {
+                        writer.Close();
+                    }
+                    throw;
+                }
 
 
             }
