@@ -160,12 +160,17 @@ namespace IxteNia
                 return "";
             }
         }
+        private static Android.OS.PowerManager.WakeLock _wlStandBy;
         public void Prevent_StandBy()
         {
             Android.OS.PowerManager pm = (Android.OS.PowerManager)Android.App.Application.Context.GetSystemService("power");
             Android.OS.PowerManager.WakeLock wl = pm.NewWakeLock(Android.OS.WakeLockFlags.ScreenDim, "tag");
             wl.Acquire();
-            wl.Release();
+            if (_wlStandBy != null && _wlStandBy.IsHeld)
+            {
+                _wlStandBy.Release();
+            }
+            _wlStandBy = wl;
         }
         public int DecomprimiFile(string spath, string sfile)
         {

@@ -108,6 +108,7 @@ namespace Android.OS
             internal WakeLock(string tag) { Tag = tag; }
             public string Tag { get; }
             public void Acquire() { count++; }
+            public bool IsHeld => count > 0;
             public void Release()
             {
                 // come Android: rilasciare un wake lock non tenuto è un errore
