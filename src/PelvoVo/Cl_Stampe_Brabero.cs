@@ -551,6 +551,7 @@ namespace IxteNia
                     dt_righe = MyDatabase.mycommand2.ExecuteReader();
                     dt_testata.Close();
                     dt_testata = MyDatabase.mycommand.ExecuteReader();
+                    dt_testata.Read();
                     primoscr = false;
                     la = 0;
                     scritto = false;
@@ -582,7 +583,7 @@ namespace IxteNia
                             codicecauzione = dt_righe["codicecauzione"] == DBNull.Value ? "" : dt_righe["codicecauzione"].ToString();
                             if (GestioneApplicazione.Cl_Applicazione.Interfaccia_Maestrale == true)
                             {
-                                calcocollo = Math.Truncate(Convert.ToDecimal(dt_righe["quantita_ordine"].ToString()) / Convert.ToDecimal(dt_righe["QxC_ordine"].ToString()));
+                                calcocollo = Convert.ToDecimal(dt_righe["QxC_ordine"].ToString()) != 0 ? Math.Truncate(Convert.ToDecimal(dt_righe["quantita_ordine"].ToString()) / Convert.ToDecimal(dt_righe["QxC_ordine"].ToString())) : 0;
                                 if (calcocollo <= 0)
                                 {
                                     calcocollo = 1;
@@ -938,7 +939,7 @@ namespace IxteNia
                                 myFile.WriteLine("TEXT 7 0 5 " + offset + "" + comeregali + "" + Convert.ToChar(13));
                                 if (GestioneApplicazione.Cl_Applicazione.RivalsaOmaggi == true)
                                 {
-                                    valoreoff = prz_precedente * Convert.ToDouble(dt_righe["quantita_omaggio_ordine"].ToString());
+                                    valoreoff = valoreoff + prz_precedente * Convert.ToDouble(dt_righe["quantita_omaggio_ordine"].ToString());
                                     ivaomaggio = ivaomaggio + Convert.ToDouble(dt_righe["quantita_omaggio_ordine"].ToString()) * prz_precedente * Convert.ToDouble(dt_righe["iva"].ToString()) / 100;
                                 }
                                 if (dt_righe["DES_ART_ART"] != DBNull.Value)
