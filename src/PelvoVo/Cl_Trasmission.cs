@@ -352,7 +352,7 @@ namespace IxteNia
             if (e.ServerName.Equals("ftp2.bravotix.example"))
             {
                 DateTime dataexp = e.Certificate.GetExpirationDate();
-                if (dataexp > System.DateTime.Today)
+                if (dataexp > System.DateTime.Today && cc.Validate(serverName, ValidationOptions.None).Valid)
                 {
                     e.Accept();
                 }
@@ -1528,7 +1528,7 @@ namespace IxteNia
             string slocalfile = ssfile;
             if (slocalfile.Length > 14)
             {
-                slocalfile = slocalfile.Substring(0, 5) + slocalfile.Substring(9, 4) + slocalfile.Substring(7, 2) + ssfile.Substring(5, 2) + ssfile.Substring(13, 10);
+                slocalfile = slocalfile.Substring(0, 5) + slocalfile.Substring(9, 4) + slocalfile.Substring(7, 2) + ssfile.Substring(5, 2) + ssfile.Substring(13, Math.Min(10, ssfile.Length - 13));
             }
             return slocalfile;
         }

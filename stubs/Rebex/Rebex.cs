@@ -222,6 +222,18 @@ namespace Rebex.Security.Certificates
     {
         internal readonly X509Chain X509;
         internal CertificateChain(X509Chain chain) { X509 = chain; }
+
+        // catena costruita da .NET nella stretta di mano: valida se nessun elemento ha errori
+        public ValidationResult Validate(string serverName, ValidationOptions options)
+            => new ValidationResult(X509 != null && X509.ChainStatus.All(s => s.Status == X509ChainStatusFlags.NoError));
+    }
+
+    public enum ValidationOptions { None = 0 }
+
+    public class ValidationResult
+    {
+        internal ValidationResult(bool valid) { Valid = valid; }
+        public bool Valid { get; }
     }
 
     public abstract class CertificateRequestHandler
