@@ -318,6 +318,10 @@ namespace IxteNia
                         foreach (string sfile30 in System.IO.Directory.GetFiles(path_immagini, "*30k.*"))
                         {
                             System.IO.FileInfo fi = new System.IO.FileInfo(sfile);
+                            if (System.IO.Path.GetFileName(sfile30) != fi.Name.Replace("100k.", "30k."))
+                            {
+                                continue;
+                            }
                             scodice = fi.Name.Substring(0,fi.Name.IndexOf("."));
                             mycommand.Parameters.Clear();
                             mycommand.CommandText = "insert into FOTO_ARTICOLI values (@codice,@perc30k,@perc)";
