@@ -935,13 +935,13 @@ namespace IxteNia
             }
             j1 += 4;
 
-            articolo.ArticoloPrenotazione = ss.Substring(330, 1);
+            articolo.ArticoloPrenotazione = ss.Length > 330 ? ss.Substring(330, 1) : "";
             if (ss.Length > 259)
                articolo.CategoriaBorsellino = ss.Substring(259, 2).Trim();
             if (articolo.CategoriaBorsellino.Trim() == "") articolo.CategoriaBorsellino = "01";
             if (articolo.CategoriaBorsellino == "")
                 articolo.CategoriaBorsellino = "01";
-            if (GestioneApplicazione.Cl_Applicazione.Brabero)
+            if (GestioneApplicazione.Cl_Applicazione.Brabero && ss.Length >= 343)
             {
                 articolo.Categoria = ss.Substring(331, 4).Trim();
                 articolo.LineaStat = ss.Substring(335, 4).Trim();
