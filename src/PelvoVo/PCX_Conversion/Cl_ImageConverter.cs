@@ -194,7 +194,7 @@ namespace PcxWriter
 
         public string bLoadBmpAsync(string _filename)
         {
-            string ret = _filename.Replace(".png", ".pcx");
+            string ret = System.IO.Path.ChangeExtension(_filename, ".pcx");
 
             Android.Graphics.Bitmap tBitmap = null;
 
@@ -226,6 +226,7 @@ namespace PcxWriter
                 options.InJustDecodeBounds = false;
                 tBitmap = Android.Graphics.BitmapFactory.DecodeStream(fileStream, null, options);
 
+                fileStream.Seek(0, SeekOrigin.Begin);
                 origBmp = new Bitmap(fileStream);
             }
             catch (Exception)
@@ -244,7 +245,7 @@ namespace PcxWriter
             mono.Save("converted.bmp");
 
             int j = 0, y = 0;
-            _bw = new BinaryWriter(File.Create("test.pcx"));
+            _bw = new BinaryWriter(File.Create(ret));
 
             WritePcxHeader((UInt16)mono.Width, (UInt16)mono.Height);
 
@@ -275,12 +276,9 @@ namespace PcxWriter
                         }
                         else
                         {
-                            if (n == 0) WriteSingleValue(last);
-                            else
-                            {
-                                WriteLoopValue(last, n);
-                                n = 0;
-                            }
+                            if (n == 2) WriteSingleValue(last);
+                            else if (n > 2) WriteLoopValue(last, n - 1);
+                            n = 1;
                             last = v;
                         }
                         v = 0;
@@ -298,15 +296,15 @@ namespace PcxWriter
                     WriteSingleValue(v);
 
                 }
-                else if ((n != 0) || (last >= 0))
+                else if (n != 0)
                 {
-                    if (n == 0)
+                    if (n == 1)
                     {
-                        WriteSingleValue(v);
+                        WriteSingleValue(last);
                     }
                     else
                     {
-                        WriteLoopValue(v, n);
+                        WriteLoopValue(last, n);
                     }
                 }
             }
