@@ -50,5 +50,17 @@ namespace IxteNia.Tests
             Assert.Equal("-50|-50|NC 2025/7|2025-01-31|029",
                          Dati.Valore("SELECT CAST(Importo AS int) || '|' || CAST(TotaleDoc AS int) || '|' || NumeroDoc || '|' || date(DataScadenza) || '|' || Agente FROM PARTITE"));
         }
+
+        [Fact]
+        public void SIASCO_porta_gli_sconti_a_quantita_fino_al_settimo()
+        {
+            Dati.Nuova();
+            Host.Start(typeof(MainMenu));
+            string riga = "1" + "G1".PadRight(10) + "ACQ001".PadRight(15) + "010126" + "311226" + "0500" + "0000" + "0000" + "0000" + "00000" +
+                          "000010005" + new string('0', 6) + "000020006" + "000030007" + "000040008" + "000050009" + "000060010" + "000070011";
+            Dati.Ricevi("SIASCO", riga);
+
+            Assert.Equal("ACQ001|5.0|10.0|5.0|70.0|11.0", Dati.Valore("SELECT Codicearticolo || '|' || ScontoP1 || '|' || OmaggiQ1 || '|' || ScontoQ1 || '|' || OmaggiQ7 || '|' || ScontoQ7 FROM SCONTI"));
+        }
     }
 }

@@ -82,6 +82,12 @@ namespace IxteNia
                 try { _sql.Append(", " + GetDecimalValue(ss.ToString().Substring(start, 3), 0, false)); }
                 catch { _sql.Append(",''"); }
                 start += 3;
+                try { _sql.Append(", " + GetDecimalValue(ss.ToString().Substring(start, 6), 0, false)); }
+                catch { _sql.Append(",''"); }
+                start += 6;
+                try { _sql.Append(", " + GetDecimalValue(ss.ToString().Substring(start, 3), 0, false)); }
+                catch { _sql.Append(",''"); }
+                start += 3;
                 _sql.Append(",0");
                 _sql.Append(",'',0");
             }
@@ -302,7 +308,7 @@ namespace IxteNia
 
                 conniSelect.CommandText = "select cliente, articolo, date(DataAcquisto)  from STORICO where cliente = @cliente AND ARTICOLO = @articolo ";
                 conniSelect.Parameters.AddWithValue("@cliente", ss.Substring(0, 10).Trim());
-                conniSelect.Parameters.AddWithValue("@articolo", ss.Substring(112, 10).Trim());
+                conniSelect.Parameters.AddWithValue("@articolo", ss.Substring(112, 15).Trim());
                 conniSelect.CommandType = System.Data.CommandType.Text;
 
                 SqliteDataReader conniSelectDataReader;
