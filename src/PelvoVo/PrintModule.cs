@@ -318,6 +318,8 @@ namespace IxteNia
         {
             if (_progDial == null)
                 _progDial = new ProgressDialog(this);
+            PowerManager.WakeLock printWl = ((PowerManager)this.GetSystemService(Context.PowerService)).NewWakeLock(WakeLockFlags.Full | WakeLockFlags.OnAfterRelease, "printerTag");
+            printWl.Acquire();
             try
             {
                 _bthDialog = BluetoothDialog.NextDocumentError;
@@ -336,6 +338,7 @@ namespace IxteNia
             }
             finally
             {
+                printWl.Release();
                 if (_progDial != null)
                 {
                     _progDial.Hide();
@@ -499,6 +502,7 @@ namespace IxteNia
                 {
                     Log.WriteLog(new string[]{"SendDataToPrinter", "Nome stream : " + _fName
                         , "Errore apertura socket Bluetooth", ex.Message});
+                    btSocket.Close();
                     return false;
                 }
             }
@@ -512,7 +516,10 @@ namespace IxteNia
             }
             if (!btDevice.Name.StartsWith("RJ"))
                 if (response == null)
+                {
+                    btSocket.Close();
                     return false;
+                }
 
             int numBytes;
             byte[] buffer = new byte[PRINT_BUFFER_SIZE];
@@ -530,6 +537,7 @@ namespace IxteNia
                 {
                     Log.WriteLog(new string[]{"SendDataToPrinter", "Nome stream : " + _fName
                         , "Errore apertura stream di stampa", ex.Message});
+                    btSocket.Close();
                     return false;
                 }
                 try
@@ -553,6 +561,7 @@ namespace IxteNia
                 {
                     Log.WriteLog(new string[]{"SendDataToPrinter"
                         , "Errore durante l'invio dei dati allo stream del socket Bluetooth", ex.Message});
+                    btSocket.Close();
                     return false;
                 }
                 finally
@@ -571,6 +580,7 @@ namespace IxteNia
             {
                 Log.WriteLog(new string[]{"SendDataToPrinter", "Nome stream : " + _fName
                         , "Errore apertura stream di stampa", ex.Message});
+                btSocket.Close();
                 return false;
             }
             try
