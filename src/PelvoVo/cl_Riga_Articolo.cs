@@ -90,9 +90,9 @@ namespace IxteNia.DefinizioneTipi
 
                                 else
                                 {
-                                    spdf = Path.Combine(Cl_Applicazione.Path_Dcim, Cl_Applicazione.spath_catalogo, items[position].Codice + ".pdf");
+                                    spdf = Path.Combine(Cl_Applicazione.Path_Dcim, Cl_Applicazione.spath_catalogo, convertView.FindViewById<TextView>(Resource.Id.codice).Text + ".pdf");
                                     if (!File.Exists(spdf))
-                                        spdf = Path.Combine(Cl_Applicazione.Path_Dcim, Cl_Applicazione.spath_catalogo, items[position].Codice + ".pdf" + ".pdf");
+                                        spdf = Path.Combine(Cl_Applicazione.Path_Dcim, Cl_Applicazione.spath_catalogo, convertView.FindViewById<TextView>(Resource.Id.codice).Text + ".pdf" + ".pdf");
 
                                     if (spdf != "")
                                     {
@@ -101,7 +101,7 @@ namespace IxteNia.DefinizioneTipi
                                 }
                             };
                         }
-                        convertView.FindViewById<ImageView>(Resource.Id.imgOfferta).Touch += delegate
+                        convertView.FindViewById<ImageView>(Resource.Id.imgOfferta).Click += delegate
                         {
                             if (convertView.FindViewById<TextView>(Resource.Id.flagcanvass).Text == "S")
                             {
@@ -174,9 +174,11 @@ namespace IxteNia.DefinizioneTipi
                             Android.Graphics.Bitmap myBitmap = Android.Graphics.BitmapFactory.DecodeFile(file.AbsolutePath);
                             convertView.FindViewById<ImageView>(Resource.Id.imgFoto).SetImageBitmap(myBitmap);
                         }
+                        else
+                            sfoto = "";
                     }
                 }
-                if (sfoto != "")
+                if (sfoto != "" || items[position].Foto_Prodotto != 0)
                 {
                     convertView.FindViewById<ImageView>(Resource.Id.imgFoto).Visibility = ViewStates.Visible;
                 }
@@ -371,6 +373,7 @@ namespace IxteNia.DefinizioneTipi
                 convertView.FindViewById<TextView>(Resource.Id.flagpeso).Text = items[position].FlagPeso;
                 convertView.FindViewById<TextView>(Resource.Id.pesopezzo).Text = items[position].Pesopezzo.ToString();
 
+                convertView.FindViewById<TextView>(Resource.Id.OmaggioSpeciale).Text = "";
                 if (items[position].FLAG_SPECIALE == "S")
                 {
                     convertView.FindViewById<TextView>(Resource.Id.OmaggioSpeciale).Text = items[position].FLAG_SPECIALE == null ? "" : items[position].FLAG_SPECIALE;
