@@ -70,6 +70,7 @@ namespace IxteNia
             convertView.FindViewById<TextView>(Resource.Id.t2).Text = row.Data_DDT.ToString("dd/MM/yyyy");
             convertView.FindViewById<TextView>(Resource.Id.t4).Text = row.Numero_DDT;
             convertView.FindViewById<TextView>(Resource.Id.t3).Text = row.irow.ToString();
+            convertView.FindViewById<CheckBox>(Resource.Id.CheckRow).Checked = row.Selezionato;
 
             return convertView;
         }
