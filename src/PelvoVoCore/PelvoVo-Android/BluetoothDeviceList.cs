@@ -448,7 +448,8 @@ namespace IxteNia
             {
                 bool result = RegisterPrinter(_btDev);
                 SetResult(result ? Result.Ok : Result.Canceled);
-                Finish();
+                if (result)
+                    Finish();
             }
         }
         private bool RegisterPrinter(BluetoothDevice _btDev)
@@ -516,9 +517,15 @@ namespace IxteNia
                     // Do not remove receiving
                     return;
                 case Bond.Bonded:
-                    RegisterPrinter(bd);
-                    code = Result.Ok;
-                    break;
+                    if (RegisterPrinter(bd))
+                    {
+                        code = Result.Ok;
+                        break;
+                    }
+                    _btReceiver.OnBondStateChanged -= _btReceiver_OnBondStateChanged;
+                    UnregisterReceiver(_btReceiver);
+                    SetResult(Result.Canceled);
+                    return;
                 case Bond.None:
                     code = Result.Canceled;
                     break;
