@@ -209,13 +209,23 @@ namespace IxteNia
                 {
                   item.Venduto = REsult;
                   item.Lotto = lottoQtanew1.Text.Trim();
+                  bFind = true;
                   break;
                 }
               }
             }
+            if (bFind == false)
+            {
+              Lotti nuovo = new Lotti();
+              nuovo.CodiceProdotto = sArticolo;
+              nuovo.Lotto = lottoQtanew1.Text.Trim();
+              nuovo.Venduto = REsult;
+              lista_lotti.Add(nuovo);
+            }
             Calcola_Totali();
             (MYListLotti.Adapter as IDisposable).Dispose();
             MYListLotti.Adapter = new Cl_Stile_RigaLotti(this, ref lista_lotti);
+            (MYListLotti.Adapter as Cl_Stile_RigaLotti).WillSelectedEdt += willSel;
             qtaNum1C.Text = "0";
             lottoQtanew1.Text = "";
 
@@ -602,7 +612,7 @@ namespace IxteNia
       if (myEdit != null)
       {
 
-        var cc = myEdit.Length() - myEdit.SelectionEnd - 1;
+        var cc = myEdit.Length() - myEdit.SelectionEnd;
         if (cc < 0) cc = 0;
         var MP = myEdit.SelectionStart;
         if (MP < 0) MP = 0;
