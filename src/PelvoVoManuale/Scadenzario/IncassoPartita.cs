@@ -204,7 +204,7 @@ namespace IxteNia
 
 			chkContante2 = FindViewById<CheckBox>(IxteNia.Resource.Id.chkContante2);
 			chkAssegno2 = FindViewById<CheckBox>(IxteNia.Resource.Id.chkAssegno2);
-			CheckBox chkTitolo2 = FindViewById<CheckBox>(IxteNia.Resource.Id.chkTitolo2);
+			chkTitolo2 = FindViewById<CheckBox>(IxteNia.Resource.Id.chkTitolo2);
 			chkContante2.Click += delegate
 			{
 				chkContante2.Checked = true;
@@ -571,7 +571,7 @@ namespace IxteNia
 
 			try
 			{
-				if (Convert.ToDateTime(Cl_Ordine.mypart.DataAssegno) > DateTime.Today)
+				if (!chkContante.Checked && Convert.ToDateTime(Cl_Ordine.mypart.DataAssegno) > DateTime.Today)
 				{
 					chkTitolo.Checked = true;
 					chkAssegno.Checked = false;
@@ -1197,7 +1197,7 @@ namespace IxteNia
                     }
                     return;
 				}
-				int s = myEdit.Length() - myEdit.SelectionEnd - 1;
+				int s = myEdit.Length() - myEdit.SelectionEnd;
 				if (s < 0)
 				{
 					s = 0;
