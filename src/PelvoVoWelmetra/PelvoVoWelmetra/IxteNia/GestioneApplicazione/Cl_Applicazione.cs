@@ -490,7 +490,7 @@ namespace IxteNia.GestioneApplicazione
             {
                 if (System.IO.File.Exists(strName))
                 {
-                    istr = assetManager.Open("storage/sdcard/DCIM/sia/AEU04.100k.jpg");
+                    istr = System.IO.File.OpenRead(strName);
                 }
             }
             catch (System.Exception eee)
