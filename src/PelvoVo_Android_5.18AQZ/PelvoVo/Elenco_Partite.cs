@@ -304,10 +304,13 @@ namespace IxteNia
             }
             else
             {
-                Button32.SetImageResource(Resource.Drawable.ImgButtchiusoSel);
-                Button31.SetImageResource(Resource.Drawable.imgbuttaperto29);
-                Button31.SetColorNormalResId(Resource.Color.tab_sel);
-                Button32.SetColorNormalResId(Resource.Color.tab_unsel);
+                if (Button32 != null)
+                {
+                    Button32.SetImageResource(Resource.Drawable.ImgButtchiusoSel);
+                    Button31.SetImageResource(Resource.Drawable.imgbuttaperto29);
+                    Button31.SetColorNormalResId(Resource.Color.tab_sel);
+                    Button32.SetColorNormalResId(Resource.Color.tab_unsel);
+                }
 
 
                 if (Button31B != null)
