@@ -36,6 +36,8 @@ namespace IxteNia
             }
             string myex = "";
             Cl_Trasmission.Ricevi_DataSet_FromFTP(ref myex, false, _fname);
+            if (!string.IsNullOrEmpty(myex))
+                return null;
 
             if (Directory.Exists(Path.Combine(Cl_Applicazione.spath_application, "rx")))
             {
@@ -372,6 +374,16 @@ namespace IxteNia
                                 }
                                 Thread myth = new Thread(new ThreadStart(P_AcquisisciDataSet));
                                 myth.Start();
+                            }
+                            else
+                            {
+                                if (wl != null)
+                                    wl.Release();
+                                if (!singolo_Ordine)
+                                {
+                                    ((MainMenu)frmmenu).Apdate_Dati("Impossibile ricevere dati...\n", true);
+                                    ((MainMenu)frmmenu).Stop_Imp();
+                                }
                             }
                         }
                         else
