@@ -228,7 +228,7 @@ namespace IxteNia
 
         if (snomefile.ToUpper().Trim().IndexOf("SIACVWL") >= 0)
         {
-          r = "DELETE FROM SIACWBL";
+          r = "DELETE FROM SIACVWL";
           my_listsiacvwl = new List<SIACVWL>();
         }
 
@@ -2210,6 +2210,22 @@ namespace IxteNia
           }
           my_recborso = null;
         }
+        if (snomefile.ToUpper().Trim().IndexOf("SIAVARART") >= 0)
+        {
+          if (my_listsiavarart.Count > 0)
+          {
+            using (SQLiteConnection conn = new SQLiteConnection(mypath, false))
+            {
+              conn.CreateTable<SIAVARART>();
+              conn.InsertAll(my_listsiavarart, true);
+              conn.Close();
+              conn.Dispose();
+              my_listsiavarart.Clear();
+              my_listsiavarart = null;
+            }
+          }
+          my_recsiavarart = null;
+        }
         #region insert REPARTIMARGINI
         if (snomefile.ToUpper().Trim().IndexOf("REPARTIMARGINI") >= 0)
         {
@@ -2333,7 +2349,7 @@ namespace IxteNia
         #region insert GIACENZETENTATA
         else if (snomefile.ToUpper().Trim().IndexOf("GIACENZETENTATA") >= 0)
         {
-          if (my_listgiac.Count > 0)
+          if (my_listgiac != null && my_listgiac.Count > 0)
           {
             using (SQLiteConnection conn = new SQLiteConnection(mypath, false))
             {
