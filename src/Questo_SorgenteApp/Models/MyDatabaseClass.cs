@@ -61,8 +61,8 @@ namespace IxteNia
 							 " C.SCONTOP2 as SCONTOP2RIFERIMENTO_RICERCA, " +
 							 " C.SCONTOP3 as SCONTOP3RIFERIMENTO_RICERCA, " +
 							 " C.SCONTOP4 as SCONTOP4RIFERIMENTO_RICERCA,   " +
-							 " B.OMAGGIQ AS OmaggiQRIFERIMENTO_RICERCA , "+
-							 " B.OMAGGIV AS OmaggiVRIFERIMENTO_RICERCA, "+
+							 " C.OMAGGIQ AS OmaggiQRIFERIMENTO_RICERCA , "+
+							 " C.OMAGGIV AS OmaggiVRIFERIMENTO_RICERCA, "+
 
 							 " BA.CODICE as CODICE_LIS_RIF_BA, "+
 							 " BA.CODICEARTICOLO AS CODICEARTICOLO_LIS_RIF_BA, "+
@@ -72,7 +72,7 @@ namespace IxteNia
 							 " BA.SCONTOP3 as SCONTOP3RIFERIMENTO_BA, " +
 							 " BA.SCONTOP4 as SCONTOP4RIFERIMENTO_BA,   " +
 							 " BA.OMAGGIQ AS OMAGGIQRIFERIMENTO_BA , "+
-							 " B.OMAGGIV AS OMAGGIVRIFERIMENTO_BA, "+
+							 " BA.OMAGGIV AS OMAGGIVRIFERIMENTO_BA, "+
 
                              " TEMP_Righe_Ordini.Codice_Articolo_ordine,"+
 							 "	TEMP_Righe_Ordini.Quantita_ordine, "+
