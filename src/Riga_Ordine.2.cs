@@ -170,8 +170,8 @@ namespace IxteNia
 
                 try
                 {
-                    SCONTISTANDARD = SCONTISTANDARD + ((Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text) * PrezzounitarioIVANETTOSCCasscauzFIN) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text))) / 100;
-                    TOTSCONTI = TOTSCONTI + ((Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text) * PrezzounitarioIVANETTOSCCasscauzFIN) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text)) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text))) / 100;
+                    SCONTISTANDARD = SCONTISTANDARD + ((Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text) * PrezzounitarioIVANETTOSCCasscauzFIN) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text) * PrezzounitarioIVANETTOSCCasscauzFIN)) / 100;
+                    TOTSCONTI = TOTSCONTI + ((Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text) * PrezzounitarioIVANETTOSCCasscauzFIN) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text) * PrezzounitarioIVANETTOSCCasscauzFIN) + (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text) * PrezzounitarioIVANETTOSCCasscauzFIN)) / 100;
                     double totalesconto = Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto2_venduto).Text) + Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto3_venduto).Text) + Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text);
                     PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN - (PrezzounitarioIVANETTOSCCasscauzFIN * totalesconto / 100);
 
@@ -496,9 +496,15 @@ namespace IxteNia
 
             #endregion
 
-            if (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text) >= 99.98)
+            try
             {
-                PrezzounitarioIVANETTOSCCasscauzFIN = 0;
+                if (Convert.ToDouble(FindViewById<TextView>(Resource.Id.edtsconto4_venduto).Text) >= 99.98)
+                {
+                    PrezzounitarioIVANETTOSCCasscauzFIN = 0;
+                }
+            }
+            catch
+            {
             }
 
             #region Consuntivo con il prezzo dinamico
@@ -581,7 +587,7 @@ namespace IxteNia
                 {
                 }
 
-                Consuntivo_Fat = (Convert.ToDouble(decimal.Round((decimal)PrezzounitarioIVANETTOSCCasscauz)) - Convert.ToDouble(decimal.Round((decimal)prezzoscontatoscostamento))) * QTA;
+                Consuntivo_Fat = (Convert.ToDouble(decimal.Round((decimal)PrezzounitarioIVANETTOSCCasscauz, 2)) - Convert.ToDouble(decimal.Round((decimal)prezzoscontatoscostamento, 2))) * QTA;
             }
 
             #endregion
@@ -625,11 +631,11 @@ namespace IxteNia
 
             if (GestioneApplicazione.Cl_Ordine.item_articolo.UnitaDefault == "C")
             {
-                PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN / GestioneApplicazione.Cl_Ordine.item_articolo.QxcC;
+                PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN / (GestioneApplicazione.Cl_Ordine.item_articolo.QxcC == 0 ? 1 : GestioneApplicazione.Cl_Ordine.item_articolo.QxcC);
             }
             else if (GestioneApplicazione.Cl_Ordine.item_articolo.UnitaDefault == "U")
             {
-                PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN / GestioneApplicazione.Cl_Ordine.item_articolo.QxcM;
+                PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN / (GestioneApplicazione.Cl_Ordine.item_articolo.QxcM == 0 ? 1 : GestioneApplicazione.Cl_Ordine.item_articolo.QxcM);
             }
 
             PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN + accalc_conai_contra_tasse;
