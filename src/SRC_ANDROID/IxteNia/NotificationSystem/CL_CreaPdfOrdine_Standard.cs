@@ -376,7 +376,7 @@ namespace IxteNia.GestioneApplicazione
                         table.AddCell(ivac);
                         // Aggiorno iva
 
-                        DataRow[] r_iva = ds.Tables["Iva"].Select("Piva = " + Convert.ToDecimal(r["IVA"]).ToString().Replace(',', '.'));
+                        DataRow[] r_iva = ds.Tables["Iva"].Select("Piva = " + Convert.ToDecimal(sIva).ToString().Replace(',', '.'));
 
                         if (r_iva.Length == 0)
                         {
@@ -389,7 +389,7 @@ namespace IxteNia.GestioneApplicazione
                         else
                         {
                             r_iva[0]["Imponibile"] = Convert.ToDecimal(r_iva[0]["Imponibile"]) + imp_riga;
-                            r_iva[0]["Importo"] = Convert.ToDecimal(r_iva[0]["Imponibile"]) * Convert.ToDecimal(r_iva[0]["pIva"]) / 100;
+                            r_iva[0]["Importo"] = Convert.ToDecimal(r_iva[0]["Importo"]) + imp_riga * Convert.ToDecimal(r_iva[0]["pIva"]) / 100;
                         }
                     
 
@@ -875,13 +875,13 @@ namespace IxteNia.GestioneApplicazione
                         PdfPCell cf6 = new PdfPCell(new Phrase("P.IVA: " + (string)ds.Tables["Fornitore"].Rows[0]["PartIva"], new Font(Font.HELVETICA, 10, 0)));
                         cf6.Border = 0;
                         tabFattur.AddCell(cf6);
-                        PdfPCell cf7 = new PdfPCell(new Phrase("Tel.: " + (string)ds.Tables["Fornitore"].Rows[0]["Telefono"], new Font(Font.HELVETICA, 10, 0)));
+                        PdfPCell cf7 = new PdfPCell(new Phrase("Tel.: " + ds.Tables["Fornitore"].Rows[0]["Telefono"].ToString(), new Font(Font.HELVETICA, 10, 0)));
                         cf7.Border = 0;
                         tabFattur.AddCell(cf7);
-                        PdfPCell cf8 = new PdfPCell(new Phrase("Fax.: " + (string)ds.Tables["Fornitore"].Rows[0]["Fax"], new Font(Font.HELVETICA, 10, 0)));
+                        PdfPCell cf8 = new PdfPCell(new Phrase("Fax.: " + ds.Tables["Fornitore"].Rows[0]["Fax"].ToString(), new Font(Font.HELVETICA, 10, 0)));
                         cf8.Border = 0;
                         tabFattur.AddCell(cf8);
-                        PdfPCell cf9 = new PdfPCell(new Phrase("Email: " + (string)ds.Tables["Fornitore"].Rows[0]["email"], new Font(Font.HELVETICA, 10, 1)));
+                        PdfPCell cf9 = new PdfPCell(new Phrase("Email: " + ds.Tables["Fornitore"].Rows[0]["email"].ToString(), new Font(Font.HELVETICA, 10, 1)));
                         cf9.Border = 0;
                         tabFattur.AddCell(cf9);
                     }
@@ -1016,7 +1016,7 @@ namespace IxteNia.GestioneApplicazione
                     tot.AddCell(ctota);
 
                     tot.AddCell("Pagato:");
-                    decimal IncassoT = Convert.ToDecimal(ds.Tables["Testata"].Rows[0]["Incassato"]);
+                    decimal IncassoT = Convert.ToDecimal(ds.Tables["Testata"].Rows[0]["Incassato"] == System.DBNull.Value ? 0 : ds.Tables["Testata"].Rows[0]["Incassato"]);
 
                     PdfPCell cIncassoT = new PdfPCell(new Phrase(IncassoT.ToString("###,##0.00"), new Font(Font.HELVETICA, 10, 0)));
                     cIncassoT.HorizontalAlignment = 2;
