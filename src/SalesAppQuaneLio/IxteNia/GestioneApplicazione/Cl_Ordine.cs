@@ -109,6 +109,8 @@ namespace IxteNia.GestioneApplicazione
                     try
                     {
                         int xc = MyDatabase.mycommand.ExecuteNonQuery();
+                        if (xc <= 0)
+                            xMess = exf.Message;
                     }
                     catch 
                     {
