@@ -236,6 +236,7 @@ namespace IxteNia
 
 
                         double totdoc = 0;
+                        int inizio = ind;
                         try {
                             totdoc = Convert.ToDouble(rigafile.Substring(ind, 13)) / 100;
                             ind += 13;
@@ -249,12 +250,15 @@ namespace IxteNia
                         catch 
                         {
                             totdoc = 0;
+                            ind = inizio + 14;
+                            mysql.Append(",0");
                         };
 
                         try { mysql.Append(", '" + GetDateValue(rigafile.Substring(ind, 6).Trim(), false) + "'"); } catch { mysql.Append(",''"); }
                       
                         ind += 6;
                         double resto = 0;
+                        inizio = ind;
                         try
                         {
                             resto = Convert.ToDouble(rigafile.Substring(ind, 13)) / 100;
@@ -269,6 +273,8 @@ namespace IxteNia
                         catch 
                         {
                             resto = 0;
+                            ind = inizio + 14;
+                            mysql.Append(",0");
                         }
 
 
@@ -359,6 +365,7 @@ namespace IxteNia
                     }
                 }
                 catch (SqliteException ex) { string messaggio = ex.Message; }
+                catch (ArgumentOutOfRangeException ex) { string messaggio = ex.Message; }
             }
 
 
@@ -401,7 +408,7 @@ namespace IxteNia
                                 try
                                 {
                                     string elemento = reader["tot"].ToString();
-                                    importa = (Convert.ToInt16(elemento) > 0 ? true : false);
+                                    importa = (Convert.ToInt64(elemento) > 0 ? true : false);
                                 }
                                 catch (Exception ex)
                                 {
@@ -561,8 +568,8 @@ namespace IxteNia
                         elemento.FLAGSCONTRINO = (reader["FLAGFISICA"] == DBNull.Value ? "" : reader["FLAGFISICA"].ToString());
 
 
-                        try { scad = Convert.ToDouble(reader["Scaduto"].ToString()); } catch { }
-                        try { scadere = (reader["scadere"] == DBNull.Value ? 0 : Convert.ToDouble(reader["scadere"].ToString())); } catch { }
+                        scad = 0; try { scad = Convert.ToDouble(reader["Scaduto"].ToString()); } catch { }
+                        scadere = 0; try { scadere = (reader["scadere"] == DBNull.Value ? 0 : Convert.ToDouble(reader["scadere"].ToString())); } catch { }
 
 
                         if ((scadere != 0 || scad != 0) || (reader["flagscaduto"].ToString() == "F"))

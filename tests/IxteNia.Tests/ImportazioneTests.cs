@@ -43,12 +43,15 @@ namespace IxteNia.Tests
             Dati.Nuova();
             string riga = "000001".PadRight(10) + "0" + "310125" + "NC 2025/7".PadRight(14) + " R" + "0000000005000-" + "011224" +
                           "0000000005000-" + new string(' ', 71) + "011224" + "NC 2025/" + "029 ";
+            // una partita con gli importi in bianco resta, a zero
+            string vuota = riga.Replace("NC 2025/7 ", "NC 2025/8 ").Replace("0000000005000-", new string(' ', 14));
             for (int i = 0; i < 2; i++)
-                MyDatabase.Importa_File(new StreamReader(new MemoryStream(Encoding.ASCII.GetBytes(riga + "\n"))), "SIAPAR");
+                MyDatabase.Importa_File(new StreamReader(new MemoryStream(Encoding.ASCII.GetBytes(riga + "\n" + vuota + "\n"))), "SIAPAR");
 
-            Assert.Equal("1", Dati.Valore("SELECT count(*) FROM PARTITE"));
+            Assert.Equal("2", Dati.Valore("SELECT count(*) FROM PARTITE"));
             Assert.Equal("-50|-50|NC 2025/7|2025-01-31|029",
-                         Dati.Valore("SELECT CAST(Importo AS int) || '|' || CAST(TotaleDoc AS int) || '|' || NumeroDoc || '|' || date(DataScadenza) || '|' || Agente FROM PARTITE"));
+                         Dati.Valore("SELECT CAST(Importo AS int) || '|' || CAST(TotaleDoc AS int) || '|' || NumeroDoc || '|' || date(DataScadenza) || '|' || Agente FROM PARTITE WHERE NumeroDoc = 'NC 2025/7'"));
+            Assert.Equal("0|0|029", Dati.Valore("SELECT CAST(Importo AS int) || '|' || CAST(TotaleDoc AS int) || '|' || Agente FROM PARTITE WHERE NumeroDoc = 'NC 2025/8'"));
         }
 
         [Fact]
