@@ -128,7 +128,7 @@ namespace IxteNia
                 }
                 if (s.IndexOf("\\") >= 0)
                 {
-                    sretur = s.Substring(0, s.IndexOf("\\"));
+                    sretur = sretur.Substring(sretur.LastIndexOf("\\") + 1);
                 }
                 while (sretur.Length < 7)
                 {
