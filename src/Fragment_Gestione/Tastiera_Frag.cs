@@ -101,7 +101,7 @@ namespace IxteNia
                     }
                     catch
                     {
-
+                        return;
                     }
 
 

@@ -97,6 +97,7 @@ namespace IxteNia
                     }
                     catch
                     {
+                        return;
                     }
                     if (myEdit.Text.Length > 1)
                     {

@@ -400,7 +400,7 @@ namespace IxteNia
                     {
                         num = Convert.ToDouble(this.edtquantita.Text);
                     }
-                    catch { }
+                    catch { Abilita_Bottoni(true); return; }
                     this.edtquantita.Text = string.Format("{0:0.##}", num);
                 }
                 Abilita_Bottoni(true);

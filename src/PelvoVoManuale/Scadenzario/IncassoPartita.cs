@@ -1223,6 +1223,11 @@ namespace IxteNia
                 }
                 catch
                 {
+                    if (text_entry_tastiera != null)
+                    {
+                        text_entry_tastiera.FindViewById<EditText>(Resource.Id.edtTextoMemo).Text = myEdit.Text;
+                    }
+                    return;
                 }
 
                 if (ss == "0" && myEdit.Text.IndexOf(",") == (myEdit.Text.Length - 2))
