@@ -181,6 +181,7 @@ namespace IxteNia
                                                                                "  , ilprminimo "+
                                                                                 " , Visualizza_Costo_Totale " +
                                                                                 " ,Visualizza_Margine_Totale" +
+                                                                                        " , USE_SSL, HOST_FTPWIFI, USER_FTPWIFI, PASSWORD_FTPWIFI" +
                                                                                         ")VALUES('" +
                         EscapeSqlText(Cl_Applicazione.Codice_terminale) + "','" +
                         EscapeSqlText(Cl_Applicazione.Nomeagente) + "','" + EscapeSqlText(Cl_Applicazione.Codicegente) + "','00','P','P','P','P','sia','" +
@@ -204,7 +205,7 @@ namespace IxteNia
                         ",'"+f_valbool(Cl_Applicazione.Prezzimovimentato)+"'"+
                         ",'"+f_valbool(Cl_Applicazione.Scontimovimentato)+"'"+
                         "  , " + Cl_Applicazione.ilprminimo.ToString() +
-                        ", '"+ f_valbool(Cl_Applicazione.Visualizza_Costo_Totale) + "', '"+ f_valbool(Cl_Applicazione.Visualizza_Margine_Totale) +"')";
+                        ", '"+ f_valbool(Cl_Applicazione.Visualizza_Costo_Totale) + "', '"+ f_valbool(Cl_Applicazione.Visualizza_Margine_Totale) +"', '" + ssl + "', '" + EscapeSqlText(Cl_Applicazione.HostFTPWIFI) + "', '" + EscapeSqlText(Cl_Applicazione.UserFTPWIFI) + "', '" + EscapeSqlText(Cl_Applicazione.PasswordFTPWIFI) + "')";
                 }
                 else
                 {
@@ -233,7 +234,8 @@ namespace IxteNia
                     + ",Fuorifidobors='" + f_valbool(Cl_Applicazione.Fuorifidobors) + "' , Bloccabudget='" + f_valbool(Cl_Applicazione.Bloccabudget)+ "' , BorsCapoarea='" + 
                    f_valbool(Cl_Applicazione.Borscapoarea) + "' , borsellinomerce='" + f_valbool(true) + "' , Prezzimovimentato='" + f_valbool( Cl_Applicazione.Prezzimovimentato) + "'"
                     + ",Scontimovimentato='" + f_valbool(Cl_Applicazione.Scontimovimentato) + "'"+
-                    ",ilprminimo = "+Cl_Applicazione.ilprminimo.ToString() +" , USE_SSL='"+ssl+"'";
+                    ",ilprminimo = "+Cl_Applicazione.ilprminimo.ToString() +" , USE_SSL='"+ssl+"'" +
+                    " , Visualizza_Costo_Totale='" + f_valbool(Cl_Applicazione.Visualizza_Costo_Totale) + "' , Visualizza_Margine_Totale='" + f_valbool(Cl_Applicazione.Visualizza_Margine_Totale) + "'";
 
                 }
 
@@ -461,7 +463,7 @@ namespace IxteNia
                         }
                     }
 
-                    if (stsql.Length > 188)
+                    if (stsql.Length > 192)
                     {
                         stsql = stsql.Substring(187, 6);
                         mycommand.CommandText = "UPDATE Testata_Ordine_Sto   SET BankTransID='X'" +
