@@ -42,6 +42,7 @@ namespace IxteNia.GestioneApplicazione
                 SqliteDataReader mydatatest = null;
                 MyDatabase.mycommand.CommandText = "select RISPOSTE_Questionari.* ,RISPOSTE_MULTIPLE_Questionari.CLIENTE as CLIENTE_MULTIPLO,RISPOSTE_MULTIPLE_Questionari.data_registrazione as data_registrazione_multiplo , RISPOSTE_MULTIPLE_Questionari.codicequestionario as codicequestionario_multiplo, RISPOSTE_MULTIPLE_Questionari.Codicerispostadomanda as codicerispostadomanda_multiplo, RISPOSTE_MULTIPLE_Questionari.posizione as posizione_multiplo, RISPOSTE_MULTIPLE_Questionari.codicetabellarisposte as codicetabellarisposte_multiplo, RISPOSTE_MULTIPLE_Questionari.peso_risposta as peso_risposta_multiplo , Anagraficaclienti.codice , anagraficaclienti.ragionesociale1, anagraficaclienti.ragionesociale2 from  RISPOSTE_Questionari left outer join anagraficaclienti on ( anagraficaclienti.codice = RISPOSTE_Questionari.cliente )   left outer join RISPOSTE_MULTIPLE_Questionari on (RISPOSTE_MULTIPLE_Questionari.CLIENTE = RISPOSTE_Questionari.CLIENTE and RISPOSTE_MULTIPLE_Questionari.data_registrazione = RISPOSTE_Questionari.data_registrazione  and  RISPOSTE_MULTIPLE_Questionari.CODICEQUESTIONARIO =RISPOSTE_Questionari.CODICEQUESTIONARIO AND RISPOSTE_MULTIPLE_Questionari.CODICERISPOSTADOMANDA =RISPOSTE_Questionari.CODICERISPOSTADOMANDA AND RISPOSTE_MULTIPLE_Questionari.POSIZIONE = RISPOSTE_Questionari.POSIZIONE ) where  RISPOSTE_Questionari.TRASMESSA<>'S' or RISPOSTE_Questionari.TRASMESSA is null  ";
 
+                List<string> righe = new List<string>();
                 try
                 {
                     mydatatest = MyDatabase.mycommand.ExecuteReader();
@@ -106,14 +107,23 @@ namespace IxteNia.GestioneApplicazione
                         }
                         myriga.Append(")");
 
-                        strwrt_extest.WriteLine(myriga.ToString() + Convert.ToChar(13).ToString());
+                        righe.Add(myriga.ToString() + Convert.ToChar(13).ToString());
 
                     }
                 }
                 catch (Exception)
                 {
+                    if (mydatatest != null)
+                    {
+                        mydatatest.Close();
+                    }
+                    return;
                 }
                 mydatatest.Close();
+                foreach (string riga in righe)
+                {
+                    strwrt_extest.WriteLine(riga);
+                }
             }
             finally
             {
