@@ -865,7 +865,7 @@ namespace IxteNia
                     miapuntoaln2 = f_len14(Convert.ToDecimal(tabtesord["TOTSCONTI"].ToString().Trim()));
                     miastringa.Append(miapuntoaln2); ; //Totale sconti riga 2
                     miastringa.Append(GestioneApplicazione.Cl_Applicazione.Filiale_Agente.PadRight(6, ' ')); //Filiale
-                    if (Convert.ToDateTime(tabtesord["DATAORDRIF"].ToString()) != DateTime.MinValue)
+                    if (tabtesord["DATAORDRIF"].ToString().Trim() != "" && Convert.ToDateTime(tabtesord["DATAORDRIF"].ToString()) != DateTime.MinValue)
                     {
                         miastringa.Append(Convert.ToDateTime(tabtesord["DATAORDRIF"].ToString()).ToString("ddMMyyyy"));
                     }
