@@ -80,7 +80,7 @@ namespace IxteNia
                 string numero = Convert.ToInt64(snumero).ToString();
                 if (storico == true)
                 {
-                    MyDatabase.mycommand.CommandText = "SELECT Testata_Ordine_Sto.*, TABELLE.TIPO, TABELLE.Codice , TABELLE.DESCRIZIONE as DesPag, AnagraficaClienti.Codice,AnagraficaClienti.DDTVal as DDT_VALORIZZATO ,AnagraficaClienti.causaleDDT FROM Testata_Ordine_Sto left outer join AnagraficaClienti on (Testata_Ordine_Sto.Codice_Cliente=Anagraficaclienti.Codice)  left outer join TABELLE on (TABELLE.Codice = Testata_Ordine_STo.Codice_Pagamento=TABELLE.Codice AND TABELLE.Tipo='PAG') where numeroordine =" + numero;
+                    MyDatabase.mycommand.CommandText = "SELECT Testata_Ordine_Sto.*, TABELLE.TIPO, TABELLE.Codice , TABELLE.DESCRIZIONE as DesPag, AnagraficaClienti.Codice,AnagraficaClienti.DDTVal as DDT_VALORIZZATO ,AnagraficaClienti.causaleDDT FROM Testata_Ordine_Sto left outer join AnagraficaClienti on (Testata_Ordine_Sto.Codice_Cliente=Anagraficaclienti.Codice)  left outer join TABELLE on (Testata_Ordine_STo.Codice_Pagamento=TABELLE.Codice AND TABELLE.Tipo='PAG') where numeroordine =" + numero;
                     dt_testata = MyDatabase.mycommand.ExecuteReader();
                     primariga = dt_testata.Read();
 
@@ -98,7 +98,7 @@ namespace IxteNia
                 }
                 else
                 {
-                    MyDatabase.mycommand.CommandText = "SELECT Testata_Ordine.*, TABELLE.TIPO, TABELLE.Codice, TABELLE.DESCRIZIONE as DesPag, AnagraficaClienti.Codice,AnagraficaClienti.DDTVal as DDT_VALORIZZATO,AnagraficaClienti.causaleDDT FROM Testata_Ordine left outer join AnagraficaClienti on (Testata_Ordine.Codice_Cliente=Anagraficaclienti.Codice)  left outer join TABELLE on (TABELLE.Codice = Testata_Ordine.Codice_Pagamento=TABELLE.Codice AND TABELLE.Tipo='PAG') where numeroordine =" + numero;
+                    MyDatabase.mycommand.CommandText = "SELECT Testata_Ordine.*, TABELLE.TIPO, TABELLE.Codice, TABELLE.DESCRIZIONE as DesPag, AnagraficaClienti.Codice,AnagraficaClienti.DDTVal as DDT_VALORIZZATO,AnagraficaClienti.causaleDDT FROM Testata_Ordine left outer join AnagraficaClienti on (Testata_Ordine.Codice_Cliente=Anagraficaclienti.Codice)  left outer join TABELLE on (Testata_Ordine.Codice_Pagamento=TABELLE.Codice AND TABELLE.Tipo='PAG') where numeroordine =" + numero;
                     dt_testata = MyDatabase.mycommand.ExecuteReader();
 
                     primariga = dt_testata.Read();
@@ -256,8 +256,9 @@ namespace IxteNia
                     }
                     if (storico == true)
                     {
-                        MyDatabase.mycommand_inc.CommandText =
-                                "UPDATE Testata_Ordine_sto set IMPONIBILE1=" + list_imponibili[0].Imponibile.ToString().Replace(",", ".") + " , Perciva1=" + list_imponibili[0].PercIva.ToString().Replace(",", ".") + " ,iva1 = " + list_imponibili[0].Iva.ToString().Replace(",", ".") + " where numeroordine=" + numero;
+                        MyDatabase.mycommand_inc.CommandText = list_imponibili.Count > 0 ?
+                                "UPDATE Testata_Ordine_sto set IMPONIBILE1=" + list_imponibili[0].Imponibile.ToString().Replace(",", ".") + " , Perciva1=" + list_imponibili[0].PercIva.ToString().Replace(",", ".") + " ,iva1 = " + list_imponibili[0].Iva.ToString().Replace(",", ".") + " where numeroordine=" + numero
+                                : "UPDATE Testata_Ordine_sto set IMPONIBILE1=0, Perciva1=0 , iva1=0 where numeroordine=" + numero;
                         MyDatabase.mycommand_inc.ExecuteNonQuery();
                         if (list_imponibili.Count > 1)
                         {
@@ -288,8 +289,9 @@ namespace IxteNia
                     }
                     else
                     {
-                        MyDatabase.mycommand_inc.CommandText =
-                                "UPDATE Testata_Ordine  set IMPONIBILE1=" + list_imponibili[0].Imponibile.ToString().Replace(",", ".") + " , Perciva1=" + list_imponibili[0].PercIva.ToString().Replace(",", ".") + " ,iva1 = " + list_imponibili[0].Iva.ToString().Replace(",", ".") + " where numeroordine=" + numero;
+                        MyDatabase.mycommand_inc.CommandText = list_imponibili.Count > 0 ?
+                                "UPDATE Testata_Ordine  set IMPONIBILE1=" + list_imponibili[0].Imponibile.ToString().Replace(",", ".") + " , Perciva1=" + list_imponibili[0].PercIva.ToString().Replace(",", ".") + " ,iva1 = " + list_imponibili[0].Iva.ToString().Replace(",", ".") + " where numeroordine=" + numero
+                                : "UPDATE Testata_Ordine  set IMPONIBILE1=0, Perciva1=0 , iva1=0 where numeroordine=" + numero;
                         MyDatabase.mycommand_inc.ExecuteNonQuery();
                         if (list_imponibili.Count > 1)
                         {
@@ -321,6 +323,7 @@ namespace IxteNia
 
                     dt_testata.Close();
                     dt_testata = MyDatabase.mycommand.ExecuteReader();
+                    dt_testata.Read();
 
                     while (dt_righe.Read())
                     {
