@@ -510,16 +510,16 @@ namespace IxteNia
                 myrec.IDCanvass_ordine = myrec_ricerca.IDCanvass_ordine == null ? "" : myrec_ricerca.IDCanvass_ordine;
                 if (myrec.QtaVenRiferimento != 0)
                 {
-                    myrec.InOfferta = 2131165613;
+                    myrec.InOfferta = Resource.Drawable.offerta_card;
                 }
                 if (myrec.PrezzoSpeciale != 0)
                 {
-                    myrec.AListinoSpeciale = 2131165601;
+                    myrec.AListinoSpeciale = Resource.Drawable.prezzo_speciale;
                 }
                 stringa = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDcim).AbsolutePath.ToString();
                 if (File.Exists(System.IO.Path.Combine(stringa, Cl_Applicazione.spath_catalogo, myrec.Codice + ".pdf")) || File.Exists(System.IO.Path.Combine(stringa, Cl_Applicazione.spath_catalogo, myrec.Codice + ".pdf" + ".pdf")))
                 {
-                    myrec.Foto_Prodotto = 2131165604;
+                    myrec.Foto_Prodotto = Resource.Drawable.foto_prodotto;
                 }
                 myrec.IDCanvass= myrec_ricerca.IDCanvass == null? "":  myrec_ricerca.IDCanvass;
                 myrec.qtaminima_canvass = myrec_ricerca.qtaminima_canvass;

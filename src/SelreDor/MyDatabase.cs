@@ -557,10 +557,10 @@ namespace IxteNia
                         elemento.Indirizzo = reader["Indirizzo"].ToString().Trim();
                         elemento.Localita = reader["citta"].ToString().Trim();
                         elemento.Agente = (reader["Agente"] == DBNull.Value ? "" : reader["Agente"].ToString().Trim());
-                        elemento.Icon_scaduto_Res = 2131165329;
-                        elemento.Icon_fuorifido_Res = 2131165329;
-                        elemento.Icon_Questionario_Obbl = 2131165615;
-                        elemento.Icon_Questionario_ok = 2131165616;
+                        elemento.Icon_scaduto_Res = Resource.Drawable.radio_off;
+                        elemento.Icon_fuorifido_Res = Resource.Drawable.radio_off;
+                        elemento.Icon_Questionario_Obbl = Resource.Drawable.questionario;
+                        elemento.Icon_Questionario_ok = Resource.Drawable.questionario_ok;
                         elemento.Stato = (reader["Stato"] == DBNull.Value ? "" : reader["Stato"].ToString().Trim());
                         elemento.CodiceFatturazione = reader["CodiceFatt"].ToString();
 
@@ -574,11 +574,11 @@ namespace IxteNia
 
                         if ((scadere != 0 || scad != 0) || (reader["flagscaduto"].ToString() == "F"))
                         {
-                            elemento.Icon_scaduto_Res = 2131165327;
+                            elemento.Icon_scaduto_Res = Resource.Drawable.radio_clir;
                         }
                         if (reader["flagfuorifido"].ToString() == "F" || reader["flagfuorifido"].ToString() == "S")
                         {
-                            elemento.Icon_fuorifido_Res = 2131165328;
+                            elemento.Icon_fuorifido_Res = Resource.Drawable.radio_claron;
                         }
 
                         try
@@ -748,11 +748,11 @@ namespace IxteNia
                             elemento.Questionario_ok = Questionario_ok;
                             if (elemento.Questionario_Obbl == "")
                             {
-                                elemento.Icon_Questionario_Obbl = 2131165617;
+                                elemento.Icon_Questionario_Obbl = Resource.Drawable.questionario_nonobbl;
                             }
                             else
                             {
-                               elemento.Icon_Questionario_Obbl = 2131165600;
+                               elemento.Icon_Questionario_Obbl = Resource.Drawable.questionario_obbl;
                             }
 
 

@@ -2250,7 +2250,7 @@ namespace IxteNia
                 Android.App.AlertDialog rAlertDialog = new Android.App.AlertDialog.Builder(ctx).Create();
                 rAlertDialog.SetTitle("Info");
                 rAlertDialog.SetMessage("Merce non ancora evasa");
-                rAlertDialog.SetIcon(2131165479);
+                rAlertDialog.SetIcon(Resource.Drawable.ic_info);
 
                 rAlertDialog.SetButton("ok", Dism);
                 rAlertDialog.Show();
