@@ -16,7 +16,7 @@ namespace IxteNia
 {
     public partial class Cl_Stampe_Brabero : IDisposable
     {
-        // codici stampa (quale_stampa) del DDT e del reso, come 1013 e 1010 in PelvoVo/Cl_Stampe_Brabero.cs
+        // codici stampa (quale_stampa) del DDT e del reso, come 1013 e 1010 in Cl_Stampe_Brabero.Documento.cs
         const int CONSTANT_StampaDDTigea = 1013;
         const int CONSTANT_StampaFatturaigea = 1010;
         #region Documento di trasporto
