@@ -53,23 +53,26 @@ namespace IxteNia.GestioneApplicazione
                     {
                         mycommand.CommandText = "ALTER TABLE PARAMETRI ADD versionedb nvarchar(1) default '0' ";
                         try { mycommand.ExecuteNonQuery(); } catch { }
-                        mycommand.CommandText = "ALTER TABLE PARAMETRI ABBUONO nvarchar(1)  default 'N', " +
-                            " SCEGLIORDINITRASM bit  default '0'," +
-                            " DISTINTAOBBL bit  default '0'," +
-                            " VERSIONEDB nvarchar(1) ," +
-                            " POSISCQTA numeric(3,0) default 5 ,giorni_sblocco numeric(3,0) default 0" +
-                            ", visualizzareparto bit default '1'   " +
-                            ", CODICE_AZIENDA nvarchar(14) default ''" +
-                            ",ESCLUDI_SCONTOPAGAMENTO bit default '0'" +
-                            ", VISUALIZZA_TRE_LIVELLI bit default '0'" +
-                            ", VISUALIZZA4RITIRI bit default '0'" +
-                            ",CANCELLA_CORRISPETTIVO bit default '0'" +
-                            ",ABILITA_RESO bit default '0'" +
-                            ", CODICE_AZIENDA_TERMINALI nchar(30) default ''" +
-                            ", INVIA_LOGO bit default '0'" +
-                            ",GestioneFido_Particolare bit default '0', " +
-                            "GESTIONE_BLU bit deflaut '0'";
-                        try { mycommand.ExecuteNonQuery(); } catch { }
+                        foreach (string colonna in new string[] { "ABBUONO nvarchar(1) default 'N'",
+                            "SCEGLIORDINITRASM bit default '0'",
+                            "DISTINTAOBBL bit default '0'",
+                            "VERSIONEDB nvarchar(1)",
+                            "POSISCQTA numeric(3,0) default 5", "giorni_sblocco numeric(3,0) default 0",
+                            "visualizzareparto bit default '1'",
+                            "CODICE_AZIENDA nvarchar(14) default ''",
+                            "ESCLUDI_SCONTOPAGAMENTO bit default '0'",
+                            "VISUALIZZA_TRE_LIVELLI bit default '0'",
+                            "VISUALIZZA4RITIRI bit default '0'",
+                            "CANCELLA_CORRISPETTIVO bit default '0'",
+                            "ABILITA_RESO bit default '0'",
+                            "CODICE_AZIENDA_TERMINALI nchar(30) default ''",
+                            "INVIA_LOGO bit default '0'",
+                            "GestioneFido_Particolare bit default '0'",
+                            "GESTIONE_BLU bit default '0'" })
+                        {
+                            mycommand.CommandText = "ALTER TABLE PARAMETRI ADD " + colonna;
+                            try { mycommand.ExecuteNonQuery(); } catch { }
+                        }
                         mycommand.CommandText = "UPDATE PARAMETRI " +
                             " SET ABBUONO = 'N'," +
                             " SCEGLIORDINITRASM = '0'," +
@@ -84,9 +87,9 @@ namespace IxteNia.GestioneApplicazione
                             "CANCELLA_CORRISPETTIVO = '0'," +
                             "ABILITA_RESO = '0'," +
                             " CODICE_AZIENDA_TERMINALI = ''," +
-                            " INVIA_LOGO bit = '0'," +
+                            " INVIA_LOGO = '0'," +
                             "GestioneFido_Particolare = '0', " +
-                            "GESTIONE_BLU bit = '0'";
+                            "GESTIONE_BLU = '0'";
                         try { mycommand.ExecuteNonQuery(); } catch { }
                         mycommand.CommandText = "UPDATE PARAMETRI SET VERSIONEDB='1'";
 

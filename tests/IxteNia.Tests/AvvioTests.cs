@@ -25,6 +25,19 @@ namespace IxteNia.Tests
         }
 
         [Fact]
+        public void Un_database_vecchio_senza_versione_riceve_le_colonne_di_PARAMETRI()
+        {
+            Dati.Nuova();
+            Host.Start(typeof(MainMenu));
+            // PARAMETRI di una versione vecchia: senza VERSIONEDB e senza le colonne della versione 1
+            Dati.Chiudi();
+            Dati.Esegui("DROP TABLE PARAMETRI; CREATE TABLE PARAMETRI (TERMINALE varchar(3), AGENTE varchar(4), NOME_AGENTE varchar(30)); INSERT INTO PARAMETRI VALUES ('029', '029', 'ROSSI')");
+            Host.Start(typeof(MainMenu));
+
+            Assert.Equal("N|0|5|1|0", Dati.Valore("SELECT ABBUONO || '|' || SCEGLIORDINITRASM || '|' || POSISCQTA || '|' || visualizzareparto || '|' || GESTIONE_BLU FROM PARAMETRI"));
+        }
+
+        [Fact]
         public void Ogni_layout_e_ogni_testo_delle_risorse_si_caricano()
         {
             Dati.Nuova();
