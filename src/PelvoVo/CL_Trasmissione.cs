@@ -198,7 +198,8 @@ namespace IxteNia
                     }
                 }
                 _zip.Close();
-                File.Delete(Path.Combine(spath, sfile));
+                if (bres)
+                    File.Delete(Path.Combine(spath, sfile));
             }
             catch (Exception ex)
             {
@@ -529,7 +530,11 @@ namespace IxteNia
             if (File.Exists(System.IO.Path.Combine(spath, "tx", "age" + GestioneApplicazione.Cl_Applicazione.Codice_terminale + "." + ("000"))))
             {
                 DecomprimiFile(System.IO.Path.Combine(spath, "tx"), "age" + GestioneApplicazione.Cl_Applicazione.Codice_terminale + "." + ("000"));
-
+                if (File.Exists(System.IO.Path.Combine(spath, "tx", "age" + GestioneApplicazione.Cl_Applicazione.Codice_terminale + "." + ("000"))))
+                {
+                    msg = "Errore decompressione file zip";
+                    return false;
+                }
             }
             List<WebOrdiniG7> _lstwebordinig7 = null;
             MyDatabase.Esporta_Ordini(System.IO.Path.Combine(spath, "tx"), GestioneApplicazione.Cl_Applicazione.Obj_vendita.InizioGiro, ref _lstwebordinig7);

@@ -822,7 +822,7 @@ namespace IxteNia
         }
 
 
-        public static void TrasmettiFileFirma(string sfile, bool pdf)
+        public static bool TrasmettiFileFirma(string sfile, bool pdf, ref string msg)
         {
             Rebex.Net.Ftp f = new Rebex.Net.Ftp();
 
@@ -833,15 +833,17 @@ namespace IxteNia
 
                 f.PutFile(sfile, pdf ? "doc.pdf" : "firma.pcx");
 
-
+                return true;
             }
-            catch (Rebex.Net.FtpException)
+            catch (Rebex.Net.FtpException err)
             {
-                
+                msg = err.Message;
+                return false;
             }
-            catch (System.Exception)
+            catch (System.Exception err)
             {
-
+                msg = err.Message;
+                return false;
             }
         }
 

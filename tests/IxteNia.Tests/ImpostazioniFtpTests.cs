@@ -83,7 +83,7 @@ namespace IxteNia.Tests
                     using (var w = new StreamWriter(z.CreateEntry("SIACLI.029").Open()))
                         w.Write(riga + "\r\n" + "000099    BAR NUOVO".PadRight(80) + riga.Substring(80) + "\r\n");
                     using (var w = new StreamWriter(z.CreateEntry("SIAPARAMETRI.029").Open()))
-                        w.Write("UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'\r\n");
+                        w.Write("UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'\r\nUPDATE TERMINALTENTATA SET ABILITA_RESO_CLIENTI = 'S'\r\nUPDATE TERMINAL SET DAMARGINE2 = '3'\r\n");
                 }
 
                 Trasmetti(menu);
@@ -98,6 +98,7 @@ namespace IxteNia.Tests
                 Assert.False(File.Exists(Path.Combine(ftp.Cartella, "tx", "sede029.000")));
                 Assert.Equal("BAR NUOVO", Dati.Valore("SELECT RagioneSociale1 FROM AnagraficaClienti WHERE Codice = '000099'"));
                 Assert.Equal("1|3", Dati.Valore("SELECT Abilita_Tentata_Vendita || '|' || (SELECT count(*) FROM PARTITE) FROM TERMINALTENTATA"));
+                Assert.Equal("1|3", Dati.Valore("SELECT Abilita_Reso_Clienti || '|' || (SELECT Tipo_Nota FROM PARAMETRI) FROM TERMINALTENTATA"));
             }
         }
 
@@ -118,7 +119,24 @@ namespace IxteNia.Tests
                 Assert.Contains("Login incorrect", log);
                 Assert.Empty(Directory.GetFiles(Path.Combine(ftp.Cartella, "rx")));
                 Assert.Single(Directory.GetFiles(Path.Combine(Dati.Home, "tx"), "age029.*"));   // resta per la prossima trasmissione
+                string msg = "";
+                Assert.False(Cl_Trasmission.TrasmettiFileFirma(Dati.Db, true, ref msg));   // la firma e il pdf con lo stesso ftp
+                Assert.Contains("Login incorrect", msg);
             }
+        }
+
+        [Fact]
+        public void Archivio_da_trasmettere_con_una_voce_non_estratta_resta()
+        {
+            Dati.Nuova();
+            Cl_Applicazione.spath_application = Dati.Home;
+            string tx = Path.Combine(Dati.Home, "tx");
+            Directory.CreateDirectory(Path.Combine(tx, "ordini.029"));   // la voce ordini.029 non si può estrarre
+            string zip = Path.Combine(tx, "age029.000");
+            using (var z = ZipFile.Open(zip, ZipArchiveMode.Create))
+            using (var w = new StreamWriter(z.CreateEntry("ordini.029").Open())) w.Write("000001");
+            new CL_Trasmissione().DecomprimiFile(tx, "age029.000");
+            Assert.True(File.Exists(zip));
         }
 
         // Trasmetti e attende la fine (il pulsante di chiusura compare con Stop_Imp)
