@@ -1342,7 +1342,7 @@ namespace IxteNia
 							if (rs ["Annullato"].ToString ().Trim () == "S") {
 								myFile.WriteLine ("TEXT 5 0 400 " + offset.ToString () + "  -- ANNULLATO --");
 							}
-							myFile.WriteLine ("TEXT 5 0 670 " + offset.ToString () + " " + (string.Format ("{0:f2}", Convert.ToDouble (rs ["Codice_Pagamento"].ToString ().Trim ()))).PadLeft (7, ' ') + " " + stincassato);
+							myFile.WriteLine ("TEXT 5 0 670 " + offset.ToString () + " " + (rs ["Codice_Pagamento"].ToString ().Trim ()).PadLeft (7, ' ') + " " + stincassato);
 
 						} else {
 							
@@ -1495,7 +1495,7 @@ namespace IxteNia
 						} else{
 						
 						
-							MyDatabase.mycommand.CommandText = "SELECT partite.* , AnagraficaClienti.Codice, AnagraficaClienti.RagioneSociale1 as Nome_Cliente from partite left outer join Anagraficaclienti on (Trim(partite.Cliente)=Trim(Anagraficaclienti.Codice)) where  (totaleincasso <>0  or incasso1<>0 or incasso2<>0 or incasso3<>0)   " + sdocs + " UNION  SELECT partitesto.* , AnagraficaClienti.Codice, AnagraficaClienti.RagioneSociale1 as Nome_Cliente from partitesto left outer join Anagraficaclienti on (Trim(partitesto.Cliente)=Trim(Anagraficaclienti.Codice)) where  (totaleincasso <>0 or incasso1 <>0 or incasso2 <>0 or incasso3 <>0 ) and ( (datetime(dataincasso1 ) < '" + al.ToString("yyyy-MM-dd HH:mm") + "'  and datetime(dataincasso1 ) >= '" + dal.ToString("yyyy-MM-dd HH:mm") + "') ) OR ( (datetime(dataincasso2 ) < '" + al.ToString("yyyy-MM-dd HH:mm") + "'  and datetime(dataincasso2 ) >= '" + dal.ToString("yyyy-MM-dd HH:mm") + "') OR ( (datetime(dataincasso3 ) < '" + al.AddDays(1).ToString("yyyy-MM-dd HH:mm") + "'  and datetime(dataincasso3 ) >= '" + dal.ToString("yyyy-MM-dd HH:mm") + "') )" + sdocs + ") order by AnagraficaClienti.Codice";
+							MyDatabase.mycommand.CommandText = "SELECT partite.* , AnagraficaClienti.Codice, AnagraficaClienti.RagioneSociale1 as Nome_Cliente from partite left outer join Anagraficaclienti on (Trim(partite.Cliente)=Trim(Anagraficaclienti.Codice)) where  (totaleincasso <>0  or incasso1<>0 or incasso2<>0 or incasso3<>0)  and ( (datetime(dataincasso1 ) < '" + al.AddDays(1).ToString("yyyy-MM-dd HH:mm") + "'  and datetime(dataincasso1 ) >= '" + dal.ToString("yyyy-MM-dd HH:mm") + "') OR (datetime(dataincasso2 ) < '" + al.AddDays(1).ToString("yyyy-MM-dd HH:mm") + "'  and datetime(dataincasso2 ) >= '" + dal.ToString("yyyy-MM-dd HH:mm") + "') OR (datetime(dataincasso3 ) < '" + al.AddDays(1).ToString("yyyy-MM-dd HH:mm") + "'  and datetime(dataincasso3 ) >= '" + dal.ToString("yyyy-MM-dd HH:mm") + "') ) " + sdocs + " UNION  SELECT partitesto.* , AnagraficaClienti.Codice, AnagraficaClienti.RagioneSociale1 as Nome_Cliente from partitesto left outer join Anagraficaclienti on (Trim(partitesto.Cliente)=Trim(Anagraficaclienti.Codice)) where  (totaleincasso <>0 or incasso1 <>0 or incasso2 <>0 or incasso3 <>0 ) and ( (datetime(dataincasso1 ) < '" + al.ToString("yyyy-MM-dd HH:mm") + "'  and datetime(dataincasso1 ) >= '" + dal.ToString("yyyy-MM-dd HH:mm") + "') OR (datetime(dataincasso2 ) < '" + al.ToString("yyyy-MM-dd HH:mm") + "'  and datetime(dataincasso2 ) >= '" + dal.ToString("yyyy-MM-dd HH:mm") + "') OR (datetime(dataincasso3 ) < '" + al.AddDays(1).ToString("yyyy-MM-dd HH:mm") + "'  and datetime(dataincasso3 ) >= '" + dal.ToString("yyyy-MM-dd HH:mm") + "') )" + sdocs + " order by AnagraficaClienti.Codice";
 						}
 							
 						

@@ -90,6 +90,16 @@ INSERT OR REPLACE INTO Righe_Ordini (NumeroOrdine,NumeroRiga,Codice_Articolo_ord
             Assert.Equal("Chiudere il giro di tentata vendita?", Dialog("Fine giro").Message);
             Dialog("Fine giro").PressButton((int)DialogButtonType.Positive);
             Assert.Equal("0", Dati.Valore("SELECT STATO FROM TERMINALTENTATA"));
+
+            // il giro dopo: l'incasso di oggi sì, quello di un giro passato no
+            Dati.Esegui("UPDATE PARTITE SET TotaleIncasso = 10, Incasso1 = 10, Tipoincasso1 = 'C', DataIncasso1 = '" + DateTime.Now.ToString("yyyy-MM-dd HH:mm") + "' WHERE NumeroDoc = 'FT 2026/015';" +
+                "UPDATE PARTITE SET TotaleIncasso = 20, Incasso1 = 20, Tipoincasso1 = 'C', DataIncasso1 = '2000-01-01 10:00' WHERE NumeroDoc = 'FT 2025/230'");
+            File.Delete(FileStampante);
+            Host.FindView("btninizio_giro").PerformClick();
+            Host.FindView("btninizio_giro").PerformClick();
+            Dialog("STAMPA").PressButton((int)DialogButtonType.Positive);
+            Assert.Contains("FT 2026/015", File.ReadAllText(FileStampante));
+            Assert.DoesNotContain("FT 2025/230", File.ReadAllText(FileStampante));
         }
 
         [Fact]
