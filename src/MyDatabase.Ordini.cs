@@ -168,7 +168,7 @@ namespace IxteNia
 						}
 						else
 						{
-							cm.CommandText="update SIABORS set CONSFATTURATO=CONSFATTURATO+"+conso_f.ToString().Replace(",",".")+"  where ANNO=@anno AND MESE=@mese AND CATCLIENTE=@catcli AND CATPRODOTTO=@catprod"  ; 
+							cm.CommandText="update SIABORS set CONSFATTURATO=CONSFATTURATO-("+conso_f.ToString().Replace(",",".")+")  where ANNO=@anno AND MESE=@mese AND CATCLIENTE=@catcli AND CATPRODOTTO=@catprod"  ; 
 							try {cm.ExecuteNonQuery ();}catch  {}
 						}
 						if (conso_o>0)
@@ -178,7 +178,7 @@ namespace IxteNia
 						}
 						else
 						{
-							cm.CommandText="update SIABORS set CONSOMAGGI=CONSOMAGGI+"+conso_o.ToString().Replace(",",".")+"  where ANNO=@anno AND MESE=@mese AND CATCLIENTE=@catcli AND CATPRODOTTO=@catprod"  ; 
+							cm.CommandText="update SIABORS set CONSOMAGGI=CONSOMAGGI-("+conso_o.ToString().Replace(",",".")+")  where ANNO=@anno AND MESE=@mese AND CATCLIENTE=@catcli AND CATPRODOTTO=@catprod"  ; 
 							try {cm.ExecuteNonQuery ();}catch  {}
 						}
 					}

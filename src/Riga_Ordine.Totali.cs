@@ -638,7 +638,7 @@ namespace IxteNia
                 PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN / (GestioneApplicazione.Cl_Ordine.item_articolo.QxcM == 0 ? 1 : GestioneApplicazione.Cl_Ordine.item_articolo.QxcM);
             }
 
-            PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN + accalc_conai_contra_tasse;
+            PrezzounitarioIVANETTOSCCasscauzFIN = PrezzounitarioIVANETTOSCCasscauzFIN + (GestioneApplicazione.Cl_Ordine.item_articolo.Accisa + GestioneApplicazione.Cl_Ordine.item_articolo.Conai + GestioneApplicazione.Cl_Ordine.item_articolo.Contrassegno + GestioneApplicazione.Cl_Ordine.item_articolo.Tassa);
 
             PrezzounitarioIVANETTOSCCasscauzFIN = Convert.ToDouble(decimal.Round((decimal)(PrezzounitarioIVANETTOSCCasscauzFIN), 2));
 

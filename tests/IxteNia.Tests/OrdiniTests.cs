@@ -20,6 +20,7 @@ namespace IxteNia.Tests
             // agente 029 (listino base 1); listino 2 del cliente 000003: ACQ001 a 1,80 (0,30 al pezzo) con sconto 5%
             Dati.Esegui(@"UPDATE PARAMETRI SET AGENTE = '029', TERMINALE = '029';
 UPDATE LISTINO SET Prezzo = 1.8 WHERE Codice = '2' AND Codicearticolo = 'ACQ001';
+UPDATE ARTICOLI SET Accisa = 0.1 WHERE Codice = 'PAS001';
 INSERT INTO CANVASSM (ID,PROGRESSIVO,DESCRIZIONE,Dal,Al,Tutti,Canale,Filiale,Agente,Cliente,Soglia,Tiposconto,Listino) VALUES ('CV1','1','PROMO ACQUA','2020-01-01','2099-12-31','S','','','','',0,'P','');
 INSERT INTO CANVASSD (ID,PROGRESSIVO,riga,Flag,Articolo,qtaminima,sconto,Prezzo2,FlagTiposco,Dal_tes,Al_tes,Tutti_tes,Canale_tes,Filiale_tes,Agente_tes,Cliente_tes,Listino_tes) VALUES ('CV1','1',1,'V','BIB001',10,10,0,'','2020-01-01','2099-12-31','S','','','','','');");
             Dati.Chiudi();
@@ -144,11 +145,24 @@ INSERT INTO CANVASSD (ID,PROGRESSIVO,riga,Flag,Articolo,qtaminima,sconto,Prezzo2
             Assert.IsType<ElencoOrdini>(Host.Top);
             Assert.Equal(numero + "|24.0|1", Dati.Valore("SELECT NumeroOrdine || '|' || Quantita_ordine || '|' || (SELECT count(*) FROM Testata_Ordine) FROM Righe_Ordini"));
 
+            // borsellino del mese: la riga ha consumo -2; annullando l'ordine il consumato torna da 10 a 12
+            Dati.Esegui("UPDATE AnagraficaClienti SET CategoriaBorsellino = 'B1' WHERE Codice = '000003'; UPDATE Righe_Ordini SET CatBors = 'P1', ConsFatturato = -2; " +
+                "INSERT INTO SIABORS (ANNO, MESE, CATCLIENTE, CATPRODOTTO, CONSFATTURATO) VALUES ('" + DateTime.Today.ToString("yyyy") + "', '" + DateTime.Today.ToString("MM") + "', 'B1', 'P1', 10)");
             Tocca("listaOrdini/0/DL_TO_Documenti");
             Dialogo.PressButton(-2); // Annulla documento
 
             Assert.Equal(0, Elenco("listaOrdini").Count);
             Assert.Equal("0|0", Dati.Valore("SELECT (SELECT count(*) FROM Testata_Ordine) || '|' || (SELECT count(*) FROM Righe_Ordini)"));
+            Assert.Equal("12", Dati.Valore("SELECT CONSFATTURATO FROM SIABORS"));
+        }
+
+        [Fact]
+        public void L_accisa_si_somma_una_volta_per_pezzo_nel_totale_della_riga()
+        {
+            // PAS001 a 0,06 al pezzo con accisa 0,10: 2 pezzi = 2 x 0,16
+            Apri_Articolo("PAS001");
+            Tocca("btnnum_2");
+            Assert.Equal("0,3200", ((TextView)Host.FindView("textView_TOTALE_RIGA_SCONTATA")).Text);
         }
 
         [Fact]
