@@ -401,7 +401,7 @@ namespace IxteNia
                         num = Convert.ToDouble(this.edtquantita.Text);
                     }
                     catch { Abilita_Bottoni(true); return; }
-                    this.edtquantita.Text = string.Format("{0:0.##}", num);
+                    this.edtquantita.Text = string.Format(ss == "0" && this.edtquantita.Text.IndexOf(",") == this.edtquantita.Text.Length - 2 ? "{0:0.0}" : "{0:0.##}", num);
                 }
                 Abilita_Bottoni(true);
             }

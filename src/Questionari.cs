@@ -373,7 +373,7 @@ namespace IxteNia
                         d = Convert.ToDouble(edtquantita.Text);
                     }
                     catch { }
-                    edtquantita.Text = string.Format("{0:0.##}", d);
+                    edtquantita.Text = string.Format(ss == "0" && edtquantita.Text.IndexOf(",") == edtquantita.Text.Length - 2 ? "{0:0.0}" : "{0:0.##}", d);
                 }
             }
 

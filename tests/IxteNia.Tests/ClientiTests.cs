@@ -147,11 +147,14 @@ INSERT INTO DETTAGLIO_QUESTIONARIO (CODICEQUESTIONARIO,CODICEDOMANDA,CODICEPAGIN
             Host.FindView("listView_dettaglioquestionari/1/rpdetquest_rnumero").PerformClick();
             Tocca("Button_num_1");
             Tocca("Button_num_2");
+            Scrivi("et_note_descrizione", "12,");   // la virgola dalla tastiera del telefono, poi 0 e 5 dal tastierino
+            Tocca("Button_num_0");
+            Tocca("Button_num_5");
             ((AlertDialog)Host.TopDialog).PressButton(-2);
             Tocca("btn_Registra");
 
             Assert.Equal("DUE CONCORRENTI|S", Dati.Valore("SELECT RISPOSTA_STRINGA || '|' || HARISPOSTO FROM RISPOSTE_Questionari WHERE CLIENTE = 'C001' AND CODICERISPOSTADOMANDA = '1'"));
-            Assert.Equal("12|S", Dati.Valore("SELECT CAST(RISPOSTA_NUMERICA AS INT) || '|' || HARISPOSTO FROM RISPOSTE_Questionari WHERE CLIENTE = 'C001' AND CODICERISPOSTADOMANDA = '2'"));
+            Assert.Equal("12.05|S", Dati.Valore("SELECT printf('%g', RISPOSTA_NUMERICA) || '|' || HARISPOSTO FROM RISPOSTE_Questionari WHERE CLIENTE = 'C001' AND CODICERISPOSTADOMANDA = '2'"));
         }
     }
 }
