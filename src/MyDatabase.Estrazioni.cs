@@ -553,11 +553,11 @@ namespace IxteNia
                         if (dValore < 0)
                         {
                             dValore = -dValore;
-                            sb.Append((dValore * 100).ToString().PadLeft(9, '0') + "-");
+                            sb.Append(Formattaincasso(dValore.ToString(), 9) + "-");
                         }
                         else
                         {
-                            sb.Append((dValore * 100).ToString().PadLeft(9, '0') + "+");
+                            sb.Append(Formattaincasso(dValore.ToString(), 9) + "+");
                         }
 
                         sb.Append(Convert.ToDateTime(myReader["DataDoc"].ToString()).ToString("ddMMyyyy"));
@@ -566,11 +566,11 @@ namespace IxteNia
                         if (dValore < 0)
                         {
                             dValore = -dValore;
-                            sb.Append((dValore * 100).ToString().PadLeft(9, '0') + "-");
+                            sb.Append(Formattaincasso(dValore.ToString(), 9) + "-");
                         }
                         else
                         {
-                            sb.Append((dValore * 100).ToString().PadLeft(9, '0') + "+");
+                            sb.Append(Formattaincasso(dValore.ToString(), 9) + "+");
                         }
 
                         sb.Append(Convert.ToInt16(myReader["NumeroRata"].ToString()).ToString().PadLeft(3, '0'));
@@ -740,7 +740,7 @@ namespace IxteNia
                 {
 
                     mycommand.CommandText = " SELECT B.Codice_Agente ,B.Codice_Terminale, A.*, B.*, D.Descrizione as DesArt_Ige, D.*, C.* from Righe_Ordini A , Testata_Ordine B , " +
-                                            "  ARTICOLI D , Righe_Ordini_Lotti C   where A.NumeroOrdine = B.NumeroOrdine AND  A.NumeroOrdine = C.NumeroOrdine and  A.Codice_Articolo_ordine=D.Codice   " +
+                                            "  ARTICOLI D , Righe_Ordini_Lotti C   where A.NumeroOrdine = B.NumeroOrdine AND  A.NumeroOrdine = C.NumeroOrdine and A.Codice_Articolo_ordine = C.Codice_Articolo_ordine and  A.Codice_Articolo_ordine=D.Codice   " +
                                             " and (B.TipoDocumento='C'   or B.TipoDocumento='I' or B.TipoDocumento='T'  )   order by numeroordine,flagprovvigione1_ordine,NumeroRiga";
 
 

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Widget;
@@ -63,6 +64,42 @@ INSERT INTO PARTITE (Cliente,Tipo,DataScadenza,NumeroDoc,Prog,Rischio,Importo,Da
 
             Assert.Equal("ART1 L25 0 12", Dati.Valore("SELECT printf('%s %s %g %g', CODICEPRODOTTO, LOTTO, InizQtaUV1, CarQtaUV1) FROM GIACENZETENTATA"));
             Assert.Equal("1", Dati.Valore("SELECT Numero_CAR FROM TERMINALTENTATA"));
+        }
+
+        [Fact]
+        public void Il_file_dei_carichi_ha_una_riga_per_lotto_di_ogni_articolo()
+        {
+            Dati.Ricevi("SIAPARAMETRI", "UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'");
+            Dati.Esegui("DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1),('ART2','ACQUA FRIZZANTE',22,6,1);");
+            Dati.Chiudi();
+            Host.Start(typeof(MainMenu));
+            Tocca("btnCaricoMagazzino");
+            Tocca("button_carmag");
+            Tocca("btnRicerca");
+            ((AdapterView)Host.FindView("listaArticoli")).PerformItemClick(0);
+            Scrivi("edtquantitavenduta", "12");
+            Tocca("btnok");
+            ((AdapterView)Host.FindView("listaArticoli")).PerformItemClick(1);
+            Scrivi("edtquantitavenduta", "6");
+            Tocca("btnok");
+            Tocca("btnRiepilogo");
+            foreach (var r in new[] { new[] { "0", "L0", "12" }, new[] { "1", "L1", "6" } })
+            {
+                Tocca("listaRiepilogo/" + r[0] + "/btnLotti");
+                Scrivi("lottoqtanew", r[1]);
+                Scrivi("qtanum1", r[2]);
+                Tocca("btnconferma");
+                Tocca("lottilist/0/button1");
+                var data = (DatePickerDialog)Host.TopDialog;
+                data.UpdateDate(new DateTime(2027, 6, 30));
+                data.PressButton((int)DialogButtonType.Positive);
+                Tocca("floatingActionButtonConf");
+            }
+            Tocca("btnConfermaDocumento");
+
+            MyDatabase.Esporta_Carichi(Dati.Home);
+            var righe = System.IO.File.ReadAllLines(System.IO.Path.Combine(Dati.Home, "siacar.029")).Where(l => l.StartsWith("010029C")).Select(l => l.Substring(29, 15).Trim() + " " + l.Substring(44, 11) + " " + l.Substring(68, 25).Trim());
+            Assert.Equal(new[] { "ART2 00000120000 L0", "ART1 00000060000 L1" }, righe);
         }
 
         [Fact]
