@@ -195,7 +195,15 @@ namespace IxteNia
 
                             try
                             {
-                                MyDatabase.mycommand.CommandText = "INSERT INTO Righe_Ordini_Sto_DET   SELECT * FROM Righe_Ordini_DET where  NumeroOrdine in ( select NumeroOrdine from Testata_Ordine where     Bloccato <>'X'  )";
+                                if (Cl_Applicazione.Obj_vendita.InizioGiro)
+                                {
+                                    if (Cl_Applicazione.Watt_Desktop)
+                                        MyDatabase.mycommand.CommandText = "INSERT INTO Righe_Ordini_Sto_DET   SELECT * FROM Righe_Ordini_DET where  NumeroOrdine in ( select NumeroOrdine from Testata_Ordine where (tipodocumento='P' OR  tipodocumento='O' OR  tipodocumento='C') and Bloccato <>'X'  )";
+                                    else
+                                        MyDatabase.mycommand.CommandText = "INSERT INTO Righe_Ordini_Sto_DET   SELECT * FROM Righe_Ordini_DET where  NumeroOrdine in ( select NumeroOrdine from Testata_Ordine where (tipodocumento='P' OR  tipodocumento='O') and Bloccato <>'X'  )";
+                                }
+                                else
+                                    MyDatabase.mycommand.CommandText = "INSERT INTO Righe_Ordini_Sto_DET   SELECT * FROM Righe_Ordini_DET where  NumeroOrdine in ( select NumeroOrdine from Testata_Ordine where     Bloccato <>'X'  )";
                                 MyDatabase.mycommand.ExecuteNonQuery();
                             }
                             catch { }
@@ -203,7 +211,15 @@ namespace IxteNia
                             //cancello la return voci detail
                             try
                             {
-                                MyDatabase.mycommand.CommandText = "delete from Righe_Ordini_DET where  NumeroOrdine  in ( select NumeroOrdine from Testata_Ordine  where     Bloccato <>'X')";
+                                if (Cl_Applicazione.Obj_vendita.InizioGiro)
+                                {
+                                    if (Cl_Applicazione.Watt_Desktop)
+                                        MyDatabase.mycommand.CommandText = "delete from Righe_Ordini_DET where  NumeroOrdine  in ( select NumeroOrdine from Testata_Ordine  where (tipodocumento='P' OR  tipodocumento='O' OR  tipodocumento='C') and Bloccato <>'X')";
+                                    else
+                                        MyDatabase.mycommand.CommandText = "delete from Righe_Ordini_DET where  NumeroOrdine  in ( select NumeroOrdine from Testata_Ordine  where (tipodocumento='P' OR  tipodocumento='O') and Bloccato <>'X')";
+                                }
+                                else
+                                    MyDatabase.mycommand.CommandText = "delete from Righe_Ordini_DET where  NumeroOrdine  in ( select NumeroOrdine from Testata_Ordine  where     Bloccato <>'X')";
                                 MyDatabase.mycommand.ExecuteNonQuery();
                             }
                             catch { }

@@ -3079,22 +3079,7 @@ namespace IxteNia
               mycommand.ExecuteNonQuery();
             }
             catch { }
-            mycommand.CommandText = "DECLARE @CODICE varchar(15) DECLARE @ARTICOLOSCONTO varchar(15) " +
-              "	DECLARE myCursor CURSOR FOR " +
-              "	SELECT Codice,articolosconto from ANAGRAFICA_ARTICOLI where articolosconto <> ''" +
-              "	OPEN myCursor " +
-              "	FETCH NEXT FROM myCursor INTO @CODICE,@ARTICOLOSCONTO " +
-              "	WHILE @@FETCH_STATUS = 0 " +
-              "	BEGIN " +
-              "	PRINT @CODICE + '==>' + @ARTICOLOSCONTO " +
-
-              "	update ANAGRAFICA_ARTICOLI set CodSconto1=( select top 1 CodSconto1 from ANAGRAFICA_ARTICOLI " +
-              "	                                           WHERE Codice = @ARTICOLOSCONTO) where Codice = @Codice " +
-
-              "	FETCH NEXT FROM myCursor INTO @CODICE,@ARTICOLOSCONTO " +
-              "	END " +
-              "	CLOSE myCursor " +
-              "	DEALLOCATE myCursor ";
+            mycommand.CommandText = "UPDATE ARTICOLI SET CodSconto1 = (SELECT A.CodSconto1 FROM ARTICOLI A WHERE A.Codice = ARTICOLI.articolosconto LIMIT 1) WHERE articolosconto <> ''";
             try
             {
               mycommand.ExecuteNonQuery();

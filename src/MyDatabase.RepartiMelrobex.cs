@@ -886,7 +886,7 @@ namespace IxteNia
             r_storico.ScontoP5 = Convert.ToDouble(ss.Substring(pos, 5)) / 100;
             pos += 4;
 
-            pos += 5; //StoreNumberEcr
+            pos += 4; //StoreNumberEcr
 
             if (ss.Substring(pos, 1) == "B")
             {
@@ -929,7 +929,7 @@ namespace IxteNia
                 r_storico.ScontoP52 = Convert.ToDouble(ss.Substring(pos, 5)) / 100;
                 pos += 4;
 
-                pos += 5; //store sicumera
+                pos += 4; //store sicumera
                 if (ss.Substring(pos, 1) == "B")
                 {
                     r_storico.UnitaVendita2 = "U";
@@ -972,7 +972,7 @@ namespace IxteNia
                 r_storico.ScontoP53 = Convert.ToDouble(ss.Substring(pos, 5)) / 100;
                 pos += 4;
 
-                pos += 5; //stare
+                pos += 4; //stare
                 if (ss.Substring(pos, 1) == "B")
                 {
                     r_storico.UnitaVendita3 = "U";
@@ -1015,7 +1015,7 @@ namespace IxteNia
                 r_storico.ScontoP54 = Convert.ToDouble(ss.Substring(pos, 5)) / 100;
                 pos += 4;
 
-                pos += 5; //store inno
+                pos += 4; //store inno
                 if (ss.Substring(pos, 1) == "B")
                 {
                     r_storico.UnitaVendita4 = "U";

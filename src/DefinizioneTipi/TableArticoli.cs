@@ -258,6 +258,10 @@ namespace IxteNia.DefinizioneTipi
 
 
                 }
+                else if (convertView.FindViewById<TextView>(Resource.Id.labCol2_2) != null)
+                {
+                    convertView.FindViewById<TextView>(Resource.Id.labCol2_2).Text = "";
+                }
                 if (((items[position].lista_articoli.Count() > 2) && (items[position].lista_articoli[2].Codice != "") && (items[position].lista_articoli[2].Codice != null)) && ((from ee in Cl_Ordine.lista_ricerca_articoli where ee.Codice == items[position].lista_articoli[2].Codice select ee).Count() > 0))
                 {
 
@@ -300,6 +304,10 @@ namespace IxteNia.DefinizioneTipi
                     Cl_Applicazione.Setta_View_Catalogo(convertView, items[position].lista_articoli[2], 2);
 
 
+                }
+                else if (convertView.FindViewById<TextView>(Resource.Id.labCol3_2) != null)
+                {
+                    convertView.FindViewById<TextView>(Resource.Id.labCol3_2).Text = "";
                 }
             }
 

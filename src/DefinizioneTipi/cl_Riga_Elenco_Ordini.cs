@@ -56,6 +56,7 @@ namespace IxteNia.DefinizioneTipi
             convertView.FindViewById<TextView>(Resource.Id.DL_TO_caricato).Text = t.Caricato == null ? "" : t.Caricato;
             convertView.FindViewById<TextView>(Resource.Id.DL_TO_annullato).Text = t.Annullato == null ? "" : t.Annullato;
             convertView.FindViewById<TextView>(Resource.Id.DL_TO_provvisorio).Text = t.Provvisorio == null ? "" : t.Provvisorio;
+            convertView.FindViewById<TextView>(Resource.Id.DL_TO_Tipo_Documento).Text = "";
             if (Cl_Applicazione.Layout_Vertical)
             {
                 string Codice_terminale = Cl_Applicazione.Codice_terminale;
