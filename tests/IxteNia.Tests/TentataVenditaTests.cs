@@ -36,58 +36,28 @@ INSERT INTO PARTITE (Cliente,Tipo,DataScadenza,NumeroDoc,Prog,Rischio,Importo,Da
         static void Scrivi(string id, string testo) => ((EditText)Host.FindView(id)).Text = testo;
         static string Testo(string id) => ((TextView)Host.FindView(id)).Text;
 
-        [Fact]
-        public void Il_carico_da_magazzino_registrato_con_il_lotto_porta_la_merce_nel_furgone()
+        // carico da magazzino registrato: le quantità per gli articoli dell'elenco nell'ordine, ogni riga col suo lotto e la scadenza
+        static void Carico_Con_Lotti(string articoli, params (string qta, string lotto)[] righe)
         {
             Dati.Ricevi("SIAPARAMETRI", "UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'");
-            Dati.Esegui("DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1);");
+            Dati.Esegui("DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES " + articoli + ";");
             Dati.Chiudi();
             Host.Start(typeof(MainMenu));
             Tocca("btnCaricoMagazzino");
             Tocca("button_carmag");
             Tocca("btnRicerca");
-            ((AdapterView)Host.FindView("listaArticoli")).PerformItemClick(0);
-            Scrivi("edtquantitavenduta", "12");
-            Tocca("btnok");
-            Tocca("btnRiepilogo");
-            // il lotto caricato, con la scadenza
-            Tocca("listaRiepilogo/0/btnLotti");
-            Scrivi("lottoqtanew", "L25");
-            Scrivi("qtanum1", "12");
-            Tocca("btnconferma");
-            Tocca("lottilist/0/button1");
-            var data = (DatePickerDialog)Host.TopDialog;
-            data.UpdateDate(new DateTime(2027, 6, 30));
-            data.PressButton((int)DialogButtonType.Positive);
-            Tocca("floatingActionButtonConf");
-            Tocca("btnConfermaDocumento");
-
-            Assert.Equal("ART1 L25 0 12", Dati.Valore("SELECT printf('%s %s %g %g', CODICEPRODOTTO, LOTTO, InizQtaUV1, CarQtaUV1) FROM GIACENZETENTATA"));
-            Assert.Equal("1", Dati.Valore("SELECT Numero_CAR FROM TERMINALTENTATA"));
-        }
-
-        [Fact]
-        public void Il_file_dei_carichi_ha_una_riga_per_lotto_di_ogni_articolo()
-        {
-            Dati.Ricevi("SIAPARAMETRI", "UPDATE TERMINALTENTATA SET ABILITA_TENTATA_VENDITA = 'S'");
-            Dati.Esegui("DELETE FROM ARTICOLI; INSERT INTO ARTICOLI (Codice,Descrizione,IVA,QxcC,QxcM) VALUES ('ART1','ACQUA NATURALE',22,6,1),('ART2','ACQUA FRIZZANTE',22,6,1);");
-            Dati.Chiudi();
-            Host.Start(typeof(MainMenu));
-            Tocca("btnCaricoMagazzino");
-            Tocca("button_carmag");
-            Tocca("btnRicerca");
-            ((AdapterView)Host.FindView("listaArticoli")).PerformItemClick(0);
-            Scrivi("edtquantitavenduta", "12");
-            Tocca("btnok");
-            ((AdapterView)Host.FindView("listaArticoli")).PerformItemClick(1);
-            Scrivi("edtquantitavenduta", "6");
-            Tocca("btnok");
-            Tocca("btnRiepilogo");
-            foreach (var r in new[] { new[] { "0", "L0", "12" }, new[] { "1", "L1", "6" } })
+            for (int i = 0; i < righe.Length; i++)
             {
-                Tocca("listaRiepilogo/" + r[0] + "/btnLotti");
-                Scrivi("lottoqtanew", r[1]);
-                Scrivi("qtanum1", r[2]);
+                ((AdapterView)Host.FindView("listaArticoli")).PerformItemClick(i);
+                Scrivi("edtquantitavenduta", righe[i].qta);
+                Tocca("btnok");
+            }
+            Tocca("btnRiepilogo");
+            for (int i = 0; i < righe.Length; i++)
+            {
+                Tocca("listaRiepilogo/" + i + "/btnLotti");
+                Scrivi("lottoqtanew", righe[i].lotto);
+                Scrivi("qtanum1", righe[i].qta);
                 Tocca("btnconferma");
                 Tocca("lottilist/0/button1");
                 var data = (DatePickerDialog)Host.TopDialog;
@@ -96,6 +66,22 @@ INSERT INTO PARTITE (Cliente,Tipo,DataScadenza,NumeroDoc,Prog,Rischio,Importo,Da
                 Tocca("floatingActionButtonConf");
             }
             Tocca("btnConfermaDocumento");
+        }
+
+        [Fact]
+        public void Il_carico_da_magazzino_registrato_con_il_lotto_porta_la_merce_nel_furgone()
+        {
+            Carico_Con_Lotti("('ART1','ACQUA NATURALE',22,6,1)", ("12", "L25"));
+
+            Assert.Equal("ART1 L25 0 12", Dati.Valore("SELECT printf('%s %s %g %g', CODICEPRODOTTO, LOTTO, InizQtaUV1, CarQtaUV1) FROM GIACENZETENTATA"));
+            Assert.Equal("1", Dati.Valore("SELECT Numero_CAR FROM TERMINALTENTATA"));
+        }
+
+        [Fact]
+        public void Il_file_dei_carichi_ha_una_riga_per_lotto_di_ogni_articolo()
+        {
+            // l'elenco mostra ART2 per primo
+            Carico_Con_Lotti("('ART1','ACQUA NATURALE',22,6,1),('ART2','ACQUA FRIZZANTE',22,6,1)", ("12", "L0"), ("6", "L1"));
 
             MyDatabase.Esporta_Carichi(Dati.Home);
             var righe = System.IO.File.ReadAllLines(System.IO.Path.Combine(Dati.Home, "siacar.029")).Where(l => l.StartsWith("010029C")).Select(l => l.Substring(29, 15).Trim() + " " + l.Substring(44, 11) + " " + l.Substring(68, 25).Trim());
